@@ -27,7 +27,7 @@ public class ADSRessurectionHelper : MonoBehaviour {
         // Storyline mode draws from FleetManager ship IDs and skirmish from the skirmish list; any
         // other mode uses the dogfight list. The integer Random.Range excludes its upper bound, so
         // a non-empty list always gives a valid index.
-        if(States.battleMode == BattleMode.STORYLINE_MODE) {
+        if(States.battleMode == BattleMode.CAMPAIGN_MODE) {
             return Templates.getInstance().GetShipPrefab(FleetManager.ShipIDsList[Random.Range(0, FleetManager.ShipIDsList.Length)]);
         } else if (States.battleMode == BattleMode.SKIRMISH_MODE) {
             return ((SkirmishStorage.ShipData)GameStorage.getInstance().skirmishFriendlySpawnList[Random.Range(0, GameStorage.getInstance().skirmishFriendlySpawnList.Count)]).prefab;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Templates;
+using static Templates;
 
 public class ExpeditionEnemyInfoPopupController : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Templates;
-using ExpeditionStorage;
+using static Templates;
+using static ExpeditionStorage;
 
 public class ExpeditionHangarShipAdapter : MonoBehaviour
 {

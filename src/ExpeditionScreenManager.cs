@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Templates;
-using Templates.Serializable;
+using static Templates;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using IAP;
-using UnityEngine.Purchasing.Security;
-using Abilities;
+using static Abilities;
 
 public class ExpeditionScreenManager : MonoBehaviour {
     public GameObject Panel;
@@ -103,7 +101,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 
         // все это нужно только для того, чтобы добавить кнопочку просмотра рекламы в экран настройки варпинга
 
-        AD_Container = Instantiate(Templates.Templates.getInstance().FP_AD_Container,
+        AD_Container = Instantiate(Templates.getInstance().FP_AD_Container,
                                    FreeWarpInSlot.transform.parent.parent);
 
         AD_Container.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0);
@@ -294,7 +292,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
         WARPIN_RefreshFPCost();
         warp_in_hangar.Sort(ExpeditionStorage.ExpeditionShip.FPComparsion);
         for (int i =0; i < warp_in_hangar.Count; i++){
-            battleInfo_unit_temp = Instantiate(Templates.Templates.getInstance().Expeditions_WarpInHangarShip);
+            battleInfo_unit_temp = Instantiate(Templates.getInstance().Expeditions_WarpInHangarShip);
             battleInfo_unit_temp.transform.SetParent(WarpInHangarContainer.transform);
             battleInfo_unit_temp.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             battleInfo_unit_temp.GetComponent<ExpeditionWarpInHangarShip>().ShipTemp = warp_in_hangar[i];
@@ -353,7 +351,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
         ExpeditionMode.Instance.PlayerFpLimitBonus = 0;
         WARPIN_FPLabel.text = "Fleet points: " + 0 + " / " + ExpeditionMode.Instance.PlayerFpLimit;
         for (int i = 0; i < ExpeditionMode.Instance.PlayersFleetList.Count; i++){
-            battleInfo_unit_temp = Instantiate(Templates.Templates.getInstance().Expeditions_WarpInHangarShip);
+            battleInfo_unit_temp = Instantiate(Templates.getInstance().Expeditions_WarpInHangarShip);
             battleInfo_unit_temp.transform.SetParent(WarpInHangarContainer.transform);
             battleInfo_unit_temp.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
             battleInfo_unit_temp.GetComponent<ExpeditionWarpInHangarShip>().ShipTemp = ExpeditionMode.Instance.PlayersFleetList[i];
@@ -368,7 +366,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
             }
         }
         for (int i = 0; i < ExpeditionStorage.PLAYERS_FLEET_IN_HANGAR_LIMIT;  i++){
-            battleInfo_unit_temp = Instantiate(Templates.Templates.getInstance().Expeditions_HangarUnit);
+            battleInfo_unit_temp = Instantiate(Templates.getInstance().Expeditions_HangarUnit);
             battleInfo_unit_temp.transform.SetParent(HangarContainer.transform);
             battleInfo_unit_temp.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
             if (i < ExpeditionMode.Instance.PlayersFleetList.Count){
@@ -487,7 +485,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 				SaleAdapters.Clear ();
 			}
 			foreach (ExpeditionStorage.ExpeditionShip ps in ExpeditionStorage.ally_ships) {
-				battleInfo_unit_temp = Instantiate (Templates.Templates.getInstance ().Expeditions_ShipShopUnit);
+				battleInfo_unit_temp = Instantiate (Templates.getInstance ().Expeditions_ShipShopUnit);
 				battleInfo_unit_temp.transform.SetParent (ShopShipsContainer.transform);
 				battleInfo_unit_temp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 				battleInfo_unit_temp.GetComponent<ExpeditionShipForSaleAdapter> ().ShipTemp = ps;
@@ -588,7 +586,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 				ExpeditionMode.Instance.PlayerFleetSetup [i] = WARPIN_Slots [i].ShipTemp;
 			}
 		}
-        Fader.Instance.ShowWithCallBack(() => {
+        Fader.Instance.Show(() => {
             GameStorage.getInstance().loadExpedition();
         });
 	}
@@ -694,7 +692,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			}
 		}
 		foreach (BattleUnitPair p in battleInfoShipsListTemp) {
-			battleInfo_unit_temp = Instantiate (Templates.Templates.getInstance ().Expeditions_BattleSetupUnit);
+			battleInfo_unit_temp = Instantiate (Templates.getInstance ().Expeditions_BattleSetupUnit);
 			battleInfo_unit_temp.transform.SetParent (BattleInfoShipsContainer.transform);
 			battleInfo_unit_temp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 			battleInfo_unit_temp.GetComponent<ExpeditionBattleSetupUnit> ().ShipImage.overrideSprite = p.Ship.Icon;
@@ -721,7 +719,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			}
 		}
 		foreach (BattleUnitPair p in battleInfoShipsListTemp) {
-			battleInfo_unit_temp = Instantiate (Templates.Templates.getInstance ().Expeditions_BattleSetupUnit);
+			battleInfo_unit_temp = Instantiate (Templates.getInstance ().Expeditions_BattleSetupUnit);
 			battleInfo_unit_temp.transform.SetParent (WARPIN_BattleInfoShipsContainer.transform);
 			battleInfo_unit_temp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 			battleInfo_unit_temp.GetComponent<ExpeditionBattleSetupUnit> ().ShipImage.overrideSprite = p.Ship.Icon;
@@ -750,7 +748,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < ExpeditionMode.Instance.CurrentStage.BattleSetup[battle].PerksCount; i++) {
-			battleInfo_unit_temp = Instantiate (Templates.Templates.getInstance ().Expeditions_BattlePerkUnit);
+			battleInfo_unit_temp = Instantiate (Templates.getInstance ().Expeditions_BattlePerkUnit);
 			battleInfo_unit_temp.transform.SetParent (PerksContainer.transform);
 			battleInfo_unit_temp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 			battleInfo_unit_temp.GetComponent<ExpeditionPerkInfo> ().PerkID = ExpeditionMode.Instance.CurrentStage.BattleSetup[battle].Perks[i];
@@ -762,7 +760,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < ExpeditionMode.Instance.CurrentStage.BattleSetup[battle].PerksCount; i++) {
-			battleInfo_unit_temp = Instantiate (Templates.Templates.getInstance ().Expeditions_BattlePerkUnit);
+			battleInfo_unit_temp = Instantiate (Templates.getInstance ().Expeditions_BattlePerkUnit);
 			battleInfo_unit_temp.transform.SetParent (WARPIN_PerksContainer.transform);
 			battleInfo_unit_temp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 			battleInfo_unit_temp.GetComponent<ExpeditionPerkInfo> ().PerkID = ExpeditionMode.Instance.CurrentStage.BattleSetup[battle].Perks[i];
@@ -951,7 +949,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 
 			for (int i = 0; i < info_planeTemplate.abilities.Count; i++) {
 				Info_Abils [i].SetActive (true);
-				Info_Abils [i].GetComponent<Image> ().overrideSprite = Templates.Templates.AbilitiesIcons.getIcon ((Abilities.AbilityType)info_planeTemplate.abilities [i].ID, false);
+				Info_Abils [i].GetComponent<Image> ().overrideSprite = Templates.AbilitiesIcons.getIcon ((Abilities.AbilityType)info_planeTemplate.abilities [i].ID, false);
                 abils_handlers[i].abilId = info_planeTemplate.abilities[i].ID;
             }
 			for (int i = 0; i < 7 - info_planeTemplate.abilities.Count; i++) {
@@ -974,7 +972,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			}
 
 			foreach (List<GunOnShuttle> l in gunList) {
-				gunInfoTmp = Instantiate (Templates.Templates.getInstance ().GunInfoPrefab);
+				gunInfoTmp = Instantiate (Templates.getInstance ().GunInfoPrefab);
 				gunInfoTmp.transform.SetParent (Info_WeaponsContainer.transform);
 				gunInfoTmp.GetComponent<GunInfoController> ().AttachedGuns = l;
 				gunInfoTmp.GetComponent<GunInfoController> ().bar = ScrollbarForGuns;
@@ -1014,7 +1012,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 
 			for (int i = 0; i < info_planeTemplate.abilities.Count; i++) {
 				WARPIN_Info_Abils [i].SetActive (true);
-				WARPIN_Info_Abils [i].GetComponent<Image> ().overrideSprite = Templates.Templates.AbilitiesIcons.getIcon ((Abilities.AbilityType)info_planeTemplate.abilities [i].ID, false);
+				WARPIN_Info_Abils [i].GetComponent<Image> ().overrideSprite = Templates.AbilitiesIcons.getIcon ((Abilities.AbilityType)info_planeTemplate.abilities [i].ID, false);
 				WARPIN_abils_handlers [i].abilId = info_planeTemplate.abilities [i].ID;
 			}
 			for (int i = 0; i < 7 - info_planeTemplate.abilities.Count; i++) {
@@ -1037,7 +1035,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 			}
 
 			foreach (List<GunOnShuttle> l in gunList) {
-				gunInfoTmp = Instantiate (Templates.Templates.getInstance ().GunInfoPrefab);
+				gunInfoTmp = Instantiate (Templates.getInstance ().GunInfoPrefab);
 				gunInfoTmp.transform.SetParent (WARPIN_Info_WeaponsContainer.transform);
 				gunInfoTmp.GetComponent<GunInfoController> ().AttachedGuns = l;
 				gunInfoTmp.GetComponent<GunInfoController> ().bar = ScrollbarForGuns;

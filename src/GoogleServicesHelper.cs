@@ -8,10 +8,8 @@
  * reads, so the two calls share state across the asynchronous request.
  */
 using UnityEngine;
-using GooglePlayGames.BasicApi;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi.SavedGame;
 
 public static class GoogleServicesHelper
 {
@@ -181,7 +179,7 @@ public static class GoogleServicesHelper
 		case GoogleAchieves.KILLSTREAK:
 			return "ACHIEVEMENT_ID_KILLSTREAK";
 		case GoogleAchieves.OL_GOOD_GAS:
-			return "ACHIEVEMENT_ID_OL_RELIABLE";
+			return "ACHIEVEMENT_ID_OL_GOOD_GAS";
 		case GoogleAchieves.SMALL_AND_DEADLY:
 			return "ACHIEVEMENT_ID_SMALL_AND_DEADLY";
 		case GoogleAchieves.TACTICAL_GENIUS:

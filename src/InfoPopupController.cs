@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Templates;
-using Abilities;
+using static Templates;
+using static Abilities;
 
 public class InfoPopupController : MonoBehaviour {
 //General info
@@ -68,7 +68,7 @@ public class InfoPopupController : MonoBehaviour {
             defectText.SetActive(false);
         }
 
-        shipTemp = Templates.Templates.getInstance().getPlaneTemplate(ship.planeTemplateId);
+        shipTemp = Templates.getInstance().getPlaneTemplate(ship.planeTemplateId);
         abils_ship = shipTemp.abilities;
 
         hpBarText.SetActive(true);
@@ -106,7 +106,7 @@ public class InfoPopupController : MonoBehaviour {
             }
         }
         foreach (List<GunOnShuttle> lgos in gunList) {
-            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.Templates.getInstance().GunInfoPrefab);
+            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
             gunInfoTmp.transform.SetParent(gunsContainer.transform);
             gunInfoTmp.GetComponent<GunInfoController>().AttachedGuns = lgos;
         }
@@ -135,7 +135,7 @@ public class InfoPopupController : MonoBehaviour {
             defectText.SetActive(false);
         }
 
-        shipTemp = Templates.Templates.getInstance().getPlaneTemplate(ship.planeTemplateId);
+        shipTemp = Templates.getInstance().getPlaneTemplate(ship.planeTemplateId);
         abils_ship = shipTemp.abilities;
 
         hpBarText.SetActive(false);
@@ -172,7 +172,7 @@ public class InfoPopupController : MonoBehaviour {
             }
         }
         foreach (List<GunOnShuttle> lgos in gunList) {
-            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.Templates.getInstance().GunInfoPrefab);
+            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
             gunInfoTmp.transform.SetParent(gunsContainer.transform);
             gunInfoTmp.GetComponent<GunInfoController>().AttachedGuns = lgos;
             gunInfoTmp.transform.localScale = new Vector3(1, 1, 1);

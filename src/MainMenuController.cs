@@ -4,9 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-using Templates;
+using static Templates;
 
-using store;
 using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
 
@@ -195,7 +194,7 @@ public class MainMenuController : MonoBehaviour
     }
     private void GoToCampaignsFromMainSupport() {
         MainMenuStarter.getInstance().mainMenu.SetActive(false);
-        MainMenuStarter.getInstance().selectCampaign((CampaignInfo)Templates.Templates.getInstance().campaignsList[0]);
+        MainMenuStarter.getInstance().selectCampaign((CampaignInfo)Templates.getInstance().campaignsList[0]);
     }
     public void GoToCampaignsFromMain() {
         if ( States.mainMenuGuiEnabled ) {

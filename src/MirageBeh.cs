@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Templates;
+using static Templates;
 
 public class MirageBeh : MonoBehaviour {
 

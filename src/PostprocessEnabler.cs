@@ -100,7 +100,7 @@ public class PostprocessEnabler : MonoBehaviour {
 				mainPanel.SetActive(false);
 				pausePanel.SetActive(true);
 
-				if (States.battleMode == GameBattleMode.CAMPAIGN) {
+				if (States.battleMode == BattleMode.CAMPAIGN_MODE) {
 					missionNameLabel.GetComponent<Text>().text = "Mission " + (States.selectedLevel + 1) + ": "
 						+ Templates.getInstance().getLevel((int)States.currentCampaign.levels[States.selectedLevel]).levelName;
 					missionDescLabel.GetComponent<Text>().text = Templates.getInstance().getLevel((int)States.currentCampaign.levels[States.selectedLevel]).description;

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Jobs;
 
 //хэндлер для контейнеров выбранных кораблей
 public class ShipSlotHandler : MonoBehaviour

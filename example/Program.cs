@@ -1,0 +1,277 @@
+/*
+ * The host: plays Unity's part for the game in src/. It registers the scenes (every public static Register() of a
+ * class in this assembly whose name ends in "Scene"), loads scene "gui" (or the scene named by the first argument)
+ * and runs the commands read from standard input, one a line, printing what each did.
+ */
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        RegisterScenes();
+        string scene = args.Length > 0 ? args[0] : "gui";
+        try
+        {
+            Host.LoadScene(scene);
+            Console.WriteLine("scene " + scene + " loaded");
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("error: " + Message(e));
+        }
+        string line;
+        while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (!HostCommands.Execute(line, Console.Out)) break;
+        }
+        return 0;
+    }
+
+    /// <summary>Calls every public static Register() of the classes in this assembly whose name ends in "Scene".</summary>
+    public static void RegisterScenes()
+    {
+        foreach (Type t in typeof(Program).Assembly.GetTypes().OrderBy(t => t.Name, StringComparer.Ordinal))
+        {
+            if (!t.Name.EndsWith("Scene", StringComparison.Ordinal)) continue;
+            MethodInfo m = t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+            if (m != null) m.Invoke(null, null);
+        }
+    }
+
+    internal static string Message(Exception e)
+    {
+        while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+        return e.GetType().Name + ": " + e.Message;
+    }
+}
+
+/// <summary>The host's commands: frames, wait, call, key, collide, show, quit.</summary>
+public static class HostCommands
+{
+    /// <summary>Runs one command line and prints what it did. Returns false when the host should stop.</summary>
+    public static bool Execute(string line, TextWriter output)
+    {
+        List<string> words = Split(line ?? "");
+        if (words.Count == 0 || words[0].StartsWith("#")) return true;
+        string cmd = words[0].ToLowerInvariant();
+        List<string> args = words.Skip(1).ToList();
+        try
+        {
+            switch (cmd)
+            {
+                case "frames":
+                    {
+                        int n = args.Count > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1;
+                        Host.Frames(n);
+                        output.WriteLine("ran " + n + " frame(s), time " + Time.time.ToString("0.###", CultureInfo.InvariantCulture));
+                        break;
+                    }
+                case "wait":
+                    {
+                        float s = float.Parse(Need(args, 1, "wait SECONDS")[0], CultureInfo.InvariantCulture);
+                        Host.Wait(s);
+                        output.WriteLine("waited " + s.ToString(CultureInfo.InvariantCulture) + " s, time " + Time.time.ToString("0.###", CultureInfo.InvariantCulture));
+                        break;
+                    }
+                case "call":
+                    Call(Need(args, 1, "call Class.Method [args]"), output);
+                    break;
+                case "key":
+                    {
+                        KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), Need(args, 1, "key KEYCODE")[0], true);
+                        Host.PressKey(k);
+                        Host.Frame();
+                        output.WriteLine("pressed " + k);
+                        break;
+                    }
+                case "collide":
+                    {
+                        Need(args, 2, "collide OBJECT OTHER");
+                        GameObject target = FindObject(args[0]), other = FindObject(args[1]);
+                        if (target == null) throw new ArgumentException("no active object named '" + args[0] + "'");
+                        if (other == null) throw new ArgumentException("no active object named '" + args[1] + "'");
+                        Host.SendCollision(target, other);
+                        Host.Frame();
+                        output.WriteLine("collision sent to " + target.name + " from " + other.name);
+                        break;
+                    }
+                case "show":
+                    Show(args.Count > 0 ? string.Join(" ", args) : null, output);
+                    break;
+                case "quit":
+                case "exit":
+                    output.WriteLine("bye");
+                    return false;
+                default:
+                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, key, collide, show, quit)");
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            output.WriteLine("error: " + Program.Message(e));
+        }
+        if (Host.QuitRequested)
+        {
+            output.WriteLine("application quit");
+            return false;
+        }
+        return true;
+    }
+
+    static List<string> Need(List<string> args, int n, string usage)
+    {
+        if (args.Count < n) throw new ArgumentException("usage: " + usage);
+        return args;
+    }
+
+    // Splits on blanks; "double quotes" keep blanks inside one word.
+    static List<string> Split(string line)
+    {
+        var words = new List<string>();
+        var sb = new StringBuilder();
+        bool quoted = false, any = false;
+        foreach (char c in line.Trim())
+        {
+            if (c == '"') { quoted = !quoted; any = true; continue; }
+            if (char.IsWhiteSpace(c) && !quoted)
+            {
+                if (any) { words.Add(sb.ToString()); sb.Clear(); any = false; }
+                continue;
+            }
+            sb.Append(c); any = true;
+        }
+        if (any) words.Add(sb.ToString());
+        return words;
+    }
+
+    // Live scene objects (not prefabs), depth first from the roots; only active ones unless asked.
+    static IEnumerable<GameObject> SceneObjects(bool activeOnly)
+    {
+        foreach (GameObject root in Host.SceneRoots)
+            foreach (GameObject go in Walk(root, activeOnly)) yield return go;
+    }
+
+    static IEnumerable<GameObject> Walk(GameObject go, bool activeOnly)
+    {
+        if (go == null || (activeOnly && !go.activeSelf)) yield break;
+        yield return go;
+        foreach (Transform child in go.transform)
+            foreach (GameObject g in Walk(child.gameObject, activeOnly)) yield return g;
+    }
+
+    static GameObject FindObject(string name) => SceneObjects(true).FirstOrDefault(g => g.name == name);
+
+    static void Call(List<string> args, TextWriter output)
+    {
+        string target = args[0];
+        int dot = target.LastIndexOf('.');
+        if (dot <= 0 || dot == target.Length - 1) throw new ArgumentException("usage: call Class.Method [args]");
+        string className = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        List<string> values = args.Skip(1).ToList();
+
+        Component comp = null;
+        foreach (GameObject go in SceneObjects(true))
+        {
+            comp = go.GetComponents<Component>().FirstOrDefault(c =>
+                (c.GetType().Name == className || c.GetType().FullName == className) && (!(c is Behaviour b) || b.enabled));
+            if (comp != null) break;
+        }
+        if (comp == null) throw new ArgumentException("no active, enabled " + className + " in the scene");
+
+        MethodInfo method = null;
+        object[] callArgs = null;
+        string failure = "no public method " + methodName + " on " + className + " taking " + values.Count + " argument(s)";
+        foreach (MethodInfo m in comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+                                      .Where(m => m.Name == methodName && !m.IsGenericMethodDefinition))
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (ps.Count(p => !IsEventData(p.ParameterType)) != values.Count) continue;
+            try { callArgs = Convert(ps, values); method = m; break; }
+            catch (Exception e) { failure = "cannot pass (" + string.Join(", ", values) + ") to " + methodName + ": " + e.Message; }
+        }
+        if (method == null) throw new ArgumentException(failure);
+
+        object result;
+        try { result = method.Invoke(method.IsStatic ? null : comp, callArgs); }
+        catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+        output.WriteLine("called " + className + "." + methodName + (method.ReturnType == typeof(void) ? "" : " -> " + Describe(result)));
+        Host.Frame();
+    }
+
+    static bool IsEventData(Type t) => typeof(BaseEventData).IsAssignableFrom(t);
+
+    static object[] Convert(ParameterInfo[] ps, List<string> values)
+    {
+        var result = new object[ps.Length];
+        int v = 0;
+        for (int i = 0; i < ps.Length; i++)
+        {
+            Type t = ps[i].ParameterType;
+            if (IsEventData(t)) { result[i] = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition }; continue; }
+            string s = values[v++];
+            if (t == typeof(string)) result[i] = s;
+            else if (t == typeof(int)) result[i] = int.Parse(s, CultureInfo.InvariantCulture);
+            else if (t == typeof(long)) result[i] = long.Parse(s, CultureInfo.InvariantCulture);
+            else if (t == typeof(float)) result[i] = float.Parse(s, CultureInfo.InvariantCulture);
+            else if (t == typeof(double)) result[i] = double.Parse(s, CultureInfo.InvariantCulture);
+            else if (t == typeof(bool)) result[i] = bool.Parse(s);
+            else if (t.IsEnum) result[i] = Enum.Parse(t, s, true);
+            else if (t == typeof(GameObject)) result[i] = FindObject(s) ?? throw new ArgumentException("no active object named '" + s + "'");
+            else throw new ArgumentException("parameter type " + t.Name + " is not supported");
+        }
+        return result;
+    }
+
+    static string Describe(object o)
+    {
+        if (o == null) return "null";
+        if (o is string s) return "\"" + s + "\"";
+        if (o is bool b) return b ? "true" : "false";
+        if (o is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
+        return o.ToString();
+    }
+
+    static void Show(string name, TextWriter output)
+    {
+        IEnumerable<GameObject> roots;
+        if (name != null)
+        {
+            GameObject go = FindObject(name);
+            if (go == null) throw new ArgumentException("no active object named '" + name + "'");
+            roots = new[] { go };
+        }
+        else roots = Host.SceneRoots.Where(g => g.activeSelf);
+        output.WriteLine("scene " + Host.CurrentScene + ":");
+        foreach (GameObject root in roots) ShowTree(root, 1, output);
+    }
+
+    static void ShowTree(GameObject go, int depth, TextWriter output)
+    {
+        var sb = new StringBuilder();
+        sb.Append(' ', depth * 2).Append(go.name);
+        Text text = go.GetComponent<Text>();
+        if (text != null && text.enabled) sb.Append("  \"").Append(Escape(text.text)).Append('"');
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null) sb.Append("  [toggle ").Append(toggle.isOn ? "on" : "off").Append(']');
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null) sb.Append("  [slider ").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
+        InputField input = go.GetComponent<InputField>();
+        if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
+        output.WriteLine(sb.ToString());
+        foreach (Transform child in go.transform)
+            if (child.gameObject.activeSelf) ShowTree(child.gameObject, depth + 1, output);
+    }
+
+    static string Escape(string s) => (s ?? "").Replace("\r", "").Replace("\n", "\\n");
+}

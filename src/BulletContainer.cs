@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Marks a bullet with the ship that fired it, so a kill can be credited.
+public class BulletContainer : MonoBehaviour
+{
+	public GameObject owner;
+}

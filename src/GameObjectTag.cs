@@ -1,0 +1,4 @@
+public enum GameObjectTag
+{
+	NONE, FRIENDLY_SPACESHIP, ENEMY_SPACESHIP
+}

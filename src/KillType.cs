@@ -1,0 +1,4 @@
+public enum KillType
+{
+	BY_GUN, BY_FIRE, BY_GAS, BY_ROCKET, BY_THORPEDE, BY_MINE, BY_HIMSELF
+}

@@ -1,0 +1,4 @@
+public enum MathFunctions
+{
+	COS, CUBE_UP, LINEAR
+}

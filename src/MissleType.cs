@@ -1,0 +1,4 @@
+public enum MissleType
+{
+	ROCKET, THORPEDE, GAS, MINES, ZOND
+}

@@ -1,0 +1,4 @@
+public enum ScreenLocation
+{
+	TOP_RIGHT, BOTTOM_RIGHT, RIGHT, TOP_LEFT, BOTTOM_LEFT, LEFT, TOP, BOTTOM, UNKNOWN
+}

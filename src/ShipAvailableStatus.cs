@@ -1,0 +1,4 @@
+public enum ShipAvailableStatus
+{
+	AVAILABLE, NO_ENOUGH_CREDITS, NO_ENOUGH_SLOTS, NO_RANK_REACHED, NO_RANK_NO_CREDITS, Available, Locked
+}
