@@ -17,5 +17,8 @@ public static class GuiScene
         Camera c = cam.AddComponent<Camera>();
         c.orthographic = true;
         cam.transform.position = new Vector3(0f, 0f, -10f);
+        GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+        FleetPanels.Build(canvas);
+        ExpeditionPanels.Build(canvas);
     }
 }

@@ -48,5 +48,9 @@ public class FriendlySpaceship : MonoBehaviour
 	public void onDeselected() { throw new System.NotImplementedException(ISSUE); }
 	public AttackSide GetSide(AttackPrio prio) { throw new System.NotImplementedException(ISSUE); }
 	public Vector3 GetAttackPos(AttackSide side, EnemySpaceship attacker) { throw new System.NotImplementedException(ISSUE); }
+	public void Attacked(int damage, GameObject attacker, KillType attackType) { throw new System.NotImplementedException(ISSUE); }
+	public void Attacked(int damage, GameObject attacker, KillType attackType, Defects.Defect defect) { throw new System.NotImplementedException(ISSUE); }
+	public void onGasAreaEnter(GameObject gas) { throw new System.NotImplementedException(ISSUE); }
+	public void onGasAreaLeave() { throw new System.NotImplementedException(ISSUE); }
 	public void incrementKill(Templates.PlaneTemplates victim, KillType type) { throw new System.NotImplementedException(ISSUE); }
 }

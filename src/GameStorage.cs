@@ -15,6 +15,9 @@ public class GameStorage : MonoBehaviour
 	public ArrayList skirmishFriendlySpawnList = new ArrayList();
 	public ArrayList DOGFIGHT_skirmishFriendlySpawnList = new ArrayList();
 
+	public List<EnemySpaceship> enemyShips = new List<EnemySpaceship>();
+	public List<FriendlySpaceship> friendlyShips = new List<FriendlySpaceship>();
+
 	public static GameStorage getInstance()
 	{
 		if (instance == null)
