@@ -1,5 +1,7 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using GooglePlayGames;
 
 // Starts the menu scene ("gui") and holds its panels, buttons and scroll views for the menu scripts.
 public class MainMenuStarter : MonoBehaviour
@@ -26,6 +28,21 @@ public class MainMenuStarter : MonoBehaviour
 		instance = this;
 	}
 
+	IEnumerator Start()
+	{
+		PlayGamesPlatform.Activate();
+		States.mainMenuGuiEnabled = true;
+		// back from a campaign battle: its mission list opens again
+		if (States.nextCampToMove != null)
+		{
+			mainMenu.SetActive(false);
+			selectCampaign(States.nextCampToMove);
+			States.nextCampToMove = null;
+		}
+		yield return null;
+		Fader.Instance.Hide();
+	}
+
 	void OnDestroy()
 	{
 		if (instance == this)
@@ -34,6 +51,41 @@ public class MainMenuStarter : MonoBehaviour
 
 	public void selectCampaign(Templates.CampaignInfo campaign)
 	{
-		throw new System.NotImplementedException("Main menu scene, settings and saved progress");
+		States.currentCampaign = campaign;
+		campaignsMenu.SetActive(false);
+		missionsMenu.SetActive(true);
+		GameObject view = campaign.id == 0 ? main_missionScrollview : dog_missionScrollview;
+		main_missionScrollview.SetActive(campaign.id == 0);
+		dog_missionScrollview.SetActive(campaign.id != 0);
+		view.GetComponent<Scrollbar>().value = States.scrollValues[campaign.id];
+		// the view holds a mission button per level; a mission opens once the one before it has stars
+		Button[] buttons = view.GetComponentsInChildren<Button>(true);
+		for (int i = 0; i < campaign.levels.Length; i++)
+		{
+			Templates.LevelInfo lvl = Templates.getInstance().getLevel(campaign.levels[i]);
+			int stars = CloudSavedGames.getInstance().GetInt("mission" + campaign.levels[i] + "Stars", 0);
+			Button b = buttons[i];
+			b.interactable = IsOpen(i);
+			b.GetComponentInChildren<Text>().text = "Mission " + (i + 1) + ": " + (b.interactable ? lvl.levelName + (stars > 0 ? "  " + stars + " stars" : "") : "locked");
+		}
+		GetComponent<HelpMenuController>().OnEv();
+	}
+
+	bool IsOpen(int i)
+	{
+		return i == 0 || CloudSavedGames.getInstance().GetInt("mission" + States.currentCampaign.levels[i - 1] + "Stars", 0) > 0;
+	}
+
+	// a mission button: selects its level (an index into the campaign's levels) for the start button
+	public void selectLevel(int i)
+	{
+		if (!IsOpen(i))
+			return;
+		Templates.LevelInfo lvl = Templates.getInstance().getLevel(States.currentCampaign.levels[i]);
+		Text[] texts = descriptionPanel.GetComponentsInChildren<Text>();
+		texts[0].text = "Mission " + (i + 1) + ": " + lvl.levelName;
+		texts[1].text = lvl.description;
+		States.selectedLevel = i;
+		start_but.SetActive(true);
 	}
 }
