@@ -99,7 +99,7 @@ namespace UnityEngine
                 {
                     if (stub)
                     {
-                        if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsNotSerialized) continue;
+                        if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                         f.SetValue(dst, Copy(f.GetValue(src), map, 0, true));
                     }
                     else if (IsSerializedField(f))
@@ -110,8 +110,8 @@ namespace UnityEngine
 
         static bool IsSerializedField(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetCustomAttribute<SerializeReference>() == null) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return IsSerializableType(f.FieldType, 0);
         }
 
@@ -126,7 +126,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0], depth + 1);
             if (t.Assembly == StubAssembly && t.IsValueType) return true; // Vector3, Color, Rect ...
             if (t.IsGenericType) return false;
-            return t.IsSerializable && !t.IsInterface && !t.IsAbstract;
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsInterface && !t.IsAbstract;
         }
 
         static object Copy(object value, Dictionary<object, object> map, int depth, bool stubOwned)
@@ -153,7 +153,7 @@ namespace UnityEngine
                 foreach (var item in (IList)value) nl.Add(Copy(item, map, depth + 1, stubOwned));
                 return nl;
             }
-            if (t.IsSerializable && !(value is Delegate) && (t.Assembly != typeof(object).Assembly))
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate) && (t.Assembly != typeof(object).Assembly))
             {
                 object n;
                 try { n = Activator.CreateInstance(t, true); } catch { n = RuntimeHelpers.GetUninitializedObject(t); }

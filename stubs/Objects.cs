@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model (engine absent): UnityEngine.Object, GameObject, Component, Behaviour,
-// MonoBehaviour, Transform and RectTransform, plus the serialization attributes. Lifetime messages are delivered by
-// the player loop in Host (PlayerLoop.cs); cloning for Instantiate is in Cloner (Cloning.cs).
+// MonoBehaviour, Transform and RectTransform, plus the attributes SerializeField/HideInInspector. Lifetime messages
+// are delivered by the player loop in Host (PlayerLoop.cs); cloning for Instantiate is in Cloner (Cloning.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,9 +10,7 @@ namespace UnityEngine
 {
     [Flags]
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-    public enum Space { World = 0, Self = 1 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -60,21 +58,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, false, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var result = new List<Object>();
-            foreach (var go in Host.LiveSceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) result.Add(go);
-                foreach (var c in go.m_components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) result.Add(c);
-            }
-            return result.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -86,7 +69,6 @@ namespace UnityEngine
         internal bool m_dontDestroy;
         string m_tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -144,9 +126,6 @@ namespace UnityEngine
                 return m_transform;
             }
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) throw new ArgumentException("Cannot add component of type " + type);
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             if (NeedsRectTransform(type)) EnsureRectTransform();
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
@@ -155,7 +134,7 @@ namespace UnityEngine
             return c;
         }
         internal static bool NeedsRectTransform(Type t) =>
-            typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || typeof(Canvas).IsAssignableFrom(t) || typeof(CanvasRenderer).IsAssignableFrom(t);
+            typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || typeof(CanvasRenderer).IsAssignableFrom(t);
 
         internal void EnsureRectTransform()
         {
@@ -175,8 +154,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in m_components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
-        public Component GetComponent(string type) { foreach (var c in m_components) if (c.GetType().Name == type) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => m_components.Where(type.IsInstanceOfType).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -192,24 +169,7 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Hierarchy(includeInactive).SelectMany(g => g.m_components.OfType<T>()).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Hierarchy(includeInactive).SelectMany(g => g.m_components.Where(type.IsInstanceOfType)).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.activeInHierarchy) continue;
-                var c = t.m_gameObject.GetComponent<T>(); if (c != null) return c;
-            }
-            return default;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (var t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.activeInHierarchy) l.AddRange(t.m_gameObject.m_components.OfType<T>());
-            return l.ToArray();
-        }
         // This object and its descendants, depth first; inactive ones (and their subtrees) only if asked.
         internal IEnumerable<GameObject> Hierarchy(bool includeInactive)
         {
@@ -228,10 +188,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => Host.SendMessageTo(this, methodName, value == null ? Array.Empty<object>() : new[] { value }, options == SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in Hierarchy(false).ToList()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name)
         {
@@ -259,21 +215,11 @@ namespace UnityEngine
             }
             return !absolute || t == null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.LiveSceneObjects().Where(g => g.activeInHierarchy && g.m_tag == tag).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>().mesh = new Mesh { name = type.ToString() };
-            go.AddComponent<MeshRenderer>();
-            return go;
-        }
     }
 
     public class MissingReferenceException : Exception { public MissingReferenceException(string m) : base(m) { } }
-    public class UnityException : Exception { public UnityException(string m) : base(m) { } }
 
     public class Component : Object
     {
@@ -292,8 +238,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => m_gameObject.CompareTag(t);
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => m_gameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
@@ -301,12 +245,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_gameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_gameObject.GetComponentsInChildren(includeInactive, result);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -323,24 +263,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public bool useGUILayout = true;
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var r = Host.CallMethod(this, methodName, value == null ? Array.Empty<object>() : new[] { value }) as IEnumerator;
-            return r == null ? null : Host.StartCoroutine(this, r, methodName);
-        }
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => ReferenceEquals(c.m_root, routine));
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.m_methodName == methodName);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
-        public bool IsInvoking() => Host.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
     }
 
     public class Transform : Component, IEnumerable
@@ -350,7 +273,6 @@ namespace UnityEngine
         internal Vector3 m_localPosition;
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
-        public bool hasChanged { get; set; }
 
         internal Transform() { }
 
@@ -381,25 +303,10 @@ namespace UnityEngine
                 }
                 else m_localScale = ws;
             }
-            hasChanged = true;
+           
             if (wasActive != m_gameObject.activeInHierarchy || wasAsset != m_gameObject.IsAsset) Host.UpdateActivation(m_gameObject);
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-        public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null, true); }
-        public Transform Find(string n)
-        {
-            var parts = n.Split('/');
-            Transform t = this;
-            foreach (var part in parts)
-            {
-                if (part.Length == 0) continue;
-                t = t.m_children.FirstOrDefault(c => c.m_gameObject.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-        [Obsolete] public Transform FindChild(string n) => Find(n);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
         public int GetSiblingIndex() => m_parent == null ? Host.RootIndex(m_gameObject) : m_parent.m_children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -408,11 +315,10 @@ namespace UnityEngine
             l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
-        public Vector3 localPosition { get => m_localPosition; set { m_localPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get => m_localRotation; set { m_localRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get => m_localScale; set { m_localScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
+        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
+        public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
         public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
@@ -427,56 +333,22 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
         public Vector3 TransformPoint(Vector3 p)
         {
             var v = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
             return m_parent == null ? v : m_parent.TransformPoint(v);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var v = m_parent == null ? p : m_parent.InverseTransformPoint(p);
             v = Quaternion.Inverse(m_localRotation) * (v - m_localPosition);
             return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
-        public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_localRotation * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
     }
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
         internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f), m_anchorMax = new Vector2(0.5f, 0.5f);
         internal Vector2 m_sizeDelta = new Vector2(100f, 100f), m_pivot = new Vector2(0.5f, 0.5f);
 
@@ -489,17 +361,6 @@ namespace UnityEngine
         {
             get => new Vector2(m_localPosition.x, m_localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, m_localPosition.z);
-        }
-        public Vector3 anchoredPosition3D { get => m_localPosition; set => localPosition = value; }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot);
-            set
-            {
-                var d = value - offsetMin;
-                m_sizeDelta -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - m_pivot);
-            }
         }
         public Vector2 offsetMax
         {
@@ -521,51 +382,10 @@ namespace UnityEngine
                 return new Rect(-m_pivot.x * w, -m_pivot.y * h, w, h);
             }
         }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var pr = m_parent as RectTransform;
-            float parentSize = pr == null ? 0f : (axis == Axis.Horizontal ? pr.rect.width : pr.rect.height);
-            int i = (int)axis;
-            var sd = m_sizeDelta; sd[i] = size - parentSize * (m_anchorMax[i] - m_anchorMin[i]); m_sizeDelta = sd;
-        }
-        public void ForceUpdateRectTransforms() { }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
-        }
     }
 
     // ---- attributes (markers; SerializeField/NonSerialized drive Instantiate's field copy) ----
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeReference : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
-        public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
-    }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
 
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
-}

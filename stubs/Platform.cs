@@ -1,6 +1,6 @@
 // Stand-in for Unity's platform services (engine absent): Application, Screen, PlayerPrefs (kept in a file),
-// Debug (to stderr), Resources (a registry the game fills, with blank placeholders for missing art),
-// TouchScreenKeyboard, QualitySettings and SystemInfo.
+// Debug (to stderr), Resources (a registry the game fills, with blank placeholders for missing art) and
+// TouchScreenKeyboard.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,115 +12,33 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
+        OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
     }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
     public static class Application
     {
         public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static bool isConsolePlatform => false;
         /// <summary>The licence check of the stand-in: never passes.</summary>
         public static bool HasProLicense() => false;
         public static void Quit() { Host.RequestQuit(); }
-        public static void Quit(int exitCode) { Host.RequestQuit(); }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath => PlayerPrefs.Folder;
-        public static string dataPath => Directory.GetCurrentDirectory();
-        public static string streamingAssetsPath => Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static string companyName => "Company";
-        public static string identifier => "com.company.game";
-        public static string unityVersion => "stand-in";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-    }
-
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public static class Screen
     {
-        static int s_w = 1280, s_h = 720;
-        static bool s_full = true;
-        public static int width => s_w;
-        public static int height => s_h;
-        public static float dpi => 96f;
-        public static bool fullScreen { get => s_full; set => s_full = value; }
-        public static FullScreenMode fullScreenMode { get => s_full ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; set => s_full = value != FullScreenMode.Windowed; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; }
-        public static Resolution currentResolution => new Resolution { width = s_w, height = s_h, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { (800, 600), (1024, 768), (1280, 720), (1366, 768), (1600, 900), (1920, 1080) }
-            .Select(p => new Resolution { width = p.Item1, height = p.Item2, refreshRate = 60 }).ToArray();
-        public static void SetResolution(int width, int height, bool fullscreen) { s_w = width; s_h = height; s_full = fullscreen; }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
-        public static void SetResolution(int width, int height, FullScreenMode mode) => SetResolution(width, height, mode != FullScreenMode.Windowed);
-        internal static void ResetScreen() { s_w = 1280; s_h = 720; s_full = true; }
-    }
-
-    public static class QualitySettings
-    {
-        static int s_level = 2;
-        public static string[] names => new[] { "Low", "Medium", "High" };
-        public static int GetQualityLevel() => s_level;
-        public static void SetQualityLevel(int index) => s_level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_level = index;
-        public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier => "stand-in-device";
-        public static string deviceModel => "stand-in";
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => 4096;
-        public static int graphicsMemorySize => 1024;
-        public static bool supportsRenderTextures => true;
+        public static int width => 1280;
+        public static int height => 720;
     }
 
     public static class Debug
     {
         /// <summary>When set, Log and LogWarning print nothing (errors still print).</summary>
         public static bool Quiet;
-        public static bool isDebugBuild => true;
         static void Write(string prefix, object message) { Console.Error.WriteLine(prefix + (message?.ToString() ?? "Null")); }
         public static void Log(object message) { if (!Quiet) Write("[log] ", message); }
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) { if (!Quiet) Write("[warning] ", message); }
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) { Host.Errors.Add(message?.ToString() ?? "Null"); Write("[error] ", message); }
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Host.Report(e, "LogException");
-        public static void LogException(Exception e, Object context) => LogException(e);
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
     /// <summary>Key-value store persisted to UNITY_PREFS_DIR/playerprefs.prefs (default: the working folder),
@@ -209,14 +127,6 @@ namespace UnityEngine
         public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
-    public class TextAsset : Object
-    {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
-    }
-
     /// <summary>Assets by path: what the game registers (prefabs ...) and, for missing art, blank placeholders.</summary>
     public static class Resources
     {
@@ -255,9 +165,7 @@ namespace UnityEngine
             else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
             else if (type == typeof(Material)) o = new Material(Shader.Find("Standard"));
             else if (type == typeof(AudioClip)) o = new AudioClip();
-            else if (type == typeof(TextAsset)) o = new TextAsset("");
             else if (type == typeof(Mesh)) o = new Mesh();
-            else if (type == typeof(Font)) o = new Font();
             else if (type == typeof(Shader)) o = Shader.Find(path);
             else
             {
@@ -269,7 +177,6 @@ namespace UnityEngine
             return o;
         }
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type type)
         {
             path = Norm(path);
@@ -277,8 +184,6 @@ namespace UnityEngine
                                       || p.Key.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
                              .Select(p => Match(p.Value, type)).Where(o => o != null).ToArray();
         }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
     public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7, Social = 9, Search = 10 }
@@ -286,22 +191,12 @@ namespace UnityEngine
     /// <summary>The on-screen keyboard: there is none; text and done are what the code (or a test) sets.</summary>
     public class TouchScreenKeyboard
     {
-        public enum Status { Visible, Done, Canceled, LostFocus }
         public TouchScreenKeyboard(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
         {
-            this.text = text ?? ""; type = keyboardType; active = true;
+            this.text = text ?? ""; active = true;
         }
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
-            => new TouchScreenKeyboard(text, keyboardType, autocorrection, multiline, secure, alert, textPlaceholder);
-        public static bool isSupported => false;
-        public static bool visible => false;
-        public static bool hideInput { get; set; }
         public string text { get; set; }
         public bool active { get; set; }
         public bool done { get; set; }
-        public bool wasCanceled { get; set; }
-        public Status status => done ? Status.Done : wasCanceled ? Status.Canceled : Status.Visible;
-        public TouchScreenKeyboardType type { get; }
-        public int characterLimit { get; set; }
     }
 }

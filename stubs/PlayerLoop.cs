@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly Dictionary<string, (int index, Action build)> s_scenes = new Dictionary<string, (int, Action)>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, double time)> s_destroyQueue = new List<(Object, double)>();
         static readonly Dictionary<Renderer, bool> s_visible = new Dictionary<Renderer, bool>();
         static string s_currentScene;
@@ -35,7 +34,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         public static void RegisterScene(string name, int buildIndex, Action build) => s_scenes[name] = (buildIndex, build);
-        public static IEnumerable<string> SceneNames => s_scenes.OrderBy(p => p.Value.index).Select(p => p.Key);
         internal static string SceneNameOf(int index) => s_scenes.FirstOrDefault(p => p.Value.index == index).Key;
         internal static int SceneIndexOf(string name) => name != null && s_scenes.TryGetValue(name, out var s) ? s.index : -1;
         internal static bool HasScene(string name) => name != null && s_scenes.ContainsKey(name);
@@ -63,7 +61,6 @@ namespace UnityEngine
             foreach (var root in SceneRoots.Where(r => !r.m_dontDestroy).ToList()) DestroyNow(root);
             Compact();
             s_currentScene = name;
-            Time.s_levelTime = 0;
             s_deferDepth++;
             try { s_scenes[name].build?.Invoke(); }
             finally { s_deferDepth--; }
@@ -178,13 +175,12 @@ namespace UnityEngine
                     foreach (var c in g.m_components) { c.m_destroyed = true; if (c is Renderer r) s_visible.Remove(r); }
                     g.m_destroyed = true;
                 }
-                foreach (var g in all) s_invokes.RemoveAll(i => i.owner.m_gameObject == g);
             }
             else if (obj is Component comp)
             {
                 if (comp is Transform) { Debug.LogError("Can't destroy Transform component of '" + comp.name + "'. Destroy the GameObject instead."); return; }
                 if (comp.m_live) { comp.m_live = false; Send(comp, "OnDisable"); }
-                if (comp is MonoBehaviour mb) { StopCoroutines(mb, c => true); s_invokes.RemoveAll(i => i.owner == mb); }
+                if (comp is MonoBehaviour mb) StopCoroutines(mb);
                 if (comp.m_awoken) Send(comp, "OnDestroy");
                 comp.m_gameObject?.m_components.Remove(comp);
                 comp.m_destroyed = true;
@@ -227,13 +223,6 @@ namespace UnityEngine
             Console.Error.WriteLine("[exception] " + text + Environment.NewLine + e.StackTrace);
         }
         // Calls a method by name on a component (any access); the caller sees exceptions.
-        internal static object CallMethod(Component c, string name, object[] args)
-        {
-            var m = FindMethod(c.GetType(), name, args.Length);
-            if (m == null) { Debug.LogError("Method '" + name + "' not found on " + c.GetType().Name); return null; }
-            try { return m.Invoke(c, args); }
-            catch (TargetInvocationException e) { throw e.InnerException ?? e; }
-        }
         internal static void SendMessageTo(GameObject go, string name, object[] args, bool require)
         {
             if (Object.IsNull(go)) return;
@@ -283,7 +272,6 @@ namespace UnityEngine
                 Time.s_delta = Time.s_unscaledDelta * Time.timeScale;
                 Time.s_time += Time.s_delta;
                 Time.s_unscaledTime += Time.s_unscaledDelta;
-                Time.s_levelTime += Time.s_delta;
                 Input.BeginFrame();
 
                 RunStarts();
@@ -293,17 +281,12 @@ namespace UnityEngine
                 {
                     Time.s_fixedTime += Time.fixedDeltaTime;
                     Time.s_inFixed = true;
-                    try
-                    {
-                        foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "FixedUpdate");
-                        RunCoroutines(CoPhase.Fixed);
-                    }
+                    try { foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "FixedUpdate"); }
                     finally { Time.s_inFixed = false; }
                 }
 
                 foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "Update");
                 RunCoroutines(CoPhase.Normal);
-                RunInvokes();
                 Animation.TickAll(LiveBehaviours().OfType<Animation>());
                 foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "LateUpdate");
                 UpdateVisibility();
@@ -314,7 +297,6 @@ namespace UnityEngine
                 s_destroyQueue.RemoveAll(d => d.time <= Time.s_time + 1e-9);
                 foreach (var d in due) DestroyNow(d.obj);
                 if (s_pendingScene != null) DoLoadScene(s_pendingScene);
-                Input.EndFrame();
                 Compact();
             }
             finally { s_inFrame = false; }
@@ -338,7 +320,7 @@ namespace UnityEngine
                     if (!b.m_live || b.m_started || b.m_destroyed) continue;
                     b.m_started = true;
                     var r = Send(b, "Start");
-                    if (r is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e, "Start");
+                    if (r is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e);
                 }
             }
         }
@@ -361,8 +343,8 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal enum CoPhase { Normal, Fixed, EndOfFrame }
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal enum CoPhase { Normal, EndOfFrame }
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (Object.IsNull(owner) || !owner.m_gameObject.activeInHierarchy)
@@ -370,15 +352,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner?.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+            var co = new Coroutine { m_owner = owner };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var c in s_coroutines) if (c.m_owner == (object)owner && which(c)) c.m_done = true;
+            foreach (var c in s_coroutines) if (c.m_owner == (object)owner) c.m_done = true;
         }
         static void StopAllOf(GameObject go)
         {
@@ -388,14 +370,12 @@ namespace UnityEngine
         static bool Ready(Coroutine co, CoPhase phase)
         {
             if (co.m_waitFor != null && !co.m_waitFor.m_done) return false;
-            if (co.m_custom != null && co.m_custom.keepWaiting) return false;
             switch (phase)
             {
-                case CoPhase.Fixed: return co.m_waitFixed;
                 case CoPhase.EndOfFrame: return co.m_waitEndOfFrame;
                 default:
-                    return !co.m_waitFixed && !co.m_waitEndOfFrame && Time.s_frameCount >= co.m_resumeFrame
-                        && Time.s_time >= co.m_resumeTime - 1e-7 && Time.s_unscaledTime >= co.m_resumeRealtime - 1e-7;
+                    return !co.m_waitEndOfFrame && Time.s_frameCount >= co.m_resumeFrame
+                        && Time.s_time >= co.m_resumeTime - 1e-7;
             }
         }
 
@@ -408,21 +388,21 @@ namespace UnityEngine
                 {
                     if (co.m_done) continue;
                     if (Object.IsNull(co.m_owner) || !co.m_owner.m_gameObject.activeInHierarchy) { co.m_done = true; continue; }
-                    if (co.m_lastFrame == Time.s_frameCount && co.m_lastPhase == phase && phase != CoPhase.Fixed && !(co.m_waitFor != null && co.m_waitFor.m_done)) continue;
+                    if (co.m_lastFrame == Time.s_frameCount && co.m_lastPhase == phase && !(co.m_waitFor != null && co.m_waitFor.m_done)) continue;
                     if (!Ready(co, phase)) continue;
                     Advance(co);
                     co.m_lastFrame = Time.s_frameCount; co.m_lastPhase = phase;
                     progressed = true;
                 }
                 s_coroutines.RemoveAll(c => c.m_done);
-                if (!progressed || phase == CoPhase.Fixed) break;
+                if (!progressed) break;
             }
         }
 
         static void Advance(Coroutine co)
         {
-            co.m_waitFor = null; co.m_custom = null; co.m_waitFixed = false; co.m_waitEndOfFrame = false;
-            co.m_resumeFrame = 0; co.m_resumeTime = 0; co.m_resumeRealtime = 0;
+            co.m_waitFor = null; co.m_waitEndOfFrame = false;
+            co.m_resumeFrame = 0; co.m_resumeTime = 0;
             co.m_lastFrame = Time.s_frameCount;
             while (true)
             {
@@ -443,36 +423,17 @@ namespace UnityEngine
                 {
                     case null: co.m_resumeFrame = Time.s_frameCount + 1; return;
                     case WaitForSeconds w: co.m_resumeTime = Time.s_time + w.m_Seconds; co.m_resumeFrame = Time.s_frameCount + 1; return;
-                    case WaitForSecondsRealtime wr: co.m_resumeRealtime = Time.s_unscaledTime + wr.waitTime; co.m_resumeFrame = Time.s_frameCount + 1; return;
                     case WaitForEndOfFrame _:
                         if (s_endOfFramePhase) co.m_resumeFrame = Time.s_frameCount + 1; else co.m_waitEndOfFrame = true;
                         return;
-                    case WaitForFixedUpdate _: co.m_waitFixed = true; return;
                     case Coroutine c: if (!c.m_done) { co.m_waitFor = c; return; } continue;
-                    case CustomYieldInstruction cy: if (cy.keepWaiting) { co.m_custom = cy; return; } continue;
                     case IEnumerator e: co.m_stack.Push(e); continue;
-                    case AsyncOperation _: co.m_resumeFrame = Time.s_frameCount + 1; return;
                     default: co.m_resumeFrame = Time.s_frameCount + 1; return;
                 }
             }
         }
 
         // ---- Invoke ----
-        class Invocation { public MonoBehaviour owner; public string method; public double time; public float repeat; }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.s_time + Math.Max(0, delay), repeat = repeat });
-        internal static void CancelInvokes(MonoBehaviour owner, string method) => s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => s_invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
-        static void RunInvokes()
-        {
-            foreach (var inv in s_invokes.ToArray())
-            {
-                if (Object.IsNull(inv.owner)) { s_invokes.Remove(inv); continue; }
-                if (Time.s_time + 1e-7 < inv.time) continue;
-                if (inv.repeat > 0) inv.time += inv.repeat; else s_invokes.Remove(inv);
-                if (inv.owner.m_enabled || true) Send(inv.owner, inv.method);
-            }
-        }
 
         // ---- input ----
         /// <summary>Holds key k during the next frame (GetKeyDown true in that frame).</summary>
@@ -484,6 +445,8 @@ namespace UnityEngine
             Input.mousePosition = pos;
             if (buttonDown) Input.s_pendingButtons.Add(button);
         }
+        /// <summary>Sets an input axis (e.g. "Mouse ScrollWheel") for the next frame.</summary>
+        public static void SetAxis(string axis, float value) => Input.s_pendingAxes[axis] = value;
 
         // ---- teardown ----
         /// <summary>Destroys every object (scene, DontDestroyOnLoad and prefabs), clears the Resources registry,
@@ -494,24 +457,24 @@ namespace UnityEngine
             foreach (var root in SceneRoots.ToList()) { try { DestroyNow(root); } catch (Exception e) { Report(e, "Reset"); } }
             foreach (var g in s_objects) { g.m_destroyed = true; foreach (var c in g.m_components) c.m_destroyed = true; }
             s_objects.Clear();
-            s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_visible.Clear();
+            s_coroutines.Clear(); s_destroyQueue.Clear(); s_visible.Clear();
             s_currentScene = null; s_quit = false; s_deferDepth = 0; s_suppress = 0;
             Time.ResetClock();
             Input.ResetAll();
             Resources.ResetRegistry();
             Random.InitState(0);
-            Screen.ResetScreen();
             RenderTexture.active = null;
             Social.ResetStandIn();
             IronSource.ResetStandIn();
             Purchasing.UnityPurchasing.ResetStandIn();
+            SceneManager.ClearSceneLoaded();
             Errors.Clear();
         }
     }
 
     public static class Time
     {
-        internal static double s_time, s_unscaledTime, s_fixedTime, s_levelTime;
+        internal static double s_time, s_unscaledTime, s_fixedTime;
         internal static float s_delta, s_unscaledDelta;
         internal static int s_frameCount;
         internal static bool s_inFixed;
@@ -520,20 +483,13 @@ namespace UnityEngine
         public static float time => (float)(s_inFixed ? s_fixedTime : s_time);
         public static float deltaTime => s_inFixed ? fixedDeltaTime : s_delta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float smoothDeltaTime => s_delta;
         public static float unscaledDeltaTime => s_inFixed ? fixedDeltaTime : s_unscaledDelta;
-        public static float unscaledTime => (float)s_unscaledTime;
-        public static float realtimeSinceStartup => (float)s_unscaledTime;
-        public static float fixedTime => (float)s_fixedTime;
-        public static float timeSinceLevelLoad => (float)s_levelTime;
         public static int frameCount => s_frameCount;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get => s_timeScale; set => s_timeScale = Math.Max(0f, value); }
-        public static bool inFixedTimeStep => s_inFixed;
         internal static void ResetClock()
         {
-            s_time = s_unscaledTime = s_fixedTime = s_levelTime = 0; s_delta = s_unscaledDelta = 0; s_frameCount = 0;
+            s_time = s_unscaledTime = s_fixedTime = 0; s_delta = s_unscaledDelta = 0; s_frameCount = 0;
             s_inFixed = false; s_timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }
@@ -542,69 +498,21 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
-        internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-        internal bool m_done, m_waitFixed, m_waitEndOfFrame;
+        internal bool m_done, m_waitEndOfFrame;
         internal int m_resumeFrame, m_lastFrame = -1;
         internal Host.CoPhase m_lastPhase;
-        internal double m_resumeTime, m_resumeRealtime;
+        internal double m_resumeTime;
         internal Coroutine m_waitFor;
-        internal CustomYieldInstruction m_custom;
         internal Coroutine() { }
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        double m_end = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_end < 0) m_end = Time.s_unscaledTime + waitTime;
-                if (Time.s_unscaledTime >= m_end - 1e-7) { m_end = -1; return false; }
-                return true;
-            }
-        }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_p; public WaitUntil(Func<bool> predicate) { m_p = predicate; }
-        public override bool keepWaiting => !m_p();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_p; public WaitWhile(Func<bool> predicate) { m_p = predicate; }
-        public override bool keepWaiting => m_p();
-    }
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed { add { value?.Invoke(this); } remove { } }
-    }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -612,53 +520,35 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> s_pendingKeys = new HashSet<KeyCode>();
         internal static readonly HashSet<int> s_pendingButtons = new HashSet<int>();
-        static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
-        static HashSet<int> s_bHeld = new HashSet<int>(), s_bDown = new HashSet<int>(), s_bUp = new HashSet<int>();
+        internal static readonly Dictionary<string, float> s_pendingAxes = new Dictionary<string, float>();
+        static Dictionary<string, float> s_axes = new Dictionary<string, float>();
+        static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
+        static HashSet<int> s_bHeld = new HashSet<int>(), s_bDown = new HashSet<int>();
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; }
         public static Touch[] touches => new Touch[0];
         public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static string inputString => "";
-        public static bool anyKey => s_held.Count > 0 || s_bHeld.Count > 0;
-        public static bool anyKeyDown => s_down.Count > 0 || s_bDown.Count > 0;
         public static bool GetKey(KeyCode key) => s_held.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bHeld.Contains(key - KeyCode.Mouse0));
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bDown.Contains(key - KeyCode.Mouse0));
-        public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
-        public static bool GetKey(string name) => TryKey(name, out var k) && GetKey(k);
-        public static bool GetKeyDown(string name) => TryKey(name, out var k) && GetKeyDown(k);
-        public static bool GetKeyUp(string name) => TryKey(name, out var k) && GetKeyUp(k);
-        static bool TryKey(string name, out KeyCode k) => Enum.TryParse(name?.Replace(" ", ""), true, out k);
         public static bool GetMouseButton(int button) => s_bHeld.Contains(button);
         public static bool GetMouseButtonDown(int button) => s_bDown.Contains(button);
-        public static bool GetMouseButtonUp(int button) => s_bUp.Contains(button);
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static void ResetInputAxes() { }
+        public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
 
         internal static void BeginFrame()
         {
-            s_up = new HashSet<KeyCode>(s_held.Where(k => !s_pendingKeys.Contains(k)));
             s_down = new HashSet<KeyCode>(s_pendingKeys);
             s_held = new HashSet<KeyCode>(s_pendingKeys);
             s_pendingKeys.Clear();
-            s_bUp = new HashSet<int>(s_bHeld.Where(b => !s_pendingButtons.Contains(b)));
             s_bDown = new HashSet<int>(s_pendingButtons);
             s_bHeld = new HashSet<int>(s_pendingButtons);
             s_pendingButtons.Clear();
+            s_axes = new Dictionary<string, float>(s_pendingAxes);
+            s_pendingAxes.Clear();
         }
-        internal static void EndFrame() { }
         internal static void ResetAll()
         {
-            s_pendingKeys.Clear(); s_pendingButtons.Clear();
-            s_held.Clear(); s_down.Clear(); s_up.Clear(); s_bHeld.Clear(); s_bDown.Clear(); s_bUp.Clear();
+            s_pendingKeys.Clear(); s_pendingButtons.Clear(); s_pendingAxes.Clear(); s_axes.Clear();
+            s_held.Clear(); s_down.Clear(); s_bHeld.Clear(); s_bDown.Clear();
             mousePosition = Vector3.zero;
         }
     }
@@ -691,11 +581,6 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
         public string name => m_name;
         public int buildIndex => Host.SceneIndexOf(m_name);
-        public bool isLoaded => m_name != null && m_name == Host.CurrentScene;
-        public bool IsValid() => m_name != null;
-        public string path => m_name == null ? "" : "Assets/Scenes/" + m_name + ".unity";
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() => Host.SceneRoots.Where(g => !g.m_dontDestroy).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.m_name == b.m_name;
         public static bool operator !=(Scene a, Scene b) => a.m_name != b.m_name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -704,12 +589,11 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
+        /// <summary>Raised after a scene is built and its objects got Awake/OnEnable (before Start).</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         internal static void RaiseSceneLoaded(Scene s) { try { sceneLoaded?.Invoke(s, LoadSceneMode.Single); } catch (Exception e) { Host.Report(e, "sceneLoaded"); } }
-        public static int sceneCount => Host.CurrentScene == null ? 0 : 1;
-        public static int sceneCountInBuildSettings => Host.SceneNames.Count();
+        internal static void ClearSceneLoaded() => sceneLoaded = null;
         public static Scene GetActiveScene() => new Scene { m_name = Host.CurrentScene };
-        public static Scene GetSceneByName(string name) => new Scene { m_name = Host.HasScene(name) ? name : null };
         /// <summary>Loads at the end of the current frame (the stand-in has only single-scene loading).</summary>
         public static void LoadScene(string sceneName) => Host.RequestLoad(sceneName);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Host.RequestLoad(sceneName);
@@ -720,7 +604,5 @@ namespace UnityEngine.SceneManagement
             if (n == null) Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been registered");
             else Host.RequestLoad(n);
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(int index) { LoadScene(index); return new AsyncOperation(); }
     }
 }

@@ -15,16 +15,12 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreExtension { }
     public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
-    public interface IGooglePlayStoreExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
     public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
     public interface IPurchasingModule { }
     public interface IStoreController
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void InitiatePurchase(Product product, string payload);
-        void ConfirmPendingPurchase(Product product);
     }
     public interface IStoreListener
     {
@@ -37,38 +33,23 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
         public string id { get; }
         public string storeSpecificId { get; }
         public ProductType type { get; }
-        public bool enabled => true;
-    }
-    public class ProductMetadata
-    {
-        public string localizedPriceString { get; internal set; } = "$0.99";
-        public string localizedTitle { get; internal set; } = "";
-        public string localizedDescription { get; internal set; } = "";
-        public string isoCurrencyCode { get; internal set; } = "USD";
-        public decimal localizedPrice { get; internal set; } = 0.99m;
     }
     public class Product
     {
-        internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata { localizedTitle = d.id }; }
+        internal Product(ProductDefinition d) { definition = d; }
         public ProductDefinition definition { get; }
-        public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; internal set; } = true;
         public bool hasReceipt => receipt != null;
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
     public class ProductCollection : IEnumerable<Product>
     {
         readonly List<Product> m_products;
         internal ProductCollection(List<Product> p) { m_products = p; }
         public Product WithID(string id) => m_products.FirstOrDefault(p => p.definition.id == id);
-        public Product WithStoreSpecificID(string id) => m_products.FirstOrDefault(p => p.definition.storeSpecificId == id);
-        public Product[] all => m_products.ToArray();
-        public HashSet<Product> set => new HashSet<Product>(m_products);
         public IEnumerator<Product> GetEnumerator() => m_products.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -82,30 +63,22 @@ namespace UnityEngine.Purchasing
     {
         readonly Dictionary<string, string> m_dic = new Dictionary<string, string>();
         public void Add(string id, params string[] stores) { foreach (var s in stores) m_dic[s] = id; }
-        public void Add(string id, params object[] stores) { foreach (var s in stores) m_dic[s.ToString()] = id; }
-        internal string For(string store) => m_dic.TryGetValue(store, out var id) ? id : null;
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => m_dic.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
     public static class GooglePlay { public const string Name = "GooglePlay"; }
-    public static class MacAppStore { public const string Name = "MacAppStore"; }
 
-    public enum AppStore { NotSpecified = 0, GooglePlay = 1, AppleAppStore = 2, MacAppStore = 3, fake = 4 }
     public class StandardPurchasingModule : IPurchasingModule
     {
         static readonly StandardPurchasingModule s_instance = new StandardPurchasingModule();
         public static StandardPurchasingModule Instance() => s_instance;
-        public static StandardPurchasingModule Instance(AppStore androidStore) => s_instance;
-        public AppStore appStore => AppStore.fake;
     }
 
     public class ConfigurationBuilder
     {
         internal readonly List<ProductDefinition> m_products = new List<ProductDefinition>();
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
-        public HashSet<ProductDefinition> products => new HashSet<ProductDefinition>(m_products);
-        public ConfigurationBuilder AddProduct(string id, ProductType type) { m_products.Add(new ProductDefinition(id, id, type)); return this; }
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             // the fake store is none of the named stores, so the product keeps its general id
@@ -126,34 +99,25 @@ namespace UnityEngine.Purchasing
             var store = new FakeStore(listener, builder.m_products.Select(d => new Product(d)).ToList());
             listener.OnInitialized(store, store);
         }
-        public static void ClearTransactionLog() { }
         internal static void ResetStandIn() { PurchaseApprover = null; }
 
-        class FakeStore : IStoreController, IExtensionProvider, IAppleExtensions, IGooglePlayStoreExtensions
+        class FakeStore : IStoreController, IExtensionProvider, IAppleExtensions
         {
             readonly IStoreListener m_listener;
             readonly List<Product> m_products;
             public FakeStore(IStoreListener l, List<Product> p) { m_listener = l; m_products = p; products = new ProductCollection(p); }
             public ProductCollection products { get; }
-            public void InitiatePurchase(Product product) => InitiatePurchase(product, "");
-            public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId), "");
-            public void InitiatePurchase(Product product, string payload)
+            public void InitiatePurchase(Product product)
             {
                 if (product == null || !m_products.Contains(product)) { m_listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
                 var approver = PurchaseApprover;
                 if (approver == null || !approver(product)) { m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable); return; }
-                product.transactionID = Guid.NewGuid().ToString("N");
-                product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
+                product.receipt = "{\"Store\":\"fake\"}";
                 m_listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-            public void ConfirmPendingPurchase(Product product) { }
             public T GetExtension<T>() where T : IStoreExtension => this is T t ? t : default;
             public void RestoreTransactions(Action<bool> callback) => callback?.Invoke(true);
         }
     }
 }
 
-namespace UnityEngine.Purchasing.Security
-{
-    public class IAPSecurityException : Exception { public IAPSecurityException() { } public IAPSecurityException(string m) : base(m) { } }
-}

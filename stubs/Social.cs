@@ -14,64 +14,39 @@ namespace UnityEngine
         internal static readonly LocalPlatform s_local = new LocalPlatform();
         static ISocialPlatform s_active;
         public static ISocialPlatform Active { get => s_active ?? s_local; set => s_active = value; }
-        public static ILocalUser localUser => Active.localUser;
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
-        public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-        public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
-        public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
         internal static void ResetStandIn() { s_active = null; s_local.Clear(); }
     }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-        bool isFriend { get; }
-    }
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
-        bool underage { get; }
-    }
-    public interface IAchievement
-    {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
     }
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
         void ReportScore(long score, string board, Action<bool> callback);
-        void LoadAchievements(Action<IAchievement[]> callback);
         void ShowAchievementsUI();
         void ShowLeaderboardUI();
     }
 
     public class LocalUser : ILocalUser
     {
-        public string userName => "Player";
-        public string id => "local";
-        public bool isFriend => false;
-        public bool underage => false;
         public bool authenticated { get; internal set; }
         public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
-        public void Authenticate(Action<bool, string> callback) { authenticated = true; callback?.Invoke(true, null); }
     }
 
-    public class Achievement : IAchievement
+    public class Achievement
     {
         public string id { get; set; }
         public double percentCompleted { get; set; }
         public int steps { get; set; }
-        public bool completed => percentCompleted >= 100.0;
+
     }
 
     /// <summary>The in-memory platform behind Social.Active (and behind PlayGamesPlatform).</summary>
@@ -81,8 +56,6 @@ namespace UnityEngine.SocialPlatforms
         readonly Dictionary<string, Achievement> m_achievements = new Dictionary<string, Achievement>();
         readonly Dictionary<string, long> m_scores = new Dictionary<string, long>();
         public ILocalUser localUser => m_user;
-        public IReadOnlyDictionary<string, Achievement> Achievements => m_achievements;
-        public IReadOnlyDictionary<string, long> Scores => m_scores;
         internal void Clear() { m_achievements.Clear(); m_scores.Clear(); m_user.authenticated = false; }
         Achievement Get(string id)
         {
@@ -105,7 +78,6 @@ namespace UnityEngine.SocialPlatforms
             if (!m_scores.TryGetValue(board, out var s) || score > s) m_scores[board] = score;
             callback?.Invoke(true);
         }
-        public void LoadAchievements(Action<IAchievement[]> callback) => callback?.Invoke(m_achievements.Values.Cast<IAchievement>().ToArray());
         public void ShowAchievementsUI()
         {
             var items = m_achievements.Values.OrderBy(a => a.id, StringComparer.Ordinal).Select(a =>

@@ -1,6 +1,6 @@
-// Stand-in for Unity's UI package UnityEngine.UI (engine absent): Graphic, Text, Image, RawImage, Selectable, Button,
-// Toggle, ToggleGroup, Scrollbar, Slider, ScrollRect, InputField, Dropdown, Outline/Shadow, layout components and
-// masks: value holders whose events fire when their values change or when their pointer handlers are called.
+// Stand-in for Unity's UI package UnityEngine.UI (engine absent): Graphic, Text, Image, Selectable, Button, Toggle,
+// ToggleGroup, Scrollbar, Slider, ScrollRect, InputField and Outline: value holders whose events fire when their
+// values change or when their pointer handlers are called.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,6 @@ namespace UnityEngine.UI
     }
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Text : MaskableGraphic
@@ -50,42 +49,28 @@ namespace UnityEngine.UI
         float m_fill = 1f;
     }
 
-
-
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled && !g.interactable) return false;
-                if (g != null && g.ignoreParentGroups) break;
-            }
-            return true;
-        }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-        void Press() { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
+        void Press() { if (IsActive() && interactable) m_OnClick.Invoke(); }
         public virtual void OnPointerClick(PointerEventData eventData) { if (eventData == null || eventData.button == PointerEventData.InputButton.Left) Press(); }
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
@@ -122,9 +107,8 @@ namespace UnityEngine.UI
             if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f);
             if (notify) onValueChanged.Invoke(m_IsOn);
         }
-        void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        void InternalToggle() { if (IsActive() && interactable) isOn = !isOn; }
         public virtual void OnPointerClick(PointerEventData eventData) { if (eventData == null || eventData.button == PointerEventData.InputButton.Left) InternalToggle(); }
-        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
         void OnEnable() { if (m_Group != null) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this, false); } }
         void OnDisable() { if (m_Group != null) m_Group.UnregisterToggle(this); }
     }
@@ -210,7 +194,6 @@ namespace UnityEngine.UI
         }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
     }
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -244,10 +227,9 @@ namespace UnityEngine.UI
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }
-        public virtual void OnScroll(PointerEventData data) { }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable, IPointerClickHandler
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -280,9 +262,7 @@ namespace UnityEngine.UI
         /// <summary>Stand-in helper: types text as a user would (replaces the text, then ends the edit).</summary>
         public void Type(string value) { isFocused = true; text = value; DeactivateInputField(); }
         public virtual void OnPointerClick(PointerEventData eventData) => ActivateInputField();
-        public virtual void OnSubmit(BaseEventData eventData) => DeactivateInputField();
     }
-
 
     public abstract class BaseMeshEffect : UIBehaviour { }
     public class Shadow : BaseMeshEffect
@@ -295,7 +275,5 @@ namespace UnityEngine.UI
         public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
     }
     public class Outline : Shadow { }
-
-
 
 }
