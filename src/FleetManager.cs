@@ -202,7 +202,7 @@ public class FleetManager : MonoBehaviour
 
         ManageFleetPanel.SetActive(true);
 
-        current_level = level + 1;
+        current_level = (int)States.currentCampaign.levels[level];
 
         currank = CloudSavedGames.getInstance().GetInt("rank" + States.currentCampaign.id + "Campaign", -1);
 
