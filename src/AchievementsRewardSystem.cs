@@ -69,6 +69,9 @@ public class AchievementsRewardSystem : MonoBehaviour {
             // A timeScale of 0 freezes the battle until OK_Reward sets it back to 1.
             Time.timeScale = 0;
             achievePanel.SetActive(true);
+        } else if (States.processReward) {
+            // a queued achievement that was already rewarded: on to the next one
+            OK_Reward();
         }
     }
 

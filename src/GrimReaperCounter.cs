@@ -17,6 +17,7 @@ public class GrimReaperCounter : MonoBehaviour {
 	void Start () {
 		instance = this;
 		t = text.GetComponent<Text> ();
+		updateGrimReaperCounterK ();
 	}
 	public static void updateGrimReaperCounter(){
 		if (instance != null) {

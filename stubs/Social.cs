@@ -15,6 +15,7 @@ namespace UnityEngine
         static ISocialPlatform s_active;
         public static ISocialPlatform Active { get => s_active ?? s_local; set => s_active = value; }
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
+        public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
         internal static void ResetStandIn() { s_active = null; s_local.Clear(); }
     }
 }
