@@ -1,11 +1,177 @@
 /*
  * The battle scenes' interface: HUD panel, pause panel, info popup (PostprocessEnabler, GameGuiBehaviour, ...).
+ * Canvas: UIEnabler (switches "hud", hidden until the prewarp ends and during turns), InfoPopupController,
+ * AbilPopupManager; "hud" holds mainPanel and the info popup; the pause and settings panels lie beside it.
+ * The camera gets CameraController (view, zoom, focus) and the image effects that PostprocessEnabler switches; the
+ * interference wave sweeps the view.
  */
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+using Kino;
 
 public static class BattleHud
 {
     public static void Build(GameObject canvas, GameObject camera)
     {
+        if (camera.GetComponent<ColorCorrectionCurves>() == null) camera.AddComponent<ColorCorrectionCurves>();
+        if (camera.GetComponent<Bloom>() == null) camera.AddComponent<Bloom>();
+        if (camera.GetComponent<AnalogGlitch>() == null) camera.AddComponent<AnalogGlitch>();
+        camera.AddComponent<CameraController>();
+        InterferenceWave iw = new GameObject("interferenceWave").AddComponent<InterferenceWave>();
+        iw.wave = new GameObject("wave");
+        iw.wave.transform.SetParent(iw.transform);
+        iw.wave.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("effects/interference_wave");
+        iw.autoscale = iw.autoscaleSpeed = true;
+
+        GameObject hud = Panel("hud", canvas, false);
+        canvas.AddComponent<UIEnabler>().canvas = hud;
+
+        // the HUD: mainPanel's child 10 is the manual missile button, with the GameGuiBehaviour that
+        // PostprocessEnabler looks up (helpPanel stays null: no help pages in battle)
+        GameObject main = Panel("mainPanel", hud);
+        Btn("turnBut", main, "Turn (Space)", () => GameStorage.getInstance().launchStep());
+        Btn("zalpBut", main, "Salvo (T)", () => GameStorage.getInstance().setRocketsAndThorpeds());
+        GameObject forward = Btn("forwardBut", main, "Forward (F)", null);
+        GameObject forwardMin = Btn("forwardMinBut", main, "Forward, min (B)", null);
+        Btn("settingsBut", main, "Settings (O)", () => { main.SetActive(false); SettingsController.Show(false); });
+        Label("keysFocus", main, "Q/E: previous/next ship");
+        Label("keysAbils", main, "1-7: abilities of the selected ship");
+        Label("keysView", main, "WASD: move the view, wheel: zoom");
+        Label("keysMissle", main, "M: manual missile");
+        Label("keysPause", main, "Esc: pause");
+        GameObject missle = Btn("missleManualBut", main, "Manual missile (M)", null);
+        GameGuiBehaviour ggb = missle.AddComponent<GameGuiBehaviour>();
+        missle.AddComponent<MissleManualButton>();
+        forward.GetComponent<Button>().onClick.AddListener(ggb.ForwardTrajectoryCallback);
+        forwardMin.GetComponent<Button>().onClick.AddListener(ggb.ForwardTrajectoryMinCallback);
+
+        // the info popup of the selected ship (the scene's own, if it built one), with its hover hints
+        InfoPopupController ipc = canvas.GetComponentInChildren<InfoPopupController>(true) ?? InfoPopup(canvas, hud);
+        ipc.infoPopup.AddComponent<InfoPopupPanelHandler>();
+        InfoPopupNameHandler nh = ipc.nameText.AddComponent<InfoPopupNameHandler>();
+        Trigger(ipc.nameText, nh.MouseEnter, nh.MouseLeave);
+        Hint(ipc.speedText.gameObject, "Speed");
+        Hint(ipc.turnrateText.gameObject, "Turn rate");
+
+        // the pause panel (Esc) and the settings panel (O)
+        PostprocessEnabler pe = new GameObject("PostprocessEnabler").AddComponent<PostprocessEnabler>();
+        pe.myCam = camera;
+        pe.allToggle = canvas;
+        pe.mainPanel = main;
+        GameObject pause = pe.pausePanel = Panel("pausePanel", canvas, false);
+        pe.missionNameLabel = Label("missionName", pause, "").gameObject;
+        pe.missionDescLabel = Label("missionDesc", pause, "").gameObject;
+        GameGuiBehaviour pauseGgb = pause.AddComponent<GameGuiBehaviour>();
+        Btn("resumeBut", pause, "Resume", pauseGgb.ResumeCallback);
+        Btn("exitBut", pause, "Leave the battle", pauseGgb.ExitCallback);
+
+        GameObject settings = SettingsController.panel = Panel("settingsPanel", canvas, false);
+        Toggle("postprocessEnabled", settings, SettingsController.AdvancedFXValueChanged);
+        Toggle("glitchEnabled", settings, SettingsController.GlitchEffectValueChanged);
+        Toggle("explosionsFlash", settings, SettingsController.ExplosionsFlashValueChanged);
+        Toggle("renderStars", settings, SettingsController.RenderStarsValueChanged);
+        Toggle("manualRocketHoming", settings, SettingsController.ManualRocketHomingValueChanged);
+        Toggle("manualThorpedeHoming", settings, SettingsController.ManualThorpedeHomingValueChanged);
+        Slider("musicVolume", settings, SettingsController.MusicSliderChanged);
+        Slider("soundVolume", settings, SettingsController.SoundSliderChanged);
+        Slider("scrollSensitivity", settings, SettingsController.ScrollSensSliderChanged);
+        Slider("zoomSensitivity", settings, SettingsController.ZoomSensSliderChanged);
+        Btn("resolutionPrev", settings, "<", SettingsController.SwitchToPrevResolution);
+        SettingsController.resolutionText = Label("resolution", settings, "");
+        Btn("resolutionNext", settings, ">", SettingsController.SwitchToNextResolution);
+        SettingsController.eraseDataButton = Panel("eraseData", settings, false);
+        Btn("backBut", settings, "Back", settings.AddComponent<GameGuiBehaviour>().HideSettingsCallback);
+
+        AchievementsPopup.Build(canvas);
+
+        AbilPopupManager apm = canvas.AddComponent<AbilPopupManager>();
+        apm.popup = Panel("abilPopup", canvas, false);
+        apm.name = Label("name", apm.popup, "");
+        apm.desc = Label("desc", apm.popup, "");
+    }
+
+    static GameObject Panel(string name, GameObject parent, bool active = true)
+    {
+        GameObject g = new GameObject(name, typeof(RectTransform));
+        g.transform.SetParent(parent.transform, false);
+        g.SetActive(active);
+        return g;
+    }
+
+    static Text Label(string name, GameObject parent, string text)
+    {
+        Text t = Panel(name, parent).AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    static InfoPopupController InfoPopup(GameObject canvas, GameObject hud)
+    {
+        InfoPopupController ipc = canvas.AddComponent<InfoPopupController>();
+        GameObject popup = ipc.infoPopup = Panel("info_popup", hud, false);
+        ipc.nameText = Label("name", popup, "").gameObject;
+        ipc.class_text = Label("class", popup, "");
+        ipc.hpBar = Panel("hp_bar", popup);
+        ipc.hpBar.AddComponent<Scrollbar>();
+        ipc.hpBarText = Label("hp_text", popup, "").gameObject;
+        ipc.defectText = Label("defect", popup, "").gameObject;
+        ipc.speedText = Label("speed", popup, "");
+        ipc.turnrateText = Label("turn_rate", popup, "");
+        ipc.abils = new GameObject[7];
+        for (int i = 0; i < 7; i++)
+        {
+            ipc.abils[i] = Image("abil_" + i, popup);
+            ipc.abils[i].AddComponent<InfoPopupAbilHandler>();
+        }
+        ipc.gunsContainer = Panel("guns", popup);
+        return ipc;
+    }
+
+    // a value that names itself on hover (InfoPopupSimpleLabelHandler)
+    static void Hint(GameObject g, string label)
+    {
+        InfoPopupSimpleLabelHandler h = g.AddComponent<InfoPopupSimpleLabelHandler>();
+        h.Label = label;
+        Trigger(g, h.MouseEnter, h.MouseLeave);
+    }
+
+    static GameObject Image(string name, GameObject parent)
+    {
+        GameObject g = Panel(name, parent);
+        g.AddComponent<Image>();
+        return g;
+    }
+
+    static GameObject Btn(string name, GameObject parent, string text, UnityAction click)
+    {
+        GameObject g = Image(name, parent);
+        Button b = g.AddComponent<Button>();
+        if (click != null) b.onClick.AddListener(click);
+        Label("label", g, text);
+        return g;
+    }
+
+    static void Toggle(string name, GameObject parent, UnityAction<bool> changed)
+    {
+        Image(name, parent).AddComponent<Toggle>().onValueChanged.AddListener(changed);
+    }
+
+    static void Slider(string name, GameObject parent, UnityAction<float> changed)
+    {
+        Panel(name, parent).AddComponent<Slider>().onValueChanged.AddListener(changed);
+    }
+
+    static void Trigger(GameObject g, UnityAction enter, UnityAction exit)
+    {
+        EventTrigger trigger = g.AddComponent<EventTrigger>();
+        foreach (var (id, a) in new[] { (EventTriggerType.PointerEnter, enter), (EventTriggerType.PointerExit, exit) })
+        {
+            EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
+            e.callback.AddListener(d => a());
+            trigger.triggers.Add(e);
+        }
     }
 }

@@ -88,7 +88,8 @@ public static class HostCommands
                     break;
                 case "key":
                     {
-                        KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), Need(args, 1, "key KEYCODE")[0], true);
+                        string kn = Need(args, 1, "key KEYCODE")[0];   // a digit is its Alpha key ("2" = Alpha2)
+                        KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), kn.Length == 1 && char.IsDigit(kn[0]) ? "Alpha" + kn : kn, true);
                         Host.PressKey(k);
                         Host.Frame();
                         output.WriteLine("pressed " + k);
@@ -225,6 +226,7 @@ public static class HostCommands
             else if (t == typeof(long)) result[i] = long.Parse(s, CultureInfo.InvariantCulture);
             else if (t == typeof(float)) result[i] = float.Parse(s, CultureInfo.InvariantCulture);
             else if (t == typeof(double)) result[i] = double.Parse(s, CultureInfo.InvariantCulture);
+            else if (t == typeof(Vector2)) { string[] xy = s.Split(','); result[i] = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)); }
             else if (t == typeof(bool)) result[i] = bool.Parse(s);
             else if (t.IsEnum) result[i] = Enum.Parse(t, s, true);
             else if (t == typeof(GameObject)) result[i] = FindObject(s) ?? throw new ArgumentException("no active object named '" + s + "'");

@@ -292,9 +292,12 @@ public class EnemySpaceship : MonoBehaviour
                 {
                     g.SetActive(true);
                 }
+                States.currentSelected = gameObject;
+                States.currentSelectedTag = GameObjectTag.ENEMY_SPACESHIP;
                 States.infoPopupController.ShowPopup(this);
                 if (sel_unit != null)
                     sel_unit.Show();
+                if (States.inTutorial && States.tutorialStep == 7) TutorialController.getInstance().activateNextButtonStep7();
             }
         }
     }

@@ -99,33 +99,33 @@ public class ExpeditionMode
     {
         get
         {
-            // Base formula, e.g. FP 100 with an ad gives ceil(120) = 120, plus a bonus of 5 gives
+            // Base formula, e.g. FP 100 with an ad gives round(100 * 1.2f) = 120, plus a bonus of 5 gives
             // 125.
             if(ExpeditionStaticData.CurrentSetup == null)
             { 
-                return Mathf.CeilToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;
+                return Mathf.RoundToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;
             }
 
             if (ExpeditionStaticData.CurrentSetup.PerksCount == 0)
             {
-                return Mathf.CeilToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;
+                return Mathf.RoundToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;
             }
             else if (ExpeditionStaticData.CurrentSetup.PerksCount == 1 && ExpeditionStaticData.CurrentSetup.Perks[0] == ExpeditionStorage.PerksIDs.ALLY_FP_INCREASE)
             {
-                return Mathf.CeilToInt(Mathf.CeilToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) * ExpeditionStorage.ExpeditionPerksSettings.ALLY_FP_INCREASE_COEFF) + PlayerFpLimitBonus;
+                return Mathf.CeilToInt(Mathf.RoundToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) * ExpeditionStorage.ExpeditionPerksSettings.ALLY_FP_INCREASE_COEFF) + PlayerFpLimitBonus;
             }
             else if(ExpeditionStaticData.CurrentSetup.PerksCount == 2)
             {
                 if (ExpeditionStaticData.CurrentSetup.Perks[0] == ExpeditionStorage.PerksIDs.ALLY_FP_INCREASE ||
                     ExpeditionStaticData.CurrentSetup.Perks[1] == ExpeditionStorage.PerksIDs.ALLY_FP_INCREASE)
                 {
-                    return Mathf.CeilToInt(Mathf.CeilToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) * ExpeditionStorage.ExpeditionPerksSettings.ALLY_FP_INCREASE_COEFF) + PlayerFpLimitBonus;
+                    return Mathf.CeilToInt(Mathf.RoundToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) * ExpeditionStorage.ExpeditionPerksSettings.ALLY_FP_INCREASE_COEFF) + PlayerFpLimitBonus;
                 }
             }
 
             // Reached for any other perk mix, such as two perks without the ally perk or more than
             // two perks.
-            return Mathf.CeilToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;            
+            return Mathf.RoundToInt(AdWatched ? CurrentRank.FP * ADS_COEFF : CurrentRank.FP) + PlayerFpLimitBonus;            
         }
     }
 

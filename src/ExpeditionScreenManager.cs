@@ -89,7 +89,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
     {
         battle_index_before_ads = CurrentBattleNum;
         ExpeditionMode.Instance.AdWatched = true;
-        SwitchScreen(ExpeditionCurrentScreen.WARP_IN);
+        AD_Container.SetActive(false); RefreshWarpinData();
     }
 
     private void OnDestroy()

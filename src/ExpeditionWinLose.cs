@@ -116,7 +116,7 @@ public class ExpeditionWinLose : MonoBehaviour
 
 
 		if (totalCredits <= 0) //spend credits if costRepairs > credits earned
-			ExpeditionMode.Instance.SpendCredits(totalCredits);
+			ExpeditionMode.Instance.SpendCredits(-totalCredits);
 		else if (cr_reached_count == 0
 		         || (cr_reached_count == 1 && doubleCredits))
 		{

@@ -48,7 +48,7 @@ public class GunInfoController : MonoBehaviour, IPointerClickHandler {
 	void Update(){
 		// The flag stops repeated clicks from reopening the popup; any new touch then hides it,
 		// wherever it lands.
-		if (showed && Input.touches.Length > 0 && Input.touches [0].phase == TouchPhase.Began) {
+		if (showed && (Input.GetMouseButtonDown(0) || Input.touches.Length > 0 && Input.touches [0].phase == TouchPhase.Began)) {
 			showed = false;
 			AbilPopupManager.Instance.Hide ();
 		}

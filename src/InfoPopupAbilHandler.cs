@@ -20,7 +20,7 @@ public class InfoPopupAbilHandler : MonoBehaviour, IPointerClickHandler {
 	}
 	
 	void Update(){
-		if (showed && Input.touches.Length > 0 && Input.touches [0].phase == TouchPhase.Began) {
+		if (showed && (Input.GetMouseButtonDown(0) || Input.touches.Length > 0 && Input.touches [0].phase == TouchPhase.Began)) {
 			showed = false;
 			AbilPopupManager.Instance.Hide ();
 		}

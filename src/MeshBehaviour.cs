@@ -179,7 +179,7 @@ public class MeshBehaviour : MonoBehaviour {
                 }
                 else if (whereResult == ScreenLocation.BOTTOM_LEFT) //BOTTOM_LEFT
                 {
-                    arrowRotation.Set(0, 0, 235);
+                    arrowRotation.Set(0, 0, 225);
                     arrow.transform.localEulerAngles = arrowRotation;
                     arrowPosition.Set(-States.currentViewportW + Camera.main.transform.position.x, Camera.main.transform.position.y - States.currentViewportH, 8f);
                     arrow.transform.position = arrowPosition;

@@ -224,7 +224,7 @@ public class PostprocessEnabler : MonoBehaviour {
 				}
 			} 
 			else if (Input.GetKeyDown (KeyCode.Alpha4) || Input.GetKeyDown (KeyCode.Keypad4)) {
-				if (!States.WorldRunning || !States.prewarpInWork) {
+				if (!States.WorldRunning && !States.prewarpInWork) {
 					if (States.currentSelected != null) {
 						if (States.currentSelectedTag == GameObjectTag.FRIENDLY_SPACESHIP && States.currentSelected.GetComponent<FriendlySpaceship> ().canUseAbil ()) {
 							abils = States.currentSelected.GetComponent<FriendlySpaceship> ().getPlaneTemplate ().abilities.Count;
@@ -243,7 +243,7 @@ public class PostprocessEnabler : MonoBehaviour {
 				}
 			} 
 			else if (Input.GetKeyDown (KeyCode.Alpha5) || Input.GetKeyDown (KeyCode.Keypad5)) {
-				if (!States.WorldRunning || !States.prewarpInWork) {
+				if (!States.WorldRunning && !States.prewarpInWork) {
 					if (States.currentSelected != null) {
 						if (States.currentSelectedTag == GameObjectTag.FRIENDLY_SPACESHIP && States.currentSelected.GetComponent<FriendlySpaceship> ().canUseAbil ()) {
 							abils = States.currentSelected.GetComponent<FriendlySpaceship> ().getPlaneTemplate ().abilities.Count;
@@ -262,7 +262,7 @@ public class PostprocessEnabler : MonoBehaviour {
 				}
 			} 
 			else if (Input.GetKeyDown (KeyCode.Alpha6) || Input.GetKeyDown (KeyCode.Keypad6)) {
-				if (!States.WorldRunning || !States.prewarpInWork) {
+				if (!States.WorldRunning && !States.prewarpInWork) {
 					if (States.currentSelected != null) {
 						if (States.currentSelectedTag == GameObjectTag.FRIENDLY_SPACESHIP && States.currentSelected.GetComponent<FriendlySpaceship> ().canUseAbil ()) {
 							abils = States.currentSelected.GetComponent<FriendlySpaceship> ().getPlaneTemplate ().abilities.Count;
@@ -281,7 +281,7 @@ public class PostprocessEnabler : MonoBehaviour {
 				}
 			} 
 			else if (Input.GetKeyDown (KeyCode.Alpha7) || Input.GetKeyDown (KeyCode.Keypad7)) {
-				if (!States.WorldRunning || !States.prewarpInWork) {
+				if (!States.WorldRunning && !States.prewarpInWork) {
 					if (States.currentSelected != null) {
 						if (States.currentSelectedTag == GameObjectTag.FRIENDLY_SPACESHIP && States.currentSelected.GetComponent<FriendlySpaceship> ().canUseAbil ()) {
 							abils = States.currentSelected.GetComponent<FriendlySpaceship> ().getPlaneTemplate ().abilities.Count;

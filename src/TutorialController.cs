@@ -134,7 +134,8 @@ public class TutorialController : MonoBehaviour
         // before switchToStep2 runs a second later.
         StartCoroutine(WaitForSec(1, () =>
         {
-            switchToStep2();
+            if (States.tutorialStep == 2 && !step2Layer.activeSelf) // not when step 1's Next came first
+                switchToStep2();
         }));
 
         // stores for resetting after reparenting
@@ -416,8 +417,7 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Releases the finish-dialog lock. All controls become interactive again except zalp, which is
-    /// set non-interactive here as well.
+    /// Releases the finish-dialog lock. All controls become interactive again.
     /// </summary>
     public void closeFinishDialog()
     {
@@ -431,6 +431,6 @@ public class TutorialController : MonoBehaviour
         zoomOut.GetComponent<Button>().interactable = true;
         leftArrow.GetComponent<Button>().interactable = true;
         rightArrow.GetComponent<Button>().interactable = true;
-        zalp.GetComponent<Button>().interactable = false;
+        zalp.GetComponent<Button>().interactable = true;
     }
 }

@@ -49,6 +49,14 @@ public class TutorialControllerHelper : MonoBehaviour
         TutorialController.getInstance().closeStep10Layer();
     }
 
+    // the menu's Tutorial button: the tutorial battle (scene 3)
+    public void startTutorial()
+    {
+        ButtonSounder.PlayButtonSound();
+        GamePhaseController.showLoading();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(3);
+    }
+
     // below are yes no buttons callbacks
     public void finishTutorial()
     {

@@ -1,0 +1,183 @@
+/*
+ * Composition of scene "tutorial" (build index 3): the battle scene's camera and HUD (BattleHud), one friendly corvette
+ * against three enemy fighters with tutorial HP, and over them the tutorial: the opening dialog (Tutorial,
+ * TutorialCallbacks), the ten step layers with their Next buttons (TutorialControllerHelper), the finish dialog, the
+ * pointer arrows and the fade-in layer (TutorialStarter). TutorialController gets the ships' parts and the HUD buttons.
+ */
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Kino;
+using UnityStandardAssets.ImageEffects;
+
+public static class TutorialScene
+{
+    public static void Register()
+    {
+        Host.RegisterScene("tutorial", 3, Build);
+    }
+
+    static void Build()
+    {
+        Templates.getInstance();
+        GameStorage.getInstance();
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        Camera c = cam.AddComponent<Camera>();
+        c.orthographic = true;
+        c.orthographicSize = States.currentZoom;
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+        cam.AddComponent<Bloom>();
+        cam.AddComponent<ColorCorrectionCurves>();
+        cam.AddComponent<AnalogGlitch>();
+        GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+        BattleHud.Build(canvas, cam);
+
+        // the fleets: ships head along local -y; the ally heads right, the enemies face it
+        Quaternion rot = Quaternion.Euler(0f, 180f, 270f);
+        FriendlySpaceship ally = Object.Instantiate(Templates.getInstance().GetShipPrefab(0), new Vector3(-12f, 0f, 0f), rot).GetComponent<FriendlySpaceship>();
+        EnemySpaceship[] enemies = new EnemySpaceship[3];
+        for (int i = 0; i < 3; i++)
+        {
+            enemies[i] = Object.Instantiate(Templates.getInstance().GetShipPrefab(15), new Vector3(12f, 5f * (i - 1), 0f), rot * Quaternion.Euler(0f, 0f, 180f)).GetComponent<EnemySpaceship>();
+            enemies[i].TUTORIAL_FIGHTER_HP = true;
+        }
+        EnemySpaceship enemy = enemies[0];   // getEnemy(0): the first to start
+
+        GameObject root = UI("tutorial", canvas);
+        TutorialController tc = root.AddComponent<TutorialController>();
+        Tutorial tut = root.AddComponent<Tutorial>();
+        TutorialCallbacks cb = root.AddComponent<TutorialCallbacks>();
+        TutorialControllerHelper h = root.AddComponent<TutorialControllerHelper>();
+        tc.canvas = canvas;
+
+        // the parts the steps highlight: the ally's mesh, path line, attack icon and its ability icon, the enemy's mesh
+        tc.allyShip = ally.gameObject;
+        ally.gameObject.AddComponent<LineRenderer>();
+        tc.allyShipMesh = ally.shipMesh;
+        tc.allyAttackIcon = ally.attackIcon;
+        ally.attackIcon.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("gui/attack_icon");
+        tc.allyAbil = World("abil_icon", ally.attackIcon, Templates.AbilitiesIcons.getIcon(Abilities.AbilityType.homingMissle, false));
+        tc.allyAbil.transform.localPosition = new Vector3(1f, 0f, 0f);
+        tc.enemyShipMesh = enemy.shipMesh;
+        tc.allyAttackIconArrow = Arrow(World("attack_icon_arrow", ally.attackIcon, null));
+        tc.allyAbilIconArrow = Arrow(World("abil_icon_arrow", tc.allyAbil, null));
+        tc.allyMeshArrow = Arrow(World("ally_mesh_arrow", ally.gameObject, null));
+        tc.enemyMeshArrow = Arrow(World("enemy_mesh_arrow", enemy.gameObject, null));
+
+        // the HUD's buttons (BattleHud's where it has them, else added to its main panel)
+        tc.playButton = HudButton(canvas, "turnBut", "Turn (Space)", null);
+        tc.zalp = HudButton(canvas, "zalpBut", "Salvo (T)", null);
+        tc.pauseButton = HudButton(canvas, "pauseBut", "Pause", null);
+        tc.zoomIn = HudButton(canvas, "zoomInBut", "Zoom in", null);
+        tc.zoomOut = HudButton(canvas, "zoomOutBut", "Zoom out", null);
+        tc.leftArrow = HudButton(canvas, "leftArrowBut", "<", () => States.nextToFocus = GameStorage.getInstance().getPrevFriendlyToFocus());
+        tc.rightArrow = HudButton(canvas, "rightArrowBut", ">", () => States.nextToFocus = GameStorage.getInstance().getNextFriendlyToFocus());
+
+        // the step layers (one parent: TutorialController rewrites their texts) and the arrows at the HUD
+        GameObject steps = UI("steps", root);
+        tc.step1Layer = Layer(steps, 1, "Welcome, commander. This battle teaches you the basics.");
+        Btn("next", tc.step1Layer, "Next", h.finishStep1);
+        tc.step2Layer = Layer(steps, 2, "This is your ship. Drag its attack icon to plan where it flies this turn.");
+        tc.step2LayerNextBut = Btn("next", tc.step2Layer, "Next", h.finishStep2, false);
+        tc.step3Layer = Layer(steps, 3, "A ship turns and flies only so far in a turn; the icon stays in reach. Drag it again.");
+        tc.step4Layer = Layer(steps, 4, "Click an ability icon to use the ability this turn.");
+        tc.step4LayerNextBut = Btn("next", tc.step4Layer, "Next", h.finishStep4, false);
+        tc.step5Layer = Layer(steps, 5, "Click End Turn button or press Space to execute turn.");
+        tc.step6Layer = Layer(steps, 6, "Click your ship to see its info.");
+        tc.step6LayerNextBut = Btn("next", tc.step6Layer, "Next", h.finishStep6, false);
+        tc.step7Layer = Layer(steps, 7, "Click an enemy ship to see its info and gun arcs.");
+        tc.step7LayerNextBut = Btn("next", tc.step7Layer, "Next", h.finishStep7, false);
+        tc.step8Layer = Layer(steps, 8, "The forward buttons plan a straight flight at full or least range.");
+        Btn("next", tc.step8Layer, "Next", h.finishStep8);
+        tc.step9Layer = Layer(steps, 9, "Salvo launches every ready missile at once. Click an arrow to switch to another ship.");
+        tc.step9LayerNextBut = Btn("next", tc.step9Layer, "Next", h.finishStep9, false);
+        tc.step10Layer = Layer(steps, 10, "That is all. Now win the battle!");
+        Btn("next", tc.step10Layer, "Next", h.finishStep10).GetComponent<Button>().onClick.AddListener(tc.openFinishDialog);
+        tc.runButArrow = Arrow(Image("run_but_arrow", root));
+        tc.switchButArrow = Arrow(Image("switch_but_arrow", root));
+        tc.zalpArrow = Arrow(Image("zalp_arrow", root));
+        tc.trajectoryArrow = Arrow(Image("trajectory_arrow", root));
+
+        // the dialogs: OK starts step 1 (and shows its layer), Skip leaves the battle to the player
+        GameObject dialog = tut.tutorialDialog = UI("tutorialDialog", root, false);
+        Label("text", dialog, "Welcome to the tutorial battle. Learn how to command your fleet?");
+        Btn("ok", dialog, "OK", cb.tutorialOkFunc).GetComponent<Button>().onClick.AddListener(() => tc.step1Layer.SetActive(true));
+        Btn("skip", dialog, "Skip", cb.tutorialSkipFunc);
+        GameObject finish = tc.finishDialog = UI("finishDialog", root, false);
+        Label("text", finish, "Tutorial complete. Return to the menu?");
+        Btn("yes", finish, "Yes", h.finishTutorial);
+        Btn("no", finish, "No", tc.closeFinishDialog);
+
+        GameObject fade = Image("fadeLayer", root);
+        fade.GetComponent<Image>().color = Color.black;
+        root.AddComponent<TutorialStarter>().fadeLayer = fade;
+    }
+
+    // a HUD button found by name under the canvas, or added to the HUD's main panel
+    static GameObject HudButton(GameObject canvas, string name, string text, UnityAction click)
+    {
+        foreach (Button b in canvas.GetComponentsInChildren<Button>(true))
+            if (b.gameObject.name == name)
+                return b.gameObject;
+        foreach (Transform t in canvas.GetComponentsInChildren<Transform>(true))
+            if (t.gameObject.name == "mainPanel")
+                return Btn(name, t.gameObject, text, click);
+        return Btn(name, canvas, text, click);
+    }
+
+    static GameObject Layer(GameObject parent, int n, string text)
+    {
+        GameObject layer = UI("step" + n + "Layer", parent, false);
+        Label("text", layer, text);
+        return layer;
+    }
+
+    static GameObject Arrow(GameObject g)
+    {
+        if (g.GetComponent<Image>() != null)
+            g.AddComponent<ArrowTutorialAnimate>();
+        else
+            g.AddComponent<ArrowTutorialAnimateSprite>();
+        g.SetActive(false);
+        return g;
+    }
+
+    static GameObject World(string name, GameObject parent, Sprite sprite)
+    {
+        GameObject g = new GameObject(name);
+        g.transform.SetParent(parent.transform, false);
+        g.AddComponent<SpriteRenderer>().sprite = sprite ?? Resources.Load<Sprite>("gui/tutorial_arrow");
+        return g;
+    }
+
+    static GameObject UI(string name, GameObject parent, bool active = true)
+    {
+        GameObject g = new GameObject(name, typeof(RectTransform));
+        g.transform.SetParent(parent.transform, false);
+        g.SetActive(active);
+        return g;
+    }
+
+    static void Label(string name, GameObject parent, string text)
+    {
+        UI(name, parent).AddComponent<Text>().text = text;
+    }
+
+    static GameObject Image(string name, GameObject parent)
+    {
+        GameObject g = UI(name, parent);
+        g.AddComponent<Image>().sprite = Resources.Load<Sprite>("gui/tutorial_arrow");
+        return g;
+    }
+
+    static GameObject Btn(string name, GameObject parent, string text, UnityAction click, bool active = true)
+    {
+        GameObject g = Image(name, parent);
+        Button b = g.AddComponent<Button>();
+        if (click != null) b.onClick.AddListener(click);
+        Label("label", g, text);
+        g.SetActive(active);
+        return g;
+    }
+}

@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The tutorial battle as the menu opens it: the dialog, the ten steps with the game-side triggers, finish and Skip.
+[Collection("game")]
+public class TutorialTests
+{
+	static void Click(string name)
+	{
+		Host.SceneRoots.SelectMany(r => r.GetComponentsInChildren<Button>(true)).First(b => b.name == name && b.gameObject.activeInHierarchy).onClick.Invoke();
+		Host.Frame();
+	}
+
+	static TutorialController Open()
+	{
+		TestHost.Fresh();
+		TestHost.Load("gui");
+		Click("tutorialBut");
+		Host.Frames(2);
+		Assert.Equal("tutorial", Host.CurrentScene);
+		Assert.True(States.inTutorial);
+		Host.Wait(2.5f);
+		Assert.False(TestHost.Find<Tutorial>().tutorialDialog.activeSelf);
+		Host.Wait(0.6f);
+		Assert.True(TestHost.Find<Tutorial>().tutorialDialog.activeSelf);
+		return TutorialController.getInstance();
+	}
+
+	[Fact]
+	public void TheTenStepsLeadToTheMenu()
+	{
+		TutorialController tc = Open();
+		FriendlySpaceship ally = GameStorage.getInstance().getFriendly(0);
+		Click("ok");
+		Click("next");                                         // step 1's Next, before the 1 s auto-advance
+		Host.Wait(1.1f);
+		Assert.Equal(2, States.tutorialStep);
+		ally.setTrajectory(new Vector2(-5, 3));                // the attack icon dragged
+		Click("next");
+		Assert.Equal(3, States.tutorialStep);
+		Assert.Equal(0, tc.allyShipMesh.GetComponent<Renderer>().sortingOrder);
+		ally.setTrajectory(new Vector2(-4, -2));
+		Assert.Equal(4, States.tutorialStep);
+		ally.onAbilitySwitched(2);
+		Assert.Equal(214, States.tutorialStep);
+		Click("next");
+		Assert.Equal(5, States.tutorialStep);
+		Click("turnBut");
+		Assert.False(tc.step5Layer.activeSelf);
+		Host.Wait(3.1f);
+		Assert.Equal(6, States.tutorialStep);
+		ally.onSelected();
+		Click("next");
+		GameStorage.getInstance().getEnemy(0).onSelected();
+		Click("next");
+		Assert.Equal(8, States.tutorialStep);
+		Click("next");
+		Click("rightArrowBut");
+		Click("next");
+		Assert.Equal(10, States.tutorialStep);
+		Click("next");
+		Assert.True(tc.finishDialog.activeSelf);
+		Click("no");                                           // play on: every control works again
+		Assert.True(tc.zalp.GetComponent<Button>().interactable);
+		tc.openFinishDialog();
+		Click("yes");
+		Host.Frames(2);
+		Assert.Equal("gui", Host.CurrentScene);
+		Assert.Equal(1, CloudSavedGames.getInstance().GetInt("tutorialComplete", 0));
+		Assert.False(States.inTutorial);
+	}
+
+	[Fact]
+	public void SkipLeavesTheBattleToThePlayer()
+	{
+		Open();
+		Click("skip");
+		Assert.False(TestHost.Find<Tutorial>().tutorialDialog.activeSelf);
+		Assert.False(States.inPauseMenu);
+		Host.PressKey(KeyCode.Space);
+		Host.Frame();
+		Assert.True(States.WorldRunning);
+		Host.Wait(3.1f);
+		Assert.Equal(0, States.tutorialStep);
+	}
+}
