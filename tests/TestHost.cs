@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -26,29 +28,32 @@ public static class TestHost
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
 		PlayerPrefs.DeleteAll();
 		Host.Reset();
-		// the game's singletons start again, as they do in a new process
-		foreach (Type t in typeof(States).Assembly.GetTypes())
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral)
-					f.SetValue(null, null);
-		foreach (FieldInfo f in typeof(States).GetFields(BindingFlags.Static | BindingFlags.Public))
-			f.SetValue(null, f.GetValue(null) is System.Collections.IList l && !(l is Array) ? Activator.CreateInstance(f.FieldType) : Default(f));
+		// the game's static state starts again, as in a new process
+		if (initial == null)
+		{
+			initial = new List<(FieldInfo, object)>();
+			foreach (Type t in typeof(States).Assembly.GetTypes())
+			{
+				if (t.IsGenericTypeDefinition || t.Name.Contains("<")) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						initial.Add((f, Copy(f.GetValue(null))));
+			}
+		}
+		foreach ((FieldInfo f, object v) in initial)
+			f.SetValue(null, Copy(v));
 	}
 
-	static object Default(FieldInfo f)
+	static List<(FieldInfo, object)> initial;
+
+	static object Copy(object v)
 	{
-		switch (f.Name)
-		{
-			case "mainMenuGuiEnabled": case "gamePhaseGuiEnabled": return true;
-			case "selectedLevel": return -1;
-			case "scrollValues": return new float[8];
-			case "currentZoom": return 10f;
-			case "oneVec1": return new Vector2(0, 1);
-			case "currentViewportW": return 17.8f;
-			case "currentViewportH": return 10f;
-			case "audioSurvivour": return new AudioSurvivour();
-		}
-		return f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null;
+		if (v is Array a) return a.Clone();
+		if (!(v is System.Collections.IList l)) return v;
+		System.Collections.IList c = (System.Collections.IList)Activator.CreateInstance(v.GetType());
+		foreach (object o in l) c.Add(o);
+		return c;
 	}
 
 	// Loads a scene as the game does and runs a few frames so that Start has run everywhere.
