@@ -19,7 +19,7 @@ public static class BattleHud
         if (camera.GetComponent<ColorCorrectionCurves>() == null) camera.AddComponent<ColorCorrectionCurves>();
         if (camera.GetComponent<Bloom>() == null) camera.AddComponent<Bloom>();
         if (camera.GetComponent<AnalogGlitch>() == null) camera.AddComponent<AnalogGlitch>();
-        camera.AddComponent<CameraController>();
+        CameraController cc = camera.AddComponent<CameraController>();
         InterferenceWave iw = new GameObject("interferenceWave").AddComponent<InterferenceWave>();
         iw.wave = new GameObject("wave");
         iw.wave.transform.SetParent(iw.transform);
@@ -31,17 +31,18 @@ public static class BattleHud
 
         // the HUD: mainPanel's child 10 is the manual missile button, with the GameGuiBehaviour that
         // PostprocessEnabler looks up (helpPanel stays null: no help pages in battle)
+        PostprocessEnabler pe = new GameObject("PostprocessEnabler").AddComponent<PostprocessEnabler>();
         GameObject main = Panel("mainPanel", hud);
         Btn("turnBut", main, "Turn (Space)", () => GameStorage.getInstance().launchStep());
+        Btn("leftArrowBut", main, "< (Q)", cc.FocusPrev);
+        Btn("rightArrowBut", main, "> (E)", cc.FocusNext);
         Btn("zalpBut", main, "Salvo (T)", () => GameStorage.getInstance().setRocketsAndThorpeds());
         GameObject forward = Btn("forwardBut", main, "Forward (F)", null);
         GameObject forwardMin = Btn("forwardMinBut", main, "Forward, min (B)", null);
+        Btn("zoomInBut", main, "+", cc.ZoomIn);
+        Btn("zoomOutBut", main, "-", cc.ZoomOut);
         Btn("settingsBut", main, "Settings (O)", () => { main.SetActive(false); SettingsController.Show(false); });
-        Label("keysFocus", main, "Q/E: previous/next ship");
-        Label("keysAbils", main, "1-7: abilities of the selected ship");
-        Label("keysView", main, "WASD: move the view, wheel: zoom");
-        Label("keysMissle", main, "M: manual missile");
-        Label("keysPause", main, "Esc: pause");
+        Btn("pauseBut", main, "Pause (Esc)", pe.enablePauseMenu);
         GameObject missle = Btn("missleManualBut", main, "Manual missile (M)", null);
         GameGuiBehaviour ggb = missle.AddComponent<GameGuiBehaviour>();
         missle.AddComponent<MissleManualButton>();
@@ -57,7 +58,6 @@ public static class BattleHud
         Hint(ipc.turnrateText.gameObject, "Turn rate");
 
         // the pause panel (Esc) and the settings panel (O)
-        PostprocessEnabler pe = new GameObject("PostprocessEnabler").AddComponent<PostprocessEnabler>();
         pe.myCam = camera;
         pe.allToggle = canvas;
         pe.mainPanel = main;

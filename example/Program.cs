@@ -270,6 +270,12 @@ public static class HostCommands
         if (slider != null) sb.Append("  [slider ").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
         InputField input = go.GetComponent<InputField>();
         if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
+        EnemySpaceship enemy = go.GetComponent<EnemySpaceship>();
+        FriendlySpaceship friendly = go.GetComponent<FriendlySpaceship>();
+        if (enemy != null || friendly != null)
+            sb.Append("  [ship at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
+              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", hp ")
+              .Append(enemy != null ? enemy.getHP() : friendly.getHP()).Append(']');
         output.WriteLine(sb.ToString());
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf) ShowTree(child.gameObject, depth + 1, output);

@@ -2,9 +2,9 @@ using System.Collections;
 using System.Globalization;
 using UnityEngine;
 
-// The battle camera: pans by States.cameraHorizontalMove/VerticalMove (WASD), zooms by the mouse wheel, moves to
-// States.nextToFocus, and keeps the view's size in States (currentZoom, currentViewportW/H) for the arrows, the
-// pictograms and the interference wave, which it tells of a zoom change.
+// The battle camera: pans by States.cameraHorizontalMove/VerticalMove (WASD), zooms by the mouse wheel or the HUD's
+// buttons, moves to States.nextToFocus, and keeps the view's size in States (currentZoom, currentViewportW/H) for the
+// arrows, the pictograms and the interference wave, which it tells of a zoom change.
 public class CameraController : MonoBehaviour
 {
 	public float minZoom = 5f;
@@ -59,6 +59,12 @@ public class CameraController : MonoBehaviour
 		States.cameraVerticalMove = 0;
 		transform.position = pos;
 	}
+
+	// the HUD's zoom and previous/next ship buttons
+	public void ZoomIn() { SetZoom(cam.orthographicSize / 1.5f); }
+	public void ZoomOut() { SetZoom(cam.orthographicSize * 1.5f); }
+	public void FocusPrev() { States.nextToFocus = GameStorage.getInstance().getPrevFriendlyToFocus(); }
+	public void FocusNext() { States.nextToFocus = GameStorage.getInstance().getNextFriendlyToFocus(); }
 
 	// a new orthographic size: the view's extents, the arrows' scale, and the wave and the ships told
 	void SetZoom(float size)

@@ -91,7 +91,7 @@ public class PostprocessEnabler : MonoBehaviour {
 	public void switchGlitch(bool f){
 		glitch.enabled = f;
 	}
-	private void enablePauseMenu(){
+	public void enablePauseMenu(){
 
 		if (States.gamePhaseGuiEnabled) {
 			ButtonSounder.PlayButtonSound ();
