@@ -65,14 +65,14 @@ public static class TutorialScene
         tc.allyMeshArrow = Arrow(World("ally_mesh_arrow", ally.gameObject, null));
         tc.enemyMeshArrow = Arrow(World("enemy_mesh_arrow", enemy.gameObject, null));
 
-        // the HUD's buttons (BattleHud's where it has them, else added to its main panel)
-        tc.playButton = HudButton(canvas, "turnBut", "Turn (Space)", null);
-        tc.zalp = HudButton(canvas, "zalpBut", "Salvo (T)", null);
-        tc.pauseButton = HudButton(canvas, "pauseBut", "Pause", null);
-        tc.zoomIn = HudButton(canvas, "zoomInBut", "Zoom in", null);
-        tc.zoomOut = HudButton(canvas, "zoomOutBut", "Zoom out", null);
-        tc.leftArrow = HudButton(canvas, "leftArrowBut", "<", () => States.nextToFocus = GameStorage.getInstance().getPrevFriendlyToFocus());
-        tc.rightArrow = HudButton(canvas, "rightArrowBut", ">", () => States.nextToFocus = GameStorage.getInstance().getNextFriendlyToFocus());
+        // the HUD's buttons
+        tc.playButton = HudButton(canvas, "turnBut");
+        tc.zalp = HudButton(canvas, "zalpBut");
+        tc.pauseButton = HudButton(canvas, "pauseBut");
+        tc.zoomIn = HudButton(canvas, "zoomInBut");
+        tc.zoomOut = HudButton(canvas, "zoomOutBut");
+        tc.leftArrow = HudButton(canvas, "leftArrowBut");
+        tc.rightArrow = HudButton(canvas, "rightArrowBut");
 
         // the step layers (one parent: TutorialController rewrites their texts) and the arrows at the HUD
         GameObject steps = UI("steps", root);
@@ -114,16 +114,12 @@ public static class TutorialScene
         root.AddComponent<TutorialStarter>().fadeLayer = fade;
     }
 
-    // a HUD button found by name under the canvas, or added to the HUD's main panel
-    static GameObject HudButton(GameObject canvas, string name, string text, UnityAction click)
+    static GameObject HudButton(GameObject canvas, string name)
     {
         foreach (Button b in canvas.GetComponentsInChildren<Button>(true))
             if (b.gameObject.name == name)
                 return b.gameObject;
-        foreach (Transform t in canvas.GetComponentsInChildren<Transform>(true))
-            if (t.gameObject.name == "mainPanel")
-                return Btn(name, t.gameObject, text, click);
-        return Btn(name, canvas, text, click);
+        return null;
     }
 
     static GameObject Layer(GameObject parent, int n, string text)

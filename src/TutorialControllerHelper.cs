@@ -2,7 +2,7 @@
  * Step callbacks that forward to the TutorialController singleton. Each finishStepN advances to
  * the following step, and finishStep10 only closes the last layer. finishTutorial ends the
  * tutorial: it records completion in cloud saves, chooses where to return from the battle mode,
- * releases the finish dialog's locks and loads scene 0.
+ * releases the finish dialog's locks and loads scene 0. startTutorial (the menu's button) loads scene 3.
  */
 using UnityEngine;
 
