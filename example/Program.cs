@@ -106,6 +106,17 @@ public static class HostCommands
                         output.WriteLine("collision sent to " + target.name + " from " + other.name);
                         break;
                     }
+                case "click":
+                    {
+                        string name = string.Join(" ", Need(args, 1, "click OBJECT"));
+                        GameObject go = FindObject(name);
+                        if (go == null) throw new ArgumentException("no active object named '" + name + "'");
+                        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition };
+                        foreach (IPointerClickHandler h in go.GetComponents<Component>().OfType<IPointerClickHandler>()) h.OnPointerClick(click);
+                        Host.Frame();
+                        output.WriteLine("clicked " + name);
+                        break;
+                    }
                 case "show":
                     Show(args.Count > 0 ? string.Join(" ", args) : null, output);
                     break;
@@ -114,7 +125,7 @@ public static class HostCommands
                     output.WriteLine("bye");
                     return false;
                 default:
-                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, key, collide, show, quit)");
+                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, click, key, collide, show, quit)");
                     break;
             }
         }
