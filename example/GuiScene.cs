@@ -50,7 +50,6 @@ public static class GuiScene
         Btn("achievementsBut", main, "Achievements", mmc.ShowAchieveMenu);
         Btn("leaderboardBut", main, "Leaderboard", mmc.ShowLeaderboardMenu);
         Btn("exitBut", main, "Exit", mmc.GoToExit);
-        Btn("tutorialBut", main, "Tutorial", canvas.AddComponent<TutorialControllerHelper>().startTutorial);
         GameObject grim = Label("grimReaper", main, "").gameObject;
         grim.AddComponent<GrimReaperCounter>().text = grim;
         canvas.AddComponent<FPSCounter>().textForFps = Label("fps", canvas, "").gameObject;

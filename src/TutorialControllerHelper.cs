@@ -2,7 +2,7 @@
  * Step callbacks that forward to the TutorialController singleton. Each finishStepN advances to
  * the following step, and finishStep10 only closes the last layer. finishTutorial ends the
  * tutorial: it records completion in cloud saves, chooses where to return from the battle mode,
- * releases the finish dialog's locks and loads scene 0. startTutorial (the menu's button) loads scene 3.
+ * releases the finish dialog's locks and loads scene 0.
  */
 using UnityEngine;
 
@@ -47,14 +47,6 @@ public class TutorialControllerHelper : MonoBehaviour
     public void finishStep10()
     {
         TutorialController.getInstance().closeStep10Layer();
-    }
-
-    // the menu's Tutorial button: the tutorial battle (scene 3)
-    public void startTutorial()
-    {
-        ButtonSounder.PlayButtonSound();
-        GamePhaseController.showLoading();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(3);
     }
 
     // below are yes no buttons callbacks

@@ -43,6 +43,7 @@ public static class TestHost
 		}
 		foreach ((FieldInfo f, object v) in initial)
 			f.SetValue(null, Copy(v));
+		CloudSavedGames.getInstance().SetInt("tutorialComplete", 1);   // a player who has done the tutorial (TutorialTests set 0)
 	}
 
 	static List<(FieldInfo, object)> initial;

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The tutorial battle as the menu opens it: the dialog, the ten steps with the game-side triggers, finish and Skip.
+// The tutorial battle as a fresh player's first battle start opens it: the dialog, the ten steps with the game-side
+// triggers, finish and Skip, and the way back to the campaign or the skirmish lobby.
 [Collection("game")]
 public class TutorialTests
 {
@@ -13,11 +14,30 @@ public class TutorialTests
 		Host.Frame();
 	}
 
-	static TutorialController Open()
+	static TutorialController Open(bool campaign)
 	{
 		TestHost.Fresh();
+		CloudSavedGames.getInstance().SetInt("tutorialComplete", 0);
 		TestHost.Load("gui");
-		Click("tutorialBut");
+		MainMenuController mmc = TestHost.Find<MainMenuController>();
+		if (campaign)
+		{
+			mmc.GoToCampaignsFromMain();
+			Host.Wait(1f);
+			MainMenuStarter.getInstance().selectLevel(0);
+			TestHost.Find<HelpMenuController>().loadLevel();
+			Host.Frame();
+			FleetManager.Instance.AddShip(0);
+			FleetManager.Instance.StartButClick();
+		}
+		else
+		{
+			mmc.GoToSkirmishFromMain();
+			Host.Wait(1f);
+			mmc.GoToBattleFromSkirmish();
+		}
+		for (int i = 0; i < 300 && Host.CurrentScene != "tutorial"; i++)
+			Host.Frame();
 		Host.Frames(2);
 		Assert.Equal("tutorial", Host.CurrentScene);
 		Assert.True(States.inTutorial);
@@ -31,7 +51,7 @@ public class TutorialTests
 	[Fact]
 	public void TheTenStepsLeadToTheMenu()
 	{
-		TutorialController tc = Open();
+		TutorialController tc = Open(true);
 		FriendlySpaceship ally = GameStorage.getInstance().getFriendly(0);
 		Click("ok");
 		Click("next");                                         // step 1's Next, before the 1 s auto-advance
@@ -70,12 +90,13 @@ public class TutorialTests
 		Assert.Equal("gui", Host.CurrentScene);
 		Assert.Equal(1, CloudSavedGames.getInstance().GetInt("tutorialComplete", 0));
 		Assert.False(States.inTutorial);
+		Assert.True(MainMenuStarter.getInstance().missionsMenu.activeInHierarchy);   // back to the mission's campaign
 	}
 
 	[Fact]
 	public void SkipLeavesTheBattleToThePlayer()
 	{
-		Open();
+		Open(false);
 		Click("skip");
 		Assert.False(TestHost.Find<Tutorial>().tutorialDialog.activeSelf);
 		Assert.False(States.inPauseMenu);
@@ -84,5 +105,9 @@ public class TutorialTests
 		Assert.True(States.WorldRunning);
 		Host.Wait(3.1f);
 		Assert.Equal(0, States.tutorialStep);
+		TutorialController.getInstance().openFinishDialog();
+		Click("yes");
+		Host.Frames(2);
+		Assert.True(SkirmishController.instance.skirmishPanel.activeInHierarchy);   // back to the skirmish lobby
 	}
 }
