@@ -3,7 +3,7 @@
  * (icon, name, reward text and the OK button that calls OK_Reward), hidden until a reward arrives.
  */
 using UnityEngine;
-using UnityEngine.UI;
+using static SceneParts;
 
 public static class AchievementsPopup
 {
@@ -11,23 +11,10 @@ public static class AchievementsPopup
     {
         AchievementsRewardSystem ars = canvas.AddComponent<AchievementsRewardSystem>();
         ars.achievePanel = Panel("achievePanel", canvas);
-        ars.achieveIcon = Panel("icon", ars.achievePanel);
-        ars.achieveIcon.AddComponent<Image>();
-        ars.achieveName = Panel("name", ars.achievePanel);
-        ars.achieveName.AddComponent<Text>();
-        ars.achieveReward = Panel("reward", ars.achievePanel);
-        ars.achieveReward.AddComponent<Text>();
-        GameObject ok = Panel("ok", ars.achievePanel);
-        ok.AddComponent<Image>();
-        ok.AddComponent<Button>().onClick.AddListener(ars.OK_Reward);
-        Panel("label", ok).AddComponent<Text>().text = "OK";
+        ars.achieveIcon = Image("icon", ars.achievePanel);
+        ars.achieveName = Label("name", ars.achievePanel).gameObject;
+        ars.achieveReward = Label("reward", ars.achievePanel).gameObject;
+        Btn("ok", ars.achievePanel, "OK", ars.OK_Reward);
         ars.achievePanel.SetActive(false);
-    }
-
-    static GameObject Panel(string name, GameObject parent)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        return g;
     }
 }

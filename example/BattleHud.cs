@@ -6,11 +6,10 @@
  * interference wave sweeps the view.
  */
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Kino;
+using static SceneParts;
 
 public static class BattleHud
 {
@@ -49,8 +48,8 @@ public static class BattleHud
         forward.GetComponent<Button>().onClick.AddListener(ggb.ForwardTrajectoryCallback);
         forwardMin.GetComponent<Button>().onClick.AddListener(ggb.ForwardTrajectoryMinCallback);
 
-        // the info popup of the selected ship (the scene's own, if it built one), with its hover hints
-        InfoPopupController ipc = canvas.GetComponentInChildren<InfoPopupController>(true) ?? InfoPopup(canvas, hud);
+        // the info popup of the selected ship, with its hover hints
+        InfoPopupController ipc = InfoPopup(canvas, hud);
         ipc.infoPopup.AddComponent<InfoPopupPanelHandler>();
         InfoPopupNameHandler nh = ipc.nameText.AddComponent<InfoPopupNameHandler>();
         Trigger(ipc.nameText, nh.MouseEnter, nh.MouseLeave);
@@ -93,21 +92,6 @@ public static class BattleHud
         apm.desc = Label("desc", apm.popup, "");
     }
 
-    static GameObject Panel(string name, GameObject parent, bool active = true)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        g.SetActive(active);
-        return g;
-    }
-
-    static Text Label(string name, GameObject parent, string text)
-    {
-        Text t = Panel(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
     static InfoPopupController InfoPopup(GameObject canvas, GameObject hud)
     {
         InfoPopupController ipc = canvas.AddComponent<InfoPopupController>();
@@ -136,42 +120,5 @@ public static class BattleHud
         InfoPopupSimpleLabelHandler h = g.AddComponent<InfoPopupSimpleLabelHandler>();
         h.Label = label;
         Trigger(g, h.MouseEnter, h.MouseLeave);
-    }
-
-    static GameObject Image(string name, GameObject parent)
-    {
-        GameObject g = Panel(name, parent);
-        g.AddComponent<Image>();
-        return g;
-    }
-
-    static GameObject Btn(string name, GameObject parent, string text, UnityAction click)
-    {
-        GameObject g = Image(name, parent);
-        Button b = g.AddComponent<Button>();
-        if (click != null) b.onClick.AddListener(click);
-        Label("label", g, text);
-        return g;
-    }
-
-    static void Toggle(string name, GameObject parent, UnityAction<bool> changed)
-    {
-        Image(name, parent).AddComponent<Toggle>().onValueChanged.AddListener(changed);
-    }
-
-    static void Slider(string name, GameObject parent, UnityAction<float> changed)
-    {
-        Panel(name, parent).AddComponent<Slider>().onValueChanged.AddListener(changed);
-    }
-
-    static void Trigger(GameObject g, UnityAction enter, UnityAction exit)
-    {
-        EventTrigger trigger = g.AddComponent<EventTrigger>();
-        foreach (var (id, a) in new[] { (EventTriggerType.PointerEnter, enter), (EventTriggerType.PointerExit, exit) })
-        {
-            EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
-            e.callback.AddListener(d => a());
-            trigger.triggers.Add(e);
-        }
     }
 }

@@ -4,8 +4,8 @@
  * shows the results window when GameStorage ends the battle.
  */
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
+using static SceneParts;
 
 public static class ExpeditionScene
 {
@@ -17,12 +17,7 @@ public static class ExpeditionScene
     static void Build()
     {
         Templates.getInstance();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        Camera c = cam.AddComponent<Camera>();
-        c.orthographic = true;
-        c.orthographicSize = 10f;
-        cam.transform.position = new Vector3(0f, 0f, -10f);
+        GameObject cam = Camera(10f);
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
         BattleHud.Build(canvas, cam);
 
@@ -45,39 +40,39 @@ public static class ExpeditionScene
 
         // the results window: battle results, new rank, and the ad offer
         ExpeditionWinLose w = canvas.AddComponent<ExpeditionWinLose>();
-        w.Panel = UI("results_panel", canvas);
-        w.StageText = Txt("stage", w.Panel);
-        w.BattleResultsBlock = UI("battle_results", w.Panel);
+        w.Panel = Panel("results_panel", canvas);
+        w.StageText = Label("stage", w.Panel);
+        w.BattleResultsBlock = Panel("battle_results", w.Panel);
         GameObject r = w.BattleResultsBlock;
-        w.ExpLabel = Txt("exp_label", r, "Experience").gameObject;
-        w.ExpDestroyed = Txt("exp_destroyed", r);
-        w.ExpSmallerBonus = Txt("exp_smaller_fleet", r);
-        w.ExpBattleBonus = Txt("exp_battle_bonus", r);
-        w.ExpTotal = Txt("exp_total", r);
-        Txt("cr_label", r, "Credits");
-        w.CrDestroyed = Txt("cr_destroyed", r);
-        w.CrShipRepair = Txt("cr_repair", r);
-        w.CrBattleBonus = Txt("cr_battle_bonus", r);
-        w.CrTotal = Txt("cr_total", r);
-        w.ExpBar = UI("exp_bar", r);
+        w.ExpLabel = Label("exp_label", r, "Experience").gameObject;
+        w.ExpDestroyed = Label("exp_destroyed", r);
+        w.ExpSmallerBonus = Label("exp_smaller_fleet", r);
+        w.ExpBattleBonus = Label("exp_battle_bonus", r);
+        w.ExpTotal = Label("exp_total", r);
+        Label("cr_label", r, "Credits");
+        w.CrDestroyed = Label("cr_destroyed", r);
+        w.CrShipRepair = Label("cr_repair", r);
+        w.CrBattleBonus = Label("cr_battle_bonus", r);
+        w.CrTotal = Label("cr_total", r);
+        w.ExpBar = Panel("exp_bar", r);
         w.XpBar = w.ExpBar.AddComponent<Scrollbar>();
-        w.XpEarnedBar = UI("earned", w.ExpBar).AddComponent<Scrollbar>();
-        w.XpBarText = Txt("xp", w.ExpBar);
-        w.AdsContainer = UI("ads", r);
-        w.AdsText = Txt("text", w.AdsContainer);
+        w.XpEarnedBar = Panel("earned", w.ExpBar).AddComponent<Scrollbar>();
+        w.XpBarText = Label("xp", w.ExpBar);
+        w.AdsContainer = Panel("ads", r);
+        w.AdsText = Label("text", w.AdsContainer);
         Btn("watch_button", w.AdsContainer, "Watch", w.ShowVideo);
         Btn("next_button", r, "Next", w.ResultsNextCallback);
-        w.NewRankBlock = UI("new_rank", w.Panel);
-        w.NewRankImg = UI("rank_img", w.NewRankBlock).AddComponent<Image>();
-        w.NewRankName = Txt("rank", w.NewRankBlock);
-        w.ShipsUnlockedObj = UI("ships_unlocked", w.NewRankBlock);
-        w.ShipsUnlockedLabel = Txt("ships", w.ShipsUnlockedObj);
-        w.FpLimit = Txt("fp_limit", w.NewRankBlock, "Fleet points limit increased").gameObject;
+        w.NewRankBlock = Panel("new_rank", w.Panel);
+        w.NewRankImg = Panel("rank_img", w.NewRankBlock).AddComponent<Image>();
+        w.NewRankName = Label("rank", w.NewRankBlock);
+        w.ShipsUnlockedObj = Panel("ships_unlocked", w.NewRankBlock);
+        w.ShipsUnlockedLabel = Label("ships", w.ShipsUnlockedObj);
+        w.FpLimit = Label("fp_limit", w.NewRankBlock, "Fleet points limit increased").gameObject;
         Btn("next_button", w.NewRankBlock, "Next", w.RankNextCallback);
         w.NewRankBlock.SetActive(false);
         w.Panel.SetActive(false);
 
-        canvas.AddComponent<Fader>().Panel = UI("fader", canvas).AddComponent<Image>();
+        canvas.AddComponent<Fader>().Panel = Panel("fader", canvas).AddComponent<Image>();
     }
 
     static GameObject Point(string name, GameObject parent, Vector3 pos, float angle)
@@ -87,27 +82,5 @@ public static class ExpeditionScene
         g.transform.position = pos;
         g.transform.rotation = Quaternion.Euler(0f, 0f, angle);
         return g;
-    }
-
-    static GameObject UI(string name, GameObject parent)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        return g;
-    }
-
-    static Text Txt(string name, GameObject parent, string text = "")
-    {
-        Text t = UI(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static void Btn(string name, GameObject parent, string label, UnityAction click)
-    {
-        GameObject g = UI(name, parent);
-        g.AddComponent<Image>();
-        g.AddComponent<Button>().onClick.AddListener(click);
-        Txt("label", g, label);
     }
 }

@@ -4,41 +4,41 @@
  * the panels they open start hidden. The lobbies fill the skirmish menu's rank and ship containers (GuiScene's).
  */
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
+using static SceneParts;
 
 public static class FleetPanels
 {
     public static void Build(GameObject canvas)
     {
         Templates.getInstance();
-        GameObject holder = UI("fleetPanels", canvas);
+        GameObject holder = Panel("fleetPanels", canvas);
 
         // fleet set-up
         FleetManager f = holder.AddComponent<FleetManager>();
-        GameObject panel = f.ManageFleetPanel = UI("ManageFleetPanel", canvas, false);
-        f.MissionName = Txt("mission_name", panel, "");
+        GameObject panel = f.ManageFleetPanel = Panel("ManageFleetPanel", canvas, false);
+        f.MissionName = Label("mission_name", panel);
         f.RankImg = Img("rank_img", panel);
-        f.RankText = Txt("rank", panel, "");
-        GameObject available = UI("available_ships", panel);
-        f.AvailableShipsContent = UI("content", available);
+        f.RankText = Label("rank", panel);
+        GameObject available = Panel("available_ships", panel);
+        f.AvailableShipsContent = Panel("content", available);
         f.AvailableBar = Bar("bar", available);
-        f.SelectedShipsCount = Txt("selected_count", panel, "");
-        f.FleetPoints = Txt("fleet_points", panel, "");
-        f.SelectedShipsContent = UI("selected_ships", panel);
-        f.SelNo = Txt("no_selection", panel, "Select a ship").gameObject;
-        GameObject info = f.SelYes = UI("info", panel, false);
-        f.Info_ShipClass = Txt("class", info, "");
+        f.SelectedShipsCount = Label("selected_count", panel);
+        f.FleetPoints = Label("fleet_points", panel);
+        f.SelectedShipsContent = Panel("selected_ships", panel);
+        f.SelNo = Label("no_selection", panel, "Select a ship").gameObject;
+        GameObject info = f.SelYes = Panel("info", panel, false);
+        f.Info_ShipClass = Label("class", info);
         f.Info_ShipIcon = Img("icon", info);
-        f.Info_ShipDesc = Txt("desc", info, "");
-        f.Info_TechSpec = Txt("tech", info, "");
-        f.Info_Cost = Txt("cost", info, "");
-        f.Info_WeaponsContainer = UI("weapons", info);
+        f.Info_ShipDesc = Label("desc", info);
+        f.Info_TechSpec = Label("tech", info);
+        f.Info_Cost = Label("cost", info);
+        f.Info_WeaponsContainer = Panel("weapons", info);
         f.ScrollbarForGuns = Bar("guns_bar", info);
         f.Info_Abils = new GameObject[7];
         for (int i = 0; i < 7; i++)
         {
-            f.Info_Abils[i] = Img("abil" + i, info).gameObject;
+            f.Info_Abils[i] = Image("abil" + i, info);
             f.Info_Abils[i].AddComponent<InfoPopupAbilHandler>().bar = f.ScrollbarForGuns;
         }
         f.AddRemoveButton = Btn("add_remove_button", panel, "Add", f.AddRemoveClick);
@@ -48,66 +48,33 @@ public static class FleetPanels
 
         // the lobbies; skirmishMenu is shown by their enableSkirmishMode
         MainMenuStarter m = canvas.GetComponent<MainMenuStarter>();
-        GameObject rankContainer = m != null && m.skirmRankContainer != null ? m.skirmRankContainer : UI("skirmRankContainer", canvas);
-        GameObject shipsContainer = m != null && m.skirmAvailableContainer != null ? m.skirmAvailableContainer : UI("skirmAvailableContainer", canvas);
+        GameObject rankContainer = m != null && m.skirmRankContainer != null ? m.skirmRankContainer : Panel("skirmRankContainer", canvas);
+        GameObject shipsContainer = m != null && m.skirmAvailableContainer != null ? m.skirmAvailableContainer : Panel("skirmAvailableContainer", canvas);
         GameObject menu = rankContainer.transform.parent.gameObject;
 
         SkirmishController sc = holder.AddComponent<SkirmishController>();
         sc.skirmishPanel = menu;
-        GameObject rank = UI("skirmish_rank", rankContainer);
-        sc.rank_img = Img("rank_img", rank).gameObject;
-        sc.rankName = Txt("rank_name", rank, "").gameObject;
+        GameObject rank = Panel("skirmish_rank", rankContainer);
+        sc.rank_img = Image("rank_img", rank);
+        sc.rankName = Label("rank_name", rank).gameObject;
         sc.progress_bar_unit = Bar("progress_bar", rank).gameObject;
-        sc.progress_bar_text = Txt("progress", rank, "").gameObject;
-        sc.nextShipLabel = Txt("next_ship", rank, "").gameObject;
-        GameObject ships = UI("skirmish_ships", shipsContainer);
-        Txt("caption", ships, "Your fleet:");
-        sc.availableShipsContainer = UI("content", ships);
+        sc.progress_bar_text = Label("progress", rank).gameObject;
+        sc.nextShipLabel = Label("next_ship", rank).gameObject;
+        GameObject ships = Panel("skirmish_ships", shipsContainer);
+        Label("caption", ships, "Your fleet:");
+        sc.availableShipsContainer = Panel("content", ships);
         sc.Bar = Bar("bar", ships);
 
         DogfightSkirmishController dsc = holder.AddComponent<DogfightSkirmishController>();
         dsc.skirmishPanel = menu;
-        rank = UI("dogfight_rank", rankContainer);
-        dsc.rank_img = Img("rank_img", rank).gameObject;
-        dsc.rankName = Txt("rank_name", rank, "").gameObject;
+        rank = Panel("dogfight_rank", rankContainer);
+        dsc.rank_img = Image("rank_img", rank);
+        dsc.rankName = Label("rank_name", rank).gameObject;
         dsc.progress_bar_unit = Bar("progress_bar", rank).gameObject;
-        dsc.progress_bar_text = Txt("progress", rank, "").gameObject;
-        dsc.nextShipLabel = Txt("next_ship", rank, "").gameObject;
-        ships = UI("dogfight_ships", shipsContainer);
-        Txt("caption", ships, "Your squadron:");
-        dsc.availableShipsText = Txt("ships", ships, "").gameObject;
-    }
-
-    static GameObject UI(string name, GameObject parent, bool active = true)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        g.SetActive(active);
-        return g;
-    }
-
-    static Text Txt(string name, GameObject parent, string text)
-    {
-        Text t = UI(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Image Img(string name, GameObject parent)
-    {
-        return UI(name, parent).AddComponent<Image>();
-    }
-
-    static Scrollbar Bar(string name, GameObject parent)
-    {
-        return UI(name, parent).AddComponent<Scrollbar>();
-    }
-
-    static GameObject Btn(string name, GameObject parent, string text, UnityAction click)
-    {
-        GameObject g = Img(name, parent).gameObject;
-        g.AddComponent<Button>().onClick.AddListener(click);
-        Txt("label", g, text);
-        return g;
+        dsc.progress_bar_text = Label("progress", rank).gameObject;
+        dsc.nextShipLabel = Label("next_ship", rank).gameObject;
+        ships = Panel("dogfight_ships", shipsContainer);
+        Label("caption", ships, "Your squadron:");
+        dsc.availableShipsText = Label("ships", ships).gameObject;
     }
 }

@@ -6,15 +6,12 @@
  */
 using System;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
+using static SceneParts;
 
 public static class GuiScene
 {
-    const float CLIP = 0.5f;   // the length of the menu's animation clips
-
     public static void Register()
     {
         Host.RegisterScene("gui", 0, Build);
@@ -23,13 +20,7 @@ public static class GuiScene
     static void Build()
     {
         Templates.getInstance();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        Camera c = cam.AddComponent<Camera>();
-        c.orthographic = true;
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-        cam.AddComponent<ColorCorrectionCurves>();
-        cam.AddComponent<Bloom>();
+        GameObject cam = Camera(5f, typeof(ColorCorrectionCurves), typeof(Bloom));
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
         MainMenuStarter m = canvas.AddComponent<MainMenuStarter>();
         MainMenuController mmc = canvas.AddComponent<MainMenuController>();
@@ -190,71 +181,5 @@ public static class GuiScene
         apm.name = Label("name", apm.popup, "");
         apm.desc = Label("desc", apm.popup, "");
         canvas.AddComponent<Fader>().Panel = Image("fader", canvas, null).GetComponent<Image>();
-    }
-
-    static GameObject Panel(string name, GameObject parent, bool active = true)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        g.SetActive(active);
-        return g;
-    }
-
-    static Text Label(string name, GameObject parent, string text)
-    {
-        Text t = Panel(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static GameObject Image(string name, GameObject parent, Sprite sprite)
-    {
-        GameObject g = Panel(name, parent);
-        g.AddComponent<Image>().sprite = sprite;
-        return g;
-    }
-
-    static GameObject Btn(string name, GameObject parent, string text, UnityAction click)
-    {
-        GameObject g = Image(name, parent, null);
-        Button b = g.AddComponent<Button>();
-        if (click != null) b.onClick.AddListener(click);
-        Label("label", g, text);
-        return g;
-    }
-
-    static GameObject Anim(GameObject g, string clip)
-    {
-        g.AddComponent<Animation>().AddClip(clip, CLIP);
-        return g;
-    }
-
-    static Toggle Toggle(string name, GameObject parent, UnityAction<bool> changed)
-    {
-        Toggle t = Image(name, parent, null).AddComponent<Toggle>();
-        if (changed != null) t.onValueChanged.AddListener(changed);
-        return t;
-    }
-
-    static void Slider(string name, GameObject parent, UnityAction<float> changed)
-    {
-        Panel(name, parent).AddComponent<Slider>().onValueChanged.AddListener(changed);
-    }
-
-    // the EventTrigger of a help widget: PointerEnter, PointerExit and PointerClick to its handlers
-    static void Trigger(GameObject g, UnityAction enter, UnityAction exit, UnityAction click)
-    {
-        EventTrigger trigger = g.AddComponent<EventTrigger>();
-        Add(trigger, EventTriggerType.PointerEnter, enter);
-        Add(trigger, EventTriggerType.PointerExit, exit);
-        Add(trigger, EventTriggerType.PointerClick, click);
-    }
-
-    static void Add(EventTrigger trigger, EventTriggerType id, UnityAction a)
-    {
-        if (a == null) return;
-        EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
-        e.callback.AddListener(d => a());
-        trigger.triggers.Add(e);
     }
 }

@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 
 public static class StudioScene
 {
@@ -15,11 +16,7 @@ public static class StudioScene
     static void Build()
     {
         Templates.getInstance();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        Camera c = cam.AddComponent<Camera>();
-        c.orthographic = true;
-        cam.transform.position = new Vector3(0f, 0f, -10f);
+        Camera c = Camera().GetComponent<Camera>();
 
         GameObject screenshoter = new GameObject("Screenshoter");
         screenshoter.AddComponent<AnimationToPNG>();

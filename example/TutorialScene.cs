@@ -9,6 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Kino;
 using UnityStandardAssets.ImageEffects;
+using static SceneParts;
 
 public static class TutorialScene
 {
@@ -21,15 +22,7 @@ public static class TutorialScene
     {
         Templates.getInstance();
         GameStorage.getInstance();
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        Camera c = cam.AddComponent<Camera>();
-        c.orthographic = true;
-        c.orthographicSize = States.currentZoom;
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-        cam.AddComponent<Bloom>();
-        cam.AddComponent<ColorCorrectionCurves>();
-        cam.AddComponent<AnalogGlitch>();
+        GameObject cam = Camera(States.currentZoom, typeof(Bloom), typeof(ColorCorrectionCurves), typeof(AnalogGlitch));
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
         BattleHud.Build(canvas, cam);
 
@@ -44,7 +37,7 @@ public static class TutorialScene
         }
         EnemySpaceship enemy = enemies[0];   // getEnemy(0): the first to start
 
-        GameObject root = UI("tutorial", canvas);
+        GameObject root = Panel("tutorial", canvas);
         TutorialController tc = root.AddComponent<TutorialController>();
         Tutorial tut = root.AddComponent<Tutorial>();
         TutorialCallbacks cb = root.AddComponent<TutorialCallbacks>();
@@ -75,41 +68,41 @@ public static class TutorialScene
         tc.rightArrow = HudButton(canvas, "rightArrowBut");
 
         // the step layers (one parent: TutorialController rewrites their texts) and the arrows at the HUD
-        GameObject steps = UI("steps", root);
+        GameObject steps = Panel("steps", root);
         tc.step1Layer = Layer(steps, 1, "Welcome, commander. This battle teaches you the basics.");
-        Btn("next", tc.step1Layer, "Next", h.finishStep1);
+        Next(tc.step1Layer, h.finishStep1);
         tc.step2Layer = Layer(steps, 2, "This is your ship. Drag its attack icon to plan where it flies this turn.");
-        tc.step2LayerNextBut = Btn("next", tc.step2Layer, "Next", h.finishStep2, false);
+        tc.step2LayerNextBut = Next(tc.step2Layer, h.finishStep2, false);
         tc.step3Layer = Layer(steps, 3, "A ship turns and flies only so far in a turn; the icon stays in reach. Drag it again.");
         tc.step4Layer = Layer(steps, 4, "Click an ability icon to use the ability this turn.");
-        tc.step4LayerNextBut = Btn("next", tc.step4Layer, "Next", h.finishStep4, false);
+        tc.step4LayerNextBut = Next(tc.step4Layer, h.finishStep4, false);
         tc.step5Layer = Layer(steps, 5, "Click End Turn button or press Space to execute turn.");
         tc.step6Layer = Layer(steps, 6, "Click your ship to see its info.");
-        tc.step6LayerNextBut = Btn("next", tc.step6Layer, "Next", h.finishStep6, false);
+        tc.step6LayerNextBut = Next(tc.step6Layer, h.finishStep6, false);
         tc.step7Layer = Layer(steps, 7, "Click an enemy ship to see its info and gun arcs.");
-        tc.step7LayerNextBut = Btn("next", tc.step7Layer, "Next", h.finishStep7, false);
+        tc.step7LayerNextBut = Next(tc.step7Layer, h.finishStep7, false);
         tc.step8Layer = Layer(steps, 8, "The forward buttons plan a straight flight at full or least range.");
-        Btn("next", tc.step8Layer, "Next", h.finishStep8);
+        Next(tc.step8Layer, h.finishStep8);
         tc.step9Layer = Layer(steps, 9, "Salvo launches every ready missile at once. Click an arrow to switch to another ship.");
-        tc.step9LayerNextBut = Btn("next", tc.step9Layer, "Next", h.finishStep9, false);
+        tc.step9LayerNextBut = Next(tc.step9Layer, h.finishStep9, false);
         tc.step10Layer = Layer(steps, 10, "That is all. Now win the battle!");
-        Btn("next", tc.step10Layer, "Next", h.finishStep10).GetComponent<Button>().onClick.AddListener(tc.openFinishDialog);
-        tc.runButArrow = Arrow(Image("run_but_arrow", root));
-        tc.switchButArrow = Arrow(Image("switch_but_arrow", root));
-        tc.zalpArrow = Arrow(Image("zalp_arrow", root));
-        tc.trajectoryArrow = Arrow(Image("trajectory_arrow", root));
+        Next(tc.step10Layer, h.finishStep10).GetComponent<Button>().onClick.AddListener(tc.openFinishDialog);
+        tc.runButArrow = Arrow(Image("run_but_arrow", root, Pointer));
+        tc.switchButArrow = Arrow(Image("switch_but_arrow", root, Pointer));
+        tc.zalpArrow = Arrow(Image("zalp_arrow", root, Pointer));
+        tc.trajectoryArrow = Arrow(Image("trajectory_arrow", root, Pointer));
 
         // the dialogs: OK starts step 1 (and shows its layer), Skip leaves the battle to the player
-        GameObject dialog = tut.tutorialDialog = UI("tutorialDialog", root, false);
+        GameObject dialog = tut.tutorialDialog = Panel("tutorialDialog", root, false);
         Label("text", dialog, "Welcome to the tutorial battle. Learn how to command your fleet?");
-        Btn("ok", dialog, "OK", cb.tutorialOkFunc).GetComponent<Button>().onClick.AddListener(() => tc.step1Layer.SetActive(true));
-        Btn("skip", dialog, "Skip", cb.tutorialSkipFunc);
-        GameObject finish = tc.finishDialog = UI("finishDialog", root, false);
+        Btn("ok", dialog, "OK", cb.tutorialOkFunc, Pointer).GetComponent<Button>().onClick.AddListener(() => tc.step1Layer.SetActive(true));
+        Btn("skip", dialog, "Skip", cb.tutorialSkipFunc, Pointer);
+        GameObject finish = tc.finishDialog = Panel("finishDialog", root, false);
         Label("text", finish, "Tutorial complete. Return to the menu?");
-        Btn("yes", finish, "Yes", h.finishTutorial);
-        Btn("no", finish, "No", tc.closeFinishDialog);
+        Btn("yes", finish, "Yes", h.finishTutorial, Pointer);
+        Btn("no", finish, "No", tc.closeFinishDialog, Pointer);
 
-        GameObject fade = Image("fadeLayer", root);
+        GameObject fade = Image("fadeLayer", root, Pointer);
         fade.GetComponent<Image>().color = Color.black;
         root.AddComponent<TutorialStarter>().fadeLayer = fade;
     }
@@ -124,7 +117,7 @@ public static class TutorialScene
 
     static GameObject Layer(GameObject parent, int n, string text)
     {
-        GameObject layer = UI("step" + n + "Layer", parent, false);
+        GameObject layer = Panel("step" + n + "Layer", parent, false);
         Label("text", layer, text);
         return layer;
     }
@@ -143,36 +136,16 @@ public static class TutorialScene
     {
         GameObject g = new GameObject(name);
         g.transform.SetParent(parent.transform, false);
-        g.AddComponent<SpriteRenderer>().sprite = sprite ?? Resources.Load<Sprite>("gui/tutorial_arrow");
+        g.AddComponent<SpriteRenderer>().sprite = sprite ?? Pointer;
         return g;
     }
 
-    static GameObject UI(string name, GameObject parent, bool active = true)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent.transform, false);
-        g.SetActive(active);
-        return g;
-    }
+    static Sprite Pointer => Resources.Load<Sprite>("gui/tutorial_arrow");   // the tutorial's images show the arrow
 
-    static void Label(string name, GameObject parent, string text)
+    // a step layer's Next button (hidden where the step waits for the player's move)
+    static GameObject Next(GameObject layer, UnityAction click, bool active = true)
     {
-        UI(name, parent).AddComponent<Text>().text = text;
-    }
-
-    static GameObject Image(string name, GameObject parent)
-    {
-        GameObject g = UI(name, parent);
-        g.AddComponent<Image>().sprite = Resources.Load<Sprite>("gui/tutorial_arrow");
-        return g;
-    }
-
-    static GameObject Btn(string name, GameObject parent, string text, UnityAction click, bool active = true)
-    {
-        GameObject g = Image(name, parent);
-        Button b = g.AddComponent<Button>();
-        if (click != null) b.onClick.AddListener(click);
-        Label("label", g, text);
+        GameObject g = Btn("next", layer, "Next", click, Pointer);
         g.SetActive(active);
         return g;
     }

@@ -35,6 +35,7 @@ public class ExpeditionFleetSpawner : MonoBehaviour {
         {
             _ship_tmp = GameObject.Instantiate(ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet[i].Prefab, EnemySpawnPoints[i].transform.position, EnemySpawnPoints[i].transform.rotation) as GameObject;
             _enemy_script = _ship_tmp.GetComponent<EnemySpaceship>();
+            _enemy_script.EmcChance = GameStorage.ENEMY_EMC_CHANCE;
             ExpeditionBattleStatistics.EnemysFleetTotalCost += ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet[i].Cost;
         }
     }

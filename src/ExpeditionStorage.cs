@@ -257,7 +257,7 @@ public static class ExpeditionStorage
                 case PerksIDs.SHIP_SPEED_BOOST: return "All ships are faster during this battle.";
                 case PerksIDs.SHIP_DAMAGE_BOOST: return "All weapons affect more damage during this battle.";
                 case PerksIDs.ALLY_FP_INCREASE: return "You have more Fleet Points for this battle.";
-                case PerksIDs.ENEMY_FP_DECREASE: return "Enemy has Fleet Points for this battle.";
+                case PerksIDs.ENEMY_FP_DECREASE: return "Enemy has fewer Fleet Points for this battle.";
                 case PerksIDs.EXP_BOOST: return "You get bonus Experience for winning this battle.";
                 default: return null;
             }

@@ -72,6 +72,7 @@ public class FriendlySpaceship : MonoBehaviour
 	{
 		planeTemplate = Templates.getInstance().getPlaneTemplate(planeTemplateId);
 		hp = planeTemplate.hp;
+		GameStorage.getInstance().addToList(this);   // before the move limits: it applies the battle's perks
 		if (ShipName == null)
 			ShipName = ShipNamesManager.GetInstance().GetNameFriendly();
 		abils_counts = new int[planeTemplate.abilities.Count];
@@ -103,8 +104,6 @@ public class FriendlySpaceship : MonoBehaviour
 		shipMesh.GetComponent<MeshBehaviour>().arrow = arrow;
 		arrow.GetComponent<ArrowBeh>().referencedShip = gameObject;
 		shipMesh.GetComponent<MeshBehaviour>().allocate();
-
-		GameStorage.getInstance().addToList(this);
 	}
 
 	// a decoy of this ship for the mirage ability (MirageBeh moves it)

@@ -34,7 +34,7 @@ public class GameStorage : MonoBehaviour
 	{
 		States.battleMode = BattleMode.CAMPAIGN_MODE;
 		States.selectedLevel = level;
-		SceneManager.LoadScene("battle");
+		loadBattle();
 	}
 
 	// A skirmish at the rank the lobby found (States.skirmCurRankId); b: a new battle (else the last fleets again).
@@ -51,7 +51,7 @@ public class GameStorage : MonoBehaviour
 				if (ship.NeededRankID <= States.skirmCurRankId)
 					skirmishFriendlySpawnList.Add(ship);
 		}
-		SceneManager.LoadScene("battle");
+		loadBattle();
 	}
 
 	// A dogfight skirmish at States.dogfightSkirmCurRankId: a pair of each fighter that the ranks up to it unlock.
@@ -70,7 +70,13 @@ public class GameStorage : MonoBehaviour
 				DOGFIGHT_skirmishFriendlySpawnList.Add(DogfightSkirmishStorage.StaticData.ships[DogfightSkirmishStorage.StaticData.ranks[r].shipUnlocked]);
 			}
 		}
-		SceneManager.LoadScene("battle");
+		loadBattle();
+	}
+
+	// the player's first battle is the tutorial, until finishTutorial saves "tutorialComplete"
+	private void loadBattle()
+	{
+		SceneManager.LoadScene(CloudSavedGames.getInstance().GetInt("tutorialComplete", 0) == 0 ? "tutorial" : "battle");
 	}
 
 	private const float ENEMY_DISTANCE = 30f;   // beyond gun range (8-16), within sight (35-45)
@@ -106,7 +112,7 @@ public class GameStorage : MonoBehaviour
 		Vector3 enemyCenter = center + rot * new Vector3(0f, -ENEMY_DISTANCE, 0f);
 		Quaternion enemyRot = rot * Quaternion.Euler(0f, 0f, 180f);
 		for (int i = 0; i < enemies.Count; i++)
-			Instantiate(Templates.getInstance().GetShipPrefab(enemies[i]), FleetPos(enemyCenter, enemyRot, i), enemyRot);
+			Instantiate(Templates.getInstance().GetShipPrefab(enemies[i]), FleetPos(enemyCenter, enemyRot, i), enemyRot).GetComponent<EnemySpaceship>().EmcChance = ENEMY_EMC_CHANCE;
 	}
 
 	// The i-th place of a fleet: rows of five across its heading (ships head along local -y), later rows behind.
@@ -130,16 +136,39 @@ public class GameStorage : MonoBehaviour
 	private bool battleOver = true;
 
 	public const float STEP_TIME = 3.0f;
+	public const int ENEMY_EMC_CHANCE = 30;   // % of the AI's ability turns in which it tries its ECM
 
 	public void addToList(EnemySpaceship ship)
 	{
 		enemyShips.Add(ship);
+		applyPerks(ship.getPlaneTemplate());
 	}
 
 	public void addToList(FriendlySpaceship ship)
 	{
 		friendlyShips.Add(ship);
 		friendlyCount++;
+		applyPerks(ship.getPlaneTemplate());
+	}
+
+	// the expedition battle's perks on a ship's own template: faster ships, guns of more damage (on the ship's own gun copies)
+	private static void applyPerks(Templates.PlaneTemplate t)
+	{
+		ExpeditionStorage.ExpeditionBattleSetup setup = ExpeditionMode.ExpeditionStaticData.CurrentSetup;
+		if (States.battleMode != BattleMode.EXPEDITION_MODE || States.inTutorial || setup == null)
+			return;
+		if (setup.HavePerk(ExpeditionStorage.PerksIDs.SHIP_SPEED_BOOST))
+		{
+			t.maxRange *= ExpeditionStorage.ExpeditionPerksSettings.SHIPS_SPEED_BOOST_COEFF;
+			t.minRange *= ExpeditionStorage.ExpeditionPerksSettings.SHIPS_SPEED_BOOST_COEFF;
+		}
+		if (setup.HavePerk(ExpeditionStorage.PerksIDs.SHIP_DAMAGE_BOOST))
+			foreach (Templates.GunOnShuttle g in t.guns)
+			{
+				g.gunTempl = g.gunTempl.Copy();
+				g.gunTempl.damageMin = Mathf.RoundToInt(g.gunTempl.damageMin * ExpeditionStorage.ExpeditionPerksSettings.SHIPS_DAMAGE_BOOST_COEFF);
+				g.gunTempl.damageMax = Mathf.RoundToInt(g.gunTempl.damageMax * ExpeditionStorage.ExpeditionPerksSettings.SHIPS_DAMAGE_BOOST_COEFF);
+			}
 	}
 
 	public void removeFromList(EnemySpaceship ship)
@@ -395,6 +424,13 @@ public class GameStorage : MonoBehaviour
 		if (States.battleMode == BattleMode.CAMPAIGN_MODE)
 		{
 			int mission = (int)States.currentCampaign.levels[States.selectedLevel];
+			// a mission's first win raises the campaign rank by one, up to the last rank
+			if (stars > 0 && save.GetInt("mission" + mission + "Stars", 0) == 0)
+			{
+				string rankKey = "rank" + States.currentCampaign.id + "Campaign";
+				int rank = save.GetInt(rankKey, -1) == -1 ? States.currentCampaign.defaultRank : save.GetInt(rankKey, -1);
+				save.SetInt(rankKey, Templates.getInstance().getRank(rank + 1) != Templates.getInstance().getRank(rank) ? rank + 1 : rank);
+			}
 			if (stars > save.GetInt("mission" + mission + "Stars", 0))
 			{
 				GoogleServicesHelper.UpdateConstellation(mission, stars);

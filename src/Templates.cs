@@ -51,6 +51,8 @@ public class Templates
         public float attackAngle;       // half-angle of the firing arc, degrees
         public BulletType gunType;
         public GameObject arcPrefab;    // null: "prefab/gunArcPrefab"
+
+        public GunTemplate Copy() { return (GunTemplate)MemberwiseClone(); }
     }
 
     /// <summary>A gun mounted on a ship; ready/shotTime/target are the state of that ship's gun.</summary>
