@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 // The battle manager: loads a battle for each mode, keeps the ship lists and runs the turns.
 public class GameStorage : MonoBehaviour
 {
-
 	private static GameStorage instance = null;
 
 	public ArrayList skirmishFriendlySpawnList = new ArrayList();
