@@ -182,7 +182,14 @@ public static class HostCommands
             foreach (GameObject g in Walk(child.gameObject, activeOnly)) yield return g;
     }
 
-    static GameObject FindObject(string name) => SceneObjects(true).FirstOrDefault(g => g.name == name);
+    // "NAME#N" is the N-th active object of that name (clones share their names)
+    static GameObject FindObject(string name)
+    {
+        int hash = name.LastIndexOf('#'), n;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0)
+            return SceneObjects(true).Where(g => g.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
+        return SceneObjects(true).FirstOrDefault(g => g.name == name);
+    }
 
     static void Call(List<string> args, TextWriter output)
     {
@@ -281,6 +288,11 @@ public static class HostCommands
         if (slider != null) sb.Append("  [slider ").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
         InputField input = go.GetComponent<InputField>();
         if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
+        Camera cam = go.GetComponent<Camera>();
+        if (cam != null)
+            sb.Append("  [camera at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
+              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", size ")
+              .Append(cam.orthographicSize.ToString("0.#", CultureInfo.InvariantCulture)).Append(']');
         EnemySpaceship enemy = go.GetComponent<EnemySpaceship>();
         FriendlySpaceship friendly = go.GetComponent<FriendlySpaceship>();
         if (enemy != null || friendly != null)

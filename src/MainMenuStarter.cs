@@ -26,6 +26,9 @@ public class MainMenuStarter : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// back from an expedition battle: ExpeditionScreenManager.Start opens the expeditions panel in its place
+		if (States.BackToExpedition)
+			mainMenu.SetActive(false);
 	}
 
 	IEnumerator Start()
