@@ -21,13 +21,13 @@ public static class GuiScene
     {
         Templates.getInstance();
         GameObject cam = Camera(5f, typeof(ColorCorrectionCurves), typeof(Bloom));
+        new GameObject("IAP").AddComponent<IAP.InAppManager>();   // first: the expeditions panel asks it in its Start
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
         MainMenuStarter m = canvas.AddComponent<MainMenuStarter>();
         MainMenuController mmc = canvas.AddComponent<MainMenuController>();
         HelpMenuController hmc = canvas.AddComponent<HelpMenuController>();
         InAppCallbacks iac = canvas.AddComponent<InAppCallbacks>();
         canvas.AddComponent<InAppEventContoller>();
-        new GameObject("IAP").AddComponent<IAP.InAppManager>();
         new GameObject("ADEngine").AddComponent<ADEngine>().IronSourceCallbacksPrefab = Host.NewPrefab("IronSourceCallbacks");
 
         // main menu

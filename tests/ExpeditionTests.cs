@@ -121,7 +121,20 @@ public class ExpeditionTests
 		w.ResultsNextCallback();
 		Host.Wait(2);
 		Assert.True(ExpeditionScreenManager.Instance.Panel.activeSelf);
+		Assert.False(MainMenuStarter.getInstance().mainMenu.activeSelf);
 		Assert.Equal("Stage #2", ExpeditionScreenManager.Instance.StageText.text);
+	}
+
+	[Fact]
+	public void BackFromABattleFromStageFourOnTheExpeditionsPanelOpensUnpaid()
+	{
+		CloudSavedGames.getInstance().SetInt("expeditions_currentStage", 4);
+		CloudSavedGames.getInstance().SetInt("expeditions_new", 1);
+		States.BackToExpedition = true;
+		TestHost.Load("gui");
+		Assert.True(ExpeditionScreenManager.Instance.Panel.activeSelf);
+		Assert.False(MainMenuStarter.getInstance().mainMenu.activeSelf);
+		Assert.Equal(ExpeditionCurrentScreen.MAIN, ExpeditionScreenManager.CurrentScreen);
 	}
 
 	[Fact]
