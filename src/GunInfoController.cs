@@ -1,6 +1,6 @@
 /*
  * Shows a gun icon, with a count for a group of guns, and on a tap opens a popup with the first
- * gun's stats; the popup closes on the next touch.
+ * gun's stats; the popup closes on the next touch or click.
  */
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 /*
  * Opens a popup with the name and description of the ability whose numeric ID is set on the
- * component, and hides it again on the next screen touch.
+ * component, and hides it again on the next screen touch or click.
  */
 using UnityEngine;
 using UnityEngine.UI;
