@@ -199,13 +199,12 @@ public static class HostCommands
         string className = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         List<string> values = args.Skip(1).ToList();
 
-        Component comp = null;
-        foreach (GameObject go in SceneObjects(true))
-        {
-            comp = go.GetComponents<Component>().FirstOrDefault(c =>
-                (c.GetType().Name == className || c.GetType().FullName == className) && (!(c is Behaviour b) || b.enabled));
-            if (comp != null) break;
-        }
+        // "Class#N": the N-th active, enabled component of that class
+        int hash = className.LastIndexOf('#'), nth = 1;
+        if (hash > 0 && int.TryParse(className.Substring(hash + 1), out nth) && nth > 0) className = className.Substring(0, hash);
+        else nth = 1;
+        Component comp = SceneObjects(true).SelectMany(go => go.GetComponents<Component>()).Where(c =>
+            (c.GetType().Name == className || c.GetType().FullName == className) && (!(c is Behaviour b) || b.enabled)).Skip(nth - 1).FirstOrDefault();
         if (comp == null) throw new ArgumentException("no active, enabled " + className + " in the scene");
 
         MethodInfo method = null;
