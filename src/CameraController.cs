@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Globalization;
 using UnityEngine;
 
 // The battle camera: pans by States.cameraHorizontalMove/VerticalMove (WASD), zooms by the mouse wheel or the HUD's
@@ -22,22 +21,17 @@ public class CameraController : MonoBehaviour
 	{
 		cam = GetComponent<Camera>();
 		startZoom = cam.orthographicSize;
-		scrollSens = Saved("scrollSensitivity");
-		zoomSens = Saved("zoomSensitivity");
+		scrollSens = SettingsController.GetFloat("scrollSensitivity");
+		zoomSens = SettingsController.GetFloat("zoomSensitivity");
 		States.currentZoom = cam.orthographicSize;
 		States.currentViewportH = cam.orthographicSize;
 		States.currentViewportW = cam.orthographicSize * cam.aspect;
 		yield return null;
 		if (PostprocessEnabler.Instance != null)
 		{
-			PostprocessEnabler.Instance.switchPostprocess(CloudSavedGames.getInstance().GetInt("postprocessEnabled", 1) == 1);
-			PostprocessEnabler.Instance.switchGlitch(CloudSavedGames.getInstance().GetInt("glitchEnabled", 1) == 1);
+			PostprocessEnabler.Instance.switchPostprocess(SettingsController.GetBool("postprocessEnabled"));
+			PostprocessEnabler.Instance.switchGlitch(SettingsController.GetBool("glitchEnabled"));
 		}
-	}
-
-	static float Saved(string key)
-	{
-		return float.Parse(CloudSavedGames.getInstance().GetString(key, "0.5"), CultureInfo.InvariantCulture);
 	}
 
 	void Update()

@@ -75,7 +75,7 @@ public static class SettingsController
 	public static void ScrollSensSliderChanged(float f) { SetFloat("scrollSensitivity", f); }
 	public static void ZoomSensSliderChanged(float f) { SetFloat("zoomSensitivity", f); }
 
-	static bool GetBool(string key)
+	public static bool GetBool(string key)
 	{
 		return CloudSavedGames.getInstance().GetInt(key, toggleDefaults[key]) == 1;
 	}
@@ -85,7 +85,7 @@ public static class SettingsController
 		CloudSavedGames.getInstance().SetInt(key, f ? 1 : 0);
 	}
 
-	static float GetFloat(string key)
+	public static float GetFloat(string key)
 	{
 		return float.Parse(CloudSavedGames.getInstance().GetString(key, sliderDefaults[key].ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 	}
