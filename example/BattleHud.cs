@@ -19,6 +19,7 @@ public static class BattleHud
         if (camera.GetComponent<Bloom>() == null) camera.AddComponent<Bloom>();
         if (camera.GetComponent<AnalogGlitch>() == null) camera.AddComponent<AnalogGlitch>();
         CameraController cc = camera.AddComponent<CameraController>();
+        new GameObject("music").AddComponent<AudioSurvivour>();   // removes itself where the menu's music plays on
         InterferenceWave iw = new GameObject("interferenceWave").AddComponent<InterferenceWave>();
         iw.wave = new GameObject("wave");
         iw.wave.transform.SetParent(iw.transform);

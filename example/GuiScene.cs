@@ -28,6 +28,7 @@ public static class GuiScene
         HelpMenuController hmc = canvas.AddComponent<HelpMenuController>();
         InAppCallbacks iac = canvas.AddComponent<InAppCallbacks>();
         canvas.AddComponent<InAppEventContoller>();
+        new GameObject("music").AddComponent<AudioSurvivour>();
         new GameObject("ADEngine").AddComponent<ADEngine>().IronSourceCallbacksPrefab = Host.NewPrefab("IronSourceCallbacks");
 
         // main menu
@@ -146,7 +147,7 @@ public static class GuiScene
         // settings: each control is named after its saved key
         GameObject settings = SettingsController.panel = Panel("settingsPanel", canvas, false);
         Toggle fx = Toggle("postprocessEnabled", settings, mmc.AdvancedFXValueChanged);
-        PostprocessSwitcher ps = settings.AddComponent<PostprocessSwitcher>();
+        PostprocessSwitcher ps = canvas.AddComponent<PostprocessSwitcher>();   // applies the saved value at the menu's start
         ps.myCam = cam;
         ps.toggle = fx.gameObject;
         fx.onValueChanged.AddListener(ps.SwitchFunction);

@@ -117,6 +117,16 @@ public static class HostCommands
                         output.WriteLine("clicked " + name);
                         break;
                     }
+                case "slide":
+                    {
+                        Need(args, 2, "slide SLIDER VALUE");
+                        Slider slider = FindObject(args[0])?.GetComponent<Slider>();
+                        if (slider == null) throw new ArgumentException("no active slider named '" + args[0] + "'");
+                        slider.value = float.Parse(args[1], CultureInfo.InvariantCulture);   // as a drag of its handle does
+                        Host.Frame();
+                        output.WriteLine("slid " + args[0] + " to " + slider.value.ToString("0.###", CultureInfo.InvariantCulture));
+                        break;
+                    }
                 case "show":
                     Show(args.Count > 0 ? string.Join(" ", args) : null, output);
                     break;
@@ -271,7 +281,7 @@ public static class HostCommands
             roots = new[] { go };
         }
         else roots = Host.SceneRoots.Where(g => g.activeSelf);
-        output.WriteLine("scene " + Host.CurrentScene + ":");
+        output.WriteLine("scene " + Host.CurrentScene + ", screen " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " full screen:" : " windowed:"));
         foreach (GameObject root in roots) ShowTree(root, 1, output);
     }
 
@@ -292,6 +302,9 @@ public static class HostCommands
             sb.Append("  [camera at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
               .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", size ")
               .Append(cam.orthographicSize.ToString("0.#", CultureInfo.InvariantCulture)).Append(']');
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null && audio.isPlaying)
+            sb.Append("  [playing ").Append(audio.clip.name).Append(" at ").Append(audio.volume.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
         EnemySpaceship enemy = go.GetComponent<EnemySpaceship>();
         FriendlySpaceship friendly = go.GetComponent<FriendlySpaceship>();
         if (enemy != null || friendly != null)

@@ -21,8 +21,6 @@ public class CameraController : MonoBehaviour
 	{
 		cam = GetComponent<Camera>();
 		startZoom = cam.orthographicSize;
-		scrollSens = SettingsController.GetFloat("scrollSensitivity");
-		zoomSens = SettingsController.GetFloat("zoomSensitivity");
 		States.currentZoom = cam.orthographicSize;
 		States.currentViewportH = cam.orthographicSize;
 		States.currentViewportW = cam.orthographicSize * cam.aspect;
@@ -36,6 +34,9 @@ public class CameraController : MonoBehaviour
 
 	void Update()
 	{
+		// read every frame: a sensitivity changed in the battle's settings panel applies at once
+		scrollSens = SettingsController.GetFloat("scrollSensitivity");
+		zoomSens = SettingsController.GetFloat("zoomSensitivity");
 		float wheel = Input.GetAxis("Mouse ScrollWheel");
 		if (wheel != 0 && !States.inPauseMenu)
 			SetZoom(cam.orthographicSize - wheel * zoomSpeed * (zoomSens + 0.5f));

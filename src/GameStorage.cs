@@ -382,6 +382,7 @@ public class GameStorage : MonoBehaviour
 	private void onSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		States.inTutorial = scene.name == "tutorial";
+		States.audioSurvivour.lower_volume = States.inTutorial;
 		if (scene.name != "battle" && scene.name != "expedition" && scene.name != "tutorial")
 			return;
 		enemyShips.Clear();

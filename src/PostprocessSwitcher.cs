@@ -14,6 +14,7 @@ public class PostprocessSwitcher : MonoBehaviour {
 	void Start(){
 		colorCorrection = myCam.GetComponent<ColorCorrectionCurves> ();
 		bloom = myCam.GetComponent<Bloom> ();
+		SwitchFunction (SettingsController.GetBool ("postprocessEnabled"));
 	}
 
 	public void SwitchFunction(bool value){

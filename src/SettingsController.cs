@@ -39,6 +39,7 @@ public static class SettingsController
 	{
 		SetBool("windowed", !GetBool("windowed"));
 		Show(eraseDataButton.activeSelf);
+		ApplyResolution();
 	}
 
 	public static void SwitchToNextResolution() { SetResolution(1); }
@@ -49,6 +50,13 @@ public static class SettingsController
 		int r = Mathf.Clamp(CloudSavedGames.getInstance().GetInt("resolution", 0) + step, 0, resolutions.Length - 1);
 		CloudSavedGames.getInstance().SetInt("resolution", r);
 		resolutionText.text = resolutions[r];
+		ApplyResolution();
+	}
+
+	static void ApplyResolution()
+	{
+		string[] size = resolutions[CloudSavedGames.getInstance().GetInt("resolution", 0)].Split('x');
+		Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), !GetBool("windowed"));
 	}
 
 	// the same key as PostprocessSwitcher; applied to the battle camera when a battle runs

@@ -46,7 +46,7 @@ public static class States
 	public static int tutorialStep = 0;
 	public static bool inTutorial = false;
 	public static int retries = 0;
-	public static AudioSurvivour audioSurvivour = new AudioSurvivour();
+	public static AudioSurvivour audioSurvivour;   // the music player, set by its Awake
 
 	// achievements
 	public static bool processReward = false;

@@ -26,8 +26,16 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1280;
-        public static int height => 720;
+        // as Unity's player does, the size and mode last set are kept in PlayerPrefs for the next run
+        public static int width => PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
+        public static int height => PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
+        public static bool fullScreen => PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1;
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", width);
+            PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
+            PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", fullscreen ? 1 : 0);
+        }
     }
 
     public static class Debug

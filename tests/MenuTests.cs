@@ -63,6 +63,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ResolutionAndMusicVolumeReachTheScreenAndTheMusic()
+	{
+		Menu();
+		MainMenuController mmc = TestHost.Find<MainMenuController>();
+		mmc.ResolutionChangeNext();
+		mmc.OnWindowedClick(null);
+		mmc.MusicSliderChanged(0.3f);
+		Host.Frame();
+		Assert.Equal(1366, Screen.width);
+		Assert.Equal(768, Screen.height);
+		Assert.False(Screen.fullScreen);
+		Assert.Equal(0.3f, States.audioSurvivour.GetComponent<AudioSource>().volume);
+	}
+
+	[Fact]
 	public void AllEnableCheatUnlocksTheMissions()
 	{
 		MainMenuStarter m = Menu();
