@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
+using static Templates.PlaneTemplates;
 
 // The game's data (ships, guns, ranks, campaigns and their missions, achievements) and the prefabs that the code
 // instantiates, built here in code; art is blank (Resources placeholders).
@@ -263,12 +264,12 @@ public class Templates
 
     #region Ships
 
-    private static ShipAbility A(Abilities.AbilityType type, int count)
+    private static ShipAbility Ability(Abilities.AbilityType type, int count)
     {
         return new ShipAbility(type, count);
     }
 
-    private static GunOnShuttle G(int gunId, float x, float y, float turnAngle)
+    private static GunOnShuttle Gun(int gunId, float x, float y, float turnAngle)
     {
         return new GunOnShuttle(gunId, x, y, turnAngle);
     }
@@ -304,8 +305,8 @@ public class Templates
             lowerSmooth360 = 2f, upperSmooth360 = 0.8f, lowerSmoothDT = 0.6f, upperSmoothDT = 0.25f, visionRadius = 35,
             campaignCost = 5, Expedition_Cost = 6000, Expedition_Exp = 100, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.homingMissle, 2), A(Abilities.AbilityType.doubleThrottle, 2), A(Abilities.AbilityType.halfRoundTurn, 1) },
-        new[] { G(3, 0.4f, 0.8f, 0), G(3, -0.4f, 0.8f, 0) });
+        new[] { Ability(Abilities.AbilityType.homingMissle, 2), Ability(Abilities.AbilityType.doubleThrottle, 2), Ability(Abilities.AbilityType.halfRoundTurn, 1) },
+        new[] { Gun(3, 0.4f, 0.8f, 0), Gun(3, -0.4f, 0.8f, 0) });
 
         p[PlaneTemplates.AllyFrigate] = Ship(new PlaneTemplate
         {
@@ -315,8 +316,8 @@ public class Templates
             lowerSmooth360 = 2f, upperSmooth360 = 0.8f, lowerSmoothDT = 0.6f, upperSmoothDT = 0.25f, visionRadius = 38,
             campaignCost = 8, Expedition_Cost = 10000, Expedition_Exp = 180, Expedition_Rank = 2
         },
-        new[] { A(Abilities.AbilityType.mines, 2), A(Abilities.AbilityType.shield, 1), A(Abilities.AbilityType.long_range, 2), A(Abilities.AbilityType.turnAround, 1) },
-        new[] { G(2, 0.3f, 1f, 0), G(2, -0.3f, 1f, 0), G(4, 0.5f, 0, 90), G(4, -0.5f, 0, -90) });
+        new[] { Ability(Abilities.AbilityType.mines, 2), Ability(Abilities.AbilityType.shield, 1), Ability(Abilities.AbilityType.long_range, 2), Ability(Abilities.AbilityType.turnAround, 1) },
+        new[] { Gun(2, 0.3f, 1f, 0), Gun(2, -0.3f, 1f, 0), Gun(4, 0.5f, 0, 90), Gun(4, -0.5f, 0, -90) });
 
         p[PlaneTemplates.AllyDestroyer] = Ship(new PlaneTemplate
         {
@@ -326,8 +327,8 @@ public class Templates
             lowerSmooth360 = 2.2f, upperSmooth360 = 0.9f, lowerSmoothDT = 0.6f, upperSmoothDT = 0.25f, visionRadius = 40,
             campaignCost = 12, Expedition_Cost = 16000, Expedition_Exp = 300, Expedition_Rank = 4
         },
-        new[] { A(Abilities.AbilityType.homingThorpede, 2), A(Abilities.AbilityType.rocket_barrage, 1), A(Abilities.AbilityType.radar, 1), A(Abilities.AbilityType.double_angle, 2), A(Abilities.AbilityType.halfRoundTurn, 1) },
-        new[] { G(5, 0.3f, 1.3f, 0), G(5, -0.3f, 1.3f, 0), G(4, 0.6f, 0, 90), G(4, -0.6f, 0, -90), G(0, 0, -1.2f, 180) });
+        new[] { Ability(Abilities.AbilityType.homingThorpede, 2), Ability(Abilities.AbilityType.rocket_barrage, 1), Ability(Abilities.AbilityType.radar, 1), Ability(Abilities.AbilityType.double_angle, 2), Ability(Abilities.AbilityType.halfRoundTurn, 1) },
+        new[] { Gun(5, 0.3f, 1.3f, 0), Gun(5, -0.3f, 1.3f, 0), Gun(4, 0.6f, 0, 90), Gun(4, -0.6f, 0, -90), Gun(0, 0, -1.2f, 180) });
 
         p[PlaneTemplates.AllyCruiser] = Ship(new PlaneTemplate
         {
@@ -337,8 +338,8 @@ public class Templates
             lowerSmooth360 = 2.4f, upperSmooth360 = 1f, lowerSmoothDT = 0.7f, upperSmoothDT = 0.3f, visionRadius = 42,
             campaignCost = 20, Expedition_Cost = 26000, Expedition_Exp = 550, Expedition_Rank = 7
         },
-        new[] { A(Abilities.AbilityType.gas, 2), A(Abilities.AbilityType.zond, 2), A(Abilities.AbilityType.shield, 2), A(Abilities.AbilityType.emc, 1), A(Abilities.AbilityType.rage, 2), A(Abilities.AbilityType.mirage, 1) },
-        new[] { G(6, 0.4f, 1.6f, 0), G(6, -0.4f, 1.6f, 0), G(4, 0.8f, 0.5f, 80), G(4, -0.8f, 0.5f, -80), G(4, 0.8f, -0.5f, 110), G(4, -0.8f, -0.5f, -110), G(0, 0.5f, -1.4f, 135), G(0, -0.5f, -1.4f, -135) });
+        new[] { Ability(Abilities.AbilityType.gas, 2), Ability(Abilities.AbilityType.zond, 2), Ability(Abilities.AbilityType.shield, 2), Ability(Abilities.AbilityType.emc, 1), Ability(Abilities.AbilityType.rage, 2), Ability(Abilities.AbilityType.mirage, 1) },
+        new[] { Gun(6, 0.4f, 1.6f, 0), Gun(6, -0.4f, 1.6f, 0), Gun(4, 0.8f, 0.5f, 80), Gun(4, -0.8f, 0.5f, -80), Gun(4, 0.8f, -0.5f, 110), Gun(4, -0.8f, -0.5f, -110), Gun(0, 0.5f, -1.4f, 135), Gun(0, -0.5f, -1.4f, -135) });
 
         p[PlaneTemplates.AllyBattlecruiser] = Ship(new PlaneTemplate
         {
@@ -348,8 +349,8 @@ public class Templates
             lowerSmooth360 = 2.6f, upperSmooth360 = 1.1f, lowerSmoothDT = 0.7f, upperSmoothDT = 0.3f, visionRadius = 45,
             campaignCost = 35, HaveFPBonus = true, FPBonus = 10, Expedition_Cost = 45000, Expedition_Exp = 1000, Expedition_Rank = 10
         },
-        new[] { A(Abilities.AbilityType.rocket_barrage, 2), A(Abilities.AbilityType.homingThorpede, 2), A(Abilities.AbilityType.emc, 2), A(Abilities.AbilityType.shield, 2), A(Abilities.AbilityType.radar, 1), A(Abilities.AbilityType.long_range, 2), A(Abilities.AbilityType.rage, 1) },
-        new[] { G(8, 0, 2.2f, 0), G(7, 0.5f, 1.8f, 10), G(7, -0.5f, 1.8f, -10), G(6, 1f, 0.6f, 90), G(6, -1f, 0.6f, -90), G(6, 1f, -0.6f, 90), G(6, -1f, -0.6f, -90), G(4, 0.7f, -1.8f, 135), G(4, -0.7f, -1.8f, -135) });
+        new[] { Ability(Abilities.AbilityType.rocket_barrage, 2), Ability(Abilities.AbilityType.homingThorpede, 2), Ability(Abilities.AbilityType.emc, 2), Ability(Abilities.AbilityType.shield, 2), Ability(Abilities.AbilityType.radar, 1), Ability(Abilities.AbilityType.long_range, 2), Ability(Abilities.AbilityType.rage, 1) },
+        new[] { Gun(8, 0, 2.2f, 0), Gun(7, 0.5f, 1.8f, 10), Gun(7, -0.5f, 1.8f, -10), Gun(6, 1f, 0.6f, 90), Gun(6, -1f, 0.6f, -90), Gun(6, 1f, -0.6f, 90), Gun(6, -1f, -0.6f, -90), Gun(4, 0.7f, -1.8f, 135), Gun(4, -0.7f, -1.8f, -135) });
 
         p[PlaneTemplates.EnemyCorvette] = Twin(p[PlaneTemplates.AllyCorvette], "Wasp", "A raider corvette that strikes in packs with autocannons and homing missiles.");
         p[PlaneTemplates.EnemyFrigate] = Twin(p[PlaneTemplates.AllyFrigate], "Mantis", "A pirate frigate that mines the approaches and shields itself when cornered.");
@@ -366,8 +367,8 @@ public class Templates
             lowerSmooth360 = 1.8f, upperSmooth360 = 0.7f, lowerSmoothDT = 0.5f, upperSmoothDT = 0.2f, visionRadius = 35,
             campaignCost = 3, Expedition_Cost = 3000, Expedition_Exp = 50, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.homingMissle, 2), A(Abilities.AbilityType.rage, 1), A(Abilities.AbilityType.turnAround, 1) },
-        new[] { G(1, 0.3f, 0.5f, 0), G(1, -0.3f, 0.5f, 0) });
+        new[] { Ability(Abilities.AbilityType.homingMissle, 2), Ability(Abilities.AbilityType.rage, 1), Ability(Abilities.AbilityType.turnAround, 1) },
+        new[] { Gun(1, 0.3f, 0.5f, 0), Gun(1, -0.3f, 0.5f, 0) });
 
         p[PlaneTemplates.AllyNewFighter] = Ship(new PlaneTemplate
         {
@@ -377,8 +378,8 @@ public class Templates
             lowerSmooth360 = 1.8f, upperSmooth360 = 0.7f, lowerSmoothDT = 0.5f, upperSmoothDT = 0.2f, visionRadius = 35,
             campaignCost = 2, Expedition_Cost = 2000, Expedition_Exp = 40, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.halfRoundTurn, 2), A(Abilities.AbilityType.doubleThrottle, 2), A(Abilities.AbilityType.rage, 1) },
-        new[] { G(0, 0.25f, 0.5f, 0), G(0, -0.25f, 0.5f, 0) });
+        new[] { Ability(Abilities.AbilityType.halfRoundTurn, 2), Ability(Abilities.AbilityType.doubleThrottle, 2), Ability(Abilities.AbilityType.rage, 1) },
+        new[] { Gun(0, 0.25f, 0.5f, 0), Gun(0, -0.25f, 0.5f, 0) });
 
         p[PlaneTemplates.AllyNewScout] = Ship(new PlaneTemplate
         {
@@ -388,8 +389,8 @@ public class Templates
             lowerSmooth360 = 1.8f, upperSmooth360 = 0.7f, lowerSmoothDT = 0.5f, upperSmoothDT = 0.2f, visionRadius = 50,
             campaignCost = 2, Expedition_Cost = 2000, Expedition_Exp = 40, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.radar, 2), A(Abilities.AbilityType.zond, 2), A(Abilities.AbilityType.doubleThrottle, 2), A(Abilities.AbilityType.mirage, 1) },
-        new[] { G(0, 0, 0.5f, 0) });
+        new[] { Ability(Abilities.AbilityType.radar, 2), Ability(Abilities.AbilityType.zond, 2), Ability(Abilities.AbilityType.doubleThrottle, 2), Ability(Abilities.AbilityType.mirage, 1) },
+        new[] { Gun(0, 0, 0.5f, 0) });
 
         p[PlaneTemplates.AllyRoundFighter] = Ship(new PlaneTemplate
         {
@@ -399,8 +400,8 @@ public class Templates
             lowerSmooth360 = 1.8f, upperSmooth360 = 0.7f, lowerSmoothDT = 0.5f, upperSmoothDT = 0.2f, visionRadius = 35,
             campaignCost = 3, Expedition_Cost = 3000, Expedition_Exp = 50, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.turnAround, 2), A(Abilities.AbilityType.double_angle, 2), A(Abilities.AbilityType.mines, 1) },
-        new[] { G(2, 0, 0.5f, 0), G(0, 0.4f, 0, 90), G(0, -0.4f, 0, -90) });
+        new[] { Ability(Abilities.AbilityType.turnAround, 2), Ability(Abilities.AbilityType.double_angle, 2), Ability(Abilities.AbilityType.mines, 1) },
+        new[] { Gun(2, 0, 0.5f, 0), Gun(0, 0.4f, 0, 90), Gun(0, -0.4f, 0, -90) });
 
         p[PlaneTemplates.AllyShieldedFighter] = Ship(new PlaneTemplate
         {
@@ -410,8 +411,8 @@ public class Templates
             lowerSmooth360 = 1.8f, upperSmooth360 = 0.7f, lowerSmoothDT = 0.5f, upperSmoothDT = 0.2f, visionRadius = 35,
             campaignCost = 4, Expedition_Cost = 4000, Expedition_Exp = 60, Expedition_Rank = 0
         },
-        new[] { A(Abilities.AbilityType.shield, 3), A(Abilities.AbilityType.long_range, 1), A(Abilities.AbilityType.halfRoundTurn, 1) },
-        new[] { G(1, 0.3f, 0.5f, 0), G(1, -0.3f, 0.5f, 0) });
+        new[] { Ability(Abilities.AbilityType.shield, 3), Ability(Abilities.AbilityType.long_range, 1), Ability(Abilities.AbilityType.halfRoundTurn, 1) },
+        new[] { Gun(1, 0.3f, 0.5f, 0), Gun(1, -0.3f, 0.5f, 0) });
 
         p[PlaneTemplates.EnemyHeavyFighter] = Twin(p[PlaneTemplates.AllyHeavyFighter], "Maul", "A raider heavy fighter with twin blasters and a missile.");
         p[PlaneTemplates.EnemyNewFighter] = Twin(p[PlaneTemplates.AllyNewFighter], "Viper", "A raider interceptor, fast and lightly armed.");
@@ -474,49 +475,71 @@ public class Templates
         return r;
     }
 
-    private const PlaneTemplates aCo = PlaneTemplates.AllyCorvette, aFr = PlaneTemplates.AllyFrigate, aDe = PlaneTemplates.AllyDestroyer,
-        aCr = PlaneTemplates.AllyCruiser, aBc = PlaneTemplates.AllyBattlecruiser;
-    private const PlaneTemplates eCo = PlaneTemplates.EnemyCorvette, eFr = PlaneTemplates.EnemyFrigate, eDe = PlaneTemplates.EnemyDestroyer,
-        eCr = PlaneTemplates.EnemyCruiser, eBc = PlaneTemplates.EnemyBattlecruiser;
-    private const PlaneTemplates aHf = PlaneTemplates.AllyHeavyFighter, aNf = PlaneTemplates.AllyNewFighter, aSc = PlaneTemplates.AllyNewScout,
-        aRf = PlaneTemplates.AllyRoundFighter, aSf = PlaneTemplates.AllyShieldedFighter;
-    private const PlaneTemplates eHf = PlaneTemplates.EnemyHeavyFighter, eNf = PlaneTemplates.EnemyNewFighter, eSc = PlaneTemplates.EnemyNewScout,
-        eRf = PlaneTemplates.EnemyRoundFighter, eSf = PlaneTemplates.EnemyShieldedFighter;
 
     // Missions by level id; the main campaign is 1..20, the dogfight campaign 21..30.
     private readonly Dictionary<int, LevelInfo> levels = new Dictionary<int, LevelInfo>
     {
-        { 1, new LevelInfo(1, "First Contact", "A pair of raider corvettes crossed the border. Drive them off.", 3, 15, Ships(aCo), Ships(eCo, eCo)) },
-        { 2, new LevelInfo(2, "Border Patrol", "Raiders are probing the patrol line. A frigate has joined your flotilla.", 3, 18, Ships(aCo, aFr), Ships(eCo, eCo, eFr)) },
-        { 3, new LevelInfo(3, "Minefield", "The raiders guard their retreat with a minelayer. Destroy it.", 4, 22, Ships(aCo, aFr), Ships(eFr, eFr, eCo)) },
-        { 4, new LevelInfo(4, "Convoy Escort", "Keep the raiders' corvette pack away from the convoy lane.", 4, 26, Ships(aCo, aFr), Ships(eCo, eCo, eCo, eCo, eFr)) },
-        { 5, new LevelInfo(5, "Torpedo Run", "A raider destroyer hunts our frigates. Destroyers are now yours too.", 4, 32, Ships(aCo, aFr, aDe), Ships(eDe, eCo, eCo)) },
-        { 6, new LevelInfo(6, "Ambush", "Enemy scouts report our route. Strike their picket before it closes.", 5, 36, Ships(aCo, aFr, aDe), Ships(eDe, eFr, eFr, eCo)) },
-        { 7, new LevelInfo(7, "Nebula Hunt", "The raiders hide in a nebula. Use radar and probes to find them.", 5, 40, Ships(aCo, aFr, aDe), Ships(eDe, eDe, eCo, eCo)) },
-        { 8, new LevelInfo(8, "Supply Raid", "Hit the raiders' supply depot and its guard of destroyers.", 5, 44, Ships(aCo, aFr, aDe), Ships(eDe, eDe, eFr, eFr)) },
-        { 9, new LevelInfo(9, "Heavy Metal", "A raider cruiser leads the next wave. Our first cruiser is ready.", 5, 52, Ships(aCo, aFr, aDe, aCr), Ships(eCr, eCo, eCo, eFr)) },
-        { 10, new LevelInfo(10, "Gas Giant", "The enemy cruisers fight inside their own gas clouds. Keep your distance.", 6, 58, Ships(aCo, aFr, aDe, aCr), Ships(eCr, eDe, eFr, eCo)) },
-        { 11, new LevelInfo(11, "Counterattack", "Take back the lost outpost from its garrison.", 6, 64, Ships(aCo, aFr, aDe, aCr), Ships(eCr, eDe, eDe, eFr, eCo)) },
-        { 12, new LevelInfo(12, "Mirage", "Enemy cruisers project decoys. Pick the real targets.", 6, 70, Ships(aCo, aFr, aDe, aCr), Ships(eCr, eCr, eFr, eCo, eCo)) },
-        { 13, new LevelInfo(13, "The Flagship", "A raider battlecruiser has been sighted. Our flagship joins the fleet.", 6, 80, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eCo, eCo, eFr)) },
-        { 14, new LevelInfo(14, "Iron Wall", "Break the enemy's defensive line of destroyers and cruisers.", 7, 88, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eCr, eCr, eDe, eDe, eFr)) },
-        { 15, new LevelInfo(15, "Fleet in Being", "The enemy's main fleet moves out. Meet it in open space.", 7, 96, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eCr, eDe, eFr, eCo)) },
-        { 16, new LevelInfo(16, "Pincer", "Two enemy squadrons close from both flanks.", 7, 104, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eCr, eCr, eDe, eDe, eCo, eCo)) },
-        { 17, new LevelInfo(17, "Blockade", "Break the blockade of the home system.", 8, 112, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eCr, eCr, eDe, eFr)) },
-        { 18, new LevelInfo(18, "Deep Strike", "Strike at the enemy's forward base behind its lines.", 8, 120, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eCr, eDe, eDe, eFr, eFr, eCo)) },
-        { 19, new LevelInfo(19, "Twin Leviathans", "Two enemy battlecruisers guard the way to the capital.", 8, 130, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eBc, eDe, eFr, eCo)) },
-        { 20, new LevelInfo(20, "Last Stand", "The enemy throws everything it has left at us. Win the war.", 9, 145, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eBc, eCr, eCr, eDe, eFr, eCo)) },
+        { 1, new LevelInfo(1, "First Contact", "A pair of raider corvettes crossed the border. Drive them off.", 3, 15, Ships(AllyCorvette),
+            Ships(EnemyCorvette, EnemyCorvette)) },
+        { 2, new LevelInfo(2, "Border Patrol", "Raiders are probing the patrol line. A frigate has joined your flotilla.", 3, 18, Ships(AllyCorvette, AllyFrigate),
+            Ships(EnemyCorvette, EnemyCorvette, EnemyFrigate)) },
+        { 3, new LevelInfo(3, "Minefield", "The raiders guard their retreat with a minelayer. Destroy it.", 4, 22, Ships(AllyCorvette, AllyFrigate),
+            Ships(EnemyFrigate, EnemyFrigate, EnemyCorvette)) },
+        { 4, new LevelInfo(4, "Convoy Escort", "Keep the raiders' corvette pack away from the convoy lane.", 4, 26, Ships(AllyCorvette, AllyFrigate),
+            Ships(EnemyCorvette, EnemyCorvette, EnemyCorvette, EnemyCorvette, EnemyFrigate)) },
+        { 5, new LevelInfo(5, "Torpedo Run", "A raider destroyer hunts our frigates. Destroyers are now yours too.", 4, 32, Ships(AllyCorvette, AllyFrigate, AllyDestroyer),
+            Ships(EnemyDestroyer, EnemyCorvette, EnemyCorvette)) },
+        { 6, new LevelInfo(6, "Ambush", "Enemy scouts report our route. Strike their picket before it closes.", 5, 36, Ships(AllyCorvette, AllyFrigate, AllyDestroyer),
+            Ships(EnemyDestroyer, EnemyFrigate, EnemyFrigate, EnemyCorvette)) },
+        { 7, new LevelInfo(7, "Nebula Hunt", "The raiders hide in a nebula. Use radar and probes to find them.", 5, 40, Ships(AllyCorvette, AllyFrigate, AllyDestroyer),
+            Ships(EnemyDestroyer, EnemyDestroyer, EnemyCorvette, EnemyCorvette)) },
+        { 8, new LevelInfo(8, "Supply Raid", "Hit the raiders' supply depot and its guard of destroyers.", 5, 44, Ships(AllyCorvette, AllyFrigate, AllyDestroyer),
+            Ships(EnemyDestroyer, EnemyDestroyer, EnemyFrigate, EnemyFrigate)) },
+        { 9, new LevelInfo(9, "Heavy Metal", "A raider cruiser leads the next wave. Our first cruiser is ready.", 5, 52, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser),
+            Ships(EnemyCruiser, EnemyCorvette, EnemyCorvette, EnemyFrigate)) },
+        { 10, new LevelInfo(10, "Gas Giant", "The enemy cruisers fight inside their own gas clouds. Keep your distance.", 6, 58, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser),
+            Ships(EnemyCruiser, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
+        { 11, new LevelInfo(11, "Counterattack", "Take back the lost outpost from its garrison.", 6, 64, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser),
+            Ships(EnemyCruiser, EnemyDestroyer, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
+        { 12, new LevelInfo(12, "Mirage", "Enemy cruisers project decoys. Pick the real targets.", 6, 70, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser),
+            Ships(EnemyCruiser, EnemyCruiser, EnemyFrigate, EnemyCorvette, EnemyCorvette)) },
+        { 13, new LevelInfo(13, "The Flagship", "A raider battlecruiser has been sighted. Our flagship joins the fleet.", 6, 80, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyCorvette, EnemyCorvette, EnemyFrigate)) },
+        { 14, new LevelInfo(14, "Iron Wall", "Break the enemy's defensive line of destroyers and cruisers.", 7, 88, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyCruiser, EnemyCruiser, EnemyDestroyer, EnemyDestroyer, EnemyFrigate)) },
+        { 15, new LevelInfo(15, "Fleet in Being", "The enemy's main fleet moves out. Meet it in open space.", 7, 96, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyCruiser, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
+        { 16, new LevelInfo(16, "Pincer", "Two enemy squadrons close from both flanks.", 7, 104, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyCruiser, EnemyCruiser, EnemyDestroyer, EnemyDestroyer, EnemyCorvette, EnemyCorvette)) },
+        { 17, new LevelInfo(17, "Blockade", "Break the blockade of the home system.", 8, 112, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyCruiser, EnemyCruiser, EnemyDestroyer, EnemyFrigate)) },
+        { 18, new LevelInfo(18, "Deep Strike", "Strike at the enemy's forward base behind its lines.", 8, 120, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyCruiser, EnemyDestroyer, EnemyDestroyer, EnemyFrigate, EnemyFrigate, EnemyCorvette)) },
+        { 19, new LevelInfo(19, "Twin Leviathans", "Two enemy battlecruisers guard the way to the capital.", 8, 130, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyBattlecruiser, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
+        { 20, new LevelInfo(20, "Last Stand", "The enemy throws everything it has left at us. Win the war.", 9, 145, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
+            Ships(EnemyBattlecruiser, EnemyBattlecruiser, EnemyCruiser, EnemyCruiser, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
 
-        { 21, new LevelInfo(21, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(aNf), Ships(eNf, eNf)) },
-        { 22, new LevelInfo(22, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(aNf, aSc), Ships(eSc, eNf, eNf)) },
-        { 23, new LevelInfo(23, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(aNf, aSc, aHf), Ships(eHf, eHf, eNf)) },
-        { 24, new LevelInfo(24, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(aNf, aSc, aHf, aRf), Ships(eRf, eRf, eNf, eSc)) },
-        { 25, new LevelInfo(25, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eNf)) },
-        { 26, new LevelInfo(26, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eNf, eNf, eNf, eRf, eHf, eSc)) },
-        { 27, new LevelInfo(27, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eSf, eRf, eRf)) },
-        { 28, new LevelInfo(28, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eHf, eNf, eNf, eNf)) },
-        { 29, new LevelInfo(29, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eNf, eSc)) },
-        { 30, new LevelInfo(30, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eRf, eNf, eSc)) },
+        { 21, new LevelInfo(21, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(AllyNewFighter),
+            Ships(EnemyNewFighter, EnemyNewFighter)) },
+        { 22, new LevelInfo(22, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(AllyNewFighter, AllyNewScout),
+            Ships(EnemyNewScout, EnemyNewFighter, EnemyNewFighter)) },
+        { 23, new LevelInfo(23, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter),
+            Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyNewFighter)) },
+        { 24, new LevelInfo(24, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter),
+            Ships(EnemyRoundFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
+        { 25, new LevelInfo(25, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyNewFighter)) },
+        { 26, new LevelInfo(26, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyNewFighter, EnemyNewFighter, EnemyNewFighter, EnemyRoundFighter, EnemyHeavyFighter, EnemyNewScout)) },
+        { 27, new LevelInfo(27, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyShieldedFighter, EnemyRoundFighter, EnemyRoundFighter)) },
+        { 28, new LevelInfo(28, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyNewFighter, EnemyNewFighter, EnemyNewFighter)) },
+        { 29, new LevelInfo(29, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
+        { 30, new LevelInfo(30, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+            Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyRoundFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
     };
 
     public LevelInfo getLevel(int levelId)
@@ -703,30 +726,18 @@ public class Templates
 
         Material hd = Resources.Load<Material>("materials/ships/" + (int)id + "_hd");
         Material mobile = Resources.Load<Material>("materials/ships/" + (int)id + "_mobile");
-        if (ally)
+        // the fields that both sides' ship scripts declare alike
+        dynamic s = ally ? root.AddComponent<FriendlySpaceship>() : (MonoBehaviour)root.AddComponent<EnemySpaceship>();
+        s.planeTemplateId = id;
+        s.shipMesh = mesh; s.HDMaterial = hd; s.mobileMaterial = mobile;
+        s.attackIcon = attackIcon; s.damagePanel = damagePanel; s.defectPanel = defectPanel;
+        s.trails = trails; s.orangeTrails = orangeTrails;
+        s.fireObjects = fireObjects; s.firePlancs = firePlancs; s.MissleLaunchPos = missleLaunchPos;
+        s.explosionParticles = explosionParticles; s.explosionDelays = explosionDelays;
+        s.shield = shield; s.tapArea = tapArea; s.colliderGameObject = colliderObject;
+        s.PICTOGRAM = pictogram; s.prewarpParticle = prewarpParticle;
+        if (!ally)
         {
-            FriendlySpaceship s = root.AddComponent<FriendlySpaceship>();
-            s.planeTemplateId = id;
-            s.shipMesh = mesh; s.HDMaterial = hd; s.mobileMaterial = mobile;
-            s.attackIcon = attackIcon; s.damagePanel = damagePanel; s.defectPanel = defectPanel;
-            s.trails = trails; s.orangeTrails = orangeTrails;
-            s.fireObjects = fireObjects; s.firePlancs = firePlancs; s.MissleLaunchPos = missleLaunchPos;
-            s.explosionParticles = explosionParticles; s.explosionDelays = explosionDelays;
-            s.shield = shield; s.tapArea = tapArea; s.colliderGameObject = colliderObject;
-            s.PICTOGRAM = pictogram; s.prewarpParticle = prewarpParticle;
-        }
-        else
-        {
-            EnemySpaceship s = root.AddComponent<EnemySpaceship>();
-            s.planeTemplateId = id;
-            s.shipMesh = mesh; s.HDMaterial = hd; s.mobileMaterial = mobile;
-            s.attackIcon = attackIcon; s.damagePanel = damagePanel; s.defectPanel = defectPanel;
-            s.trails = trails; s.orangeTrails = orangeTrails;
-            s.fireObjects = fireObjects; s.firePlancs = firePlancs; s.MissleLaunchPos = missleLaunchPos;
-            s.explosionParticles = explosionParticles; s.explosionDelays = explosionDelays;
-            s.shield = shield; s.tapArea = tapArea; s.colliderGameObject = colliderObject;
-            s.PICTOGRAM = pictogram; s.prewarpParticle = prewarpParticle;
-
             s.ENABLE_PICTOGRAM = true;
             s.PICTOGRAM_ZOOM = true;
             s.enablePrewarp = true;

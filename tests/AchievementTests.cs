@@ -122,6 +122,7 @@ public class AchievementTests
 		Assert.Equal(90, CloudSavedGames.getInstance().GetInt("processConstellation", 0));
 		Assert.Equal("Constellation", Text(AchievementsRewardSystem.Instance.achieveName));
 		Assert.Equal("battle", Host.CurrentScene);   // the result waits for OK
+		Assert.Same(States.currentCampaign, States.nextCampToMove);
 		AchievementsRewardSystem.Instance.OK_Reward();
 		Host.Frames(2);
 		Assert.Equal("gui", Host.CurrentScene);

@@ -79,21 +79,4 @@ public class BattleTests
 		Host.Frames(1);
 		Assert.Equal("gui", Host.CurrentScene);
 	}
-
-	[Fact]
-	public void WonCampaignMissionRaisesItsStarsAfterTheConstellationAndReopensTheCampaign()
-	{
-		States.battleMode = BattleMode.CAMPAIGN_MODE;
-		States.currentCampaign = Templates.getInstance().campaignsList[0];
-		States.selectedLevel = 0;
-		CloudSavedGames.getInstance().SetInt("mission1Stars", 1);
-		gs.getFriendly(0).Destroyed();
-		foreach (EnemySpaceship e in gs.enemyShips.ToArray())
-			e.Destroyed();
-		Assert.Equal(2, States.winloseResult);
-		Assert.Equal(2, CloudSavedGames.getInstance().GetInt("mission1Stars", 0));
-		Assert.Equal(1, CloudSavedGames.getInstance().GetInt("processConstellation", 0));   // counted before the save
-		Assert.Same(States.currentCampaign, States.nextCampToMove);
-		Assert.False(States.returnToSkirmish);
-	}
 }

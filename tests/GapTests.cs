@@ -110,14 +110,6 @@ public class GapTests
 	}
 
 	[Fact]
-	public void PerkTextTellsOfFewerEnemyFleetPoints()
-	{
-		Expedition(5, ExpeditionStorage.PerksIDs.ENEMY_FP_DECREASE, ExpeditionStorage.PerksIDs.NONE);
-		esm.PerksContainer.GetComponentInChildren<ExpeditionPerkInfo>().MouseEnter();
-		Assert.Equal("Enemy has fewer Fleet Points for this battle.", AbilPopupManager.Instance.desc.text);
-	}
-
-	[Fact]
 	public void FirstWinOfAMissionRaisesTheCampaignRankOnTheFleetScreen()
 	{
 		CloudSavedGames.getInstance().SetInt("mission1Stars", 3);

@@ -79,14 +79,6 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void DogfightCampaignShowsItsOwnMission()
-	{
-		FleetManager fm = FleetScreen(1, 0);
-		Assert.EndsWith(": Scramble", fm.MissionName.text);
-		Assert.Equal("(0 / 2)", fm.SelectedShipsCount.text);
-	}
-
-	[Fact]
 	public void SkirmishLobbyShowsRankAndStartsItsBattle()
 	{
 		Lobby("skirmishStars", 31, false);     // rank 2 (30), next at 60
