@@ -17,7 +17,7 @@ public static class ExpeditionPanels
         GameObject panel = Panel("ExpeditionsPanel", canvas);
         m.Panel = panel;
         ExpeditionPanelHandler ph = panel.AddComponent<ExpeditionPanelHandler>();
-        AddTrigger(panel, e => ph.Click());  // a tap beside the units
+        Templates.AddTrigger(panel, e => ph.Click());  // a tap beside the units
 
         // main screen: the stage's four battles
         m.MainScreen = Panel("main_screen", panel);
@@ -75,7 +75,7 @@ public static class ExpeditionPanels
             s.content_img = Img("content", g);
             Label("num", g, (i + 1).ToString());  // GetChild(2)
             s.RankAvailableID = i < 6 ? 0 : i - 5;
-            AddTrigger(g, s.Click);
+            Templates.AddTrigger(g, s.Click);
             m.WARPIN_Slots[i] = s;
         }
         m.WARPIN_FPLabel = Label("fp_label", m.WarpInScreen);
@@ -145,23 +145,5 @@ public static class ExpeditionPanels
             a[i].AddComponent<InfoPopupAbilHandler>();
         }
         return a;
-    }
-
-    // The unit's EventTrigger as in the scene: pointer enter/exit to MouseEnter/MouseLeave, click to Click.
-    static void AddTrigger(GameObject g, UnityAction<BaseEventData> click)
-    {
-        EventTrigger trigger = g.AddComponent<EventTrigger>();
-        Templates.PointerRelay relay = g.AddComponent<Templates.PointerRelay>();
-        Entry(trigger, EventTriggerType.PointerEnter, relay.Enter);
-        Entry(trigger, EventTriggerType.PointerExit, relay.Exit);
-        Entry(trigger, EventTriggerType.PointerClick, click);
-    }
-
-    static void Entry(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
-    {
-        EventTrigger.Entry e = new EventTrigger.Entry();
-        e.eventID = type;
-        e.callback.AddListener(call);
-        trigger.triggers.Add(e);
     }
 }

@@ -96,9 +96,6 @@ public static class SceneParts
 
     static void Add(EventTrigger trigger, EventTriggerType id, UnityAction a)
     {
-        if (a == null) return;
-        EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
-        e.callback.AddListener(d => a());
-        trigger.triggers.Add(e);
+        if (a != null) Templates.AddEntry(trigger, id, d => a());
     }
 }

@@ -811,7 +811,7 @@ public class Templates
     /// The EventTrigger of a list unit, wired as in the scenes: PointerEnter/PointerExit to the unit script's
     /// MouseEnter/MouseLeave, PointerClick to its Click(BaseEventData) where it has one.
     /// </summary>
-    private static void AddTrigger(GameObject g, UnityAction<BaseEventData> click = null)
+    public static void AddTrigger(GameObject g, UnityAction<BaseEventData> click = null)
     {
         EventTrigger trigger = g.AddComponent<EventTrigger>();
         PointerRelay relay = g.AddComponent<PointerRelay>();
@@ -821,7 +821,7 @@ public class Templates
             AddEntry(trigger, EventTriggerType.PointerClick, click);
     }
 
-    private static void AddEntry(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
+    public static void AddEntry(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = type;
