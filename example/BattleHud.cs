@@ -6,6 +6,7 @@
  * interference wave sweeps the view.
  */
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Kino;
@@ -68,20 +69,12 @@ public static class BattleHud
         Btn("resumeBut", pause, "Resume", pauseGgb.ResumeCallback);
         Btn("exitBut", pause, "Leave the battle", pauseGgb.ExitCallback);
 
-        GameObject settings = SettingsController.panel = Panel("settingsPanel", canvas, false);
-        Toggle("postprocessEnabled", settings, SettingsController.AdvancedFXValueChanged);
-        Toggle("glitchEnabled", settings, SettingsController.GlitchEffectValueChanged);
-        Toggle("explosionsFlash", settings, SettingsController.ExplosionsFlashValueChanged);
-        Toggle("renderStars", settings, SettingsController.RenderStarsValueChanged);
-        Toggle("manualRocketHoming", settings, SettingsController.ManualRocketHomingValueChanged);
-        Toggle("manualThorpedeHoming", settings, SettingsController.ManualThorpedeHomingValueChanged);
-        Slider("musicVolume", settings, SettingsController.MusicSliderChanged);
-        Slider("soundVolume", settings, SettingsController.SoundSliderChanged);
-        Slider("scrollSensitivity", settings, SettingsController.ScrollSensSliderChanged);
-        Slider("zoomSensitivity", settings, SettingsController.ZoomSensSliderChanged);
-        Btn("resolutionPrev", settings, "<", SettingsController.SwitchToPrevResolution);
-        SettingsController.resolutionText = Label("resolution", settings, "");
-        Btn("resolutionNext", settings, ">", SettingsController.SwitchToNextResolution);
+        GameObject settings = SettingsPanel(canvas,
+            new UnityAction<bool>[] { SettingsController.AdvancedFXValueChanged, SettingsController.GlitchEffectValueChanged, SettingsController.ExplosionsFlashValueChanged,
+                SettingsController.RenderStarsValueChanged, SettingsController.ManualRocketHomingValueChanged, SettingsController.ManualThorpedeHomingValueChanged },
+            new UnityAction<float>[] { SettingsController.MusicSliderChanged, SettingsController.SoundSliderChanged, SettingsController.ScrollSensSliderChanged,
+                SettingsController.ZoomSensSliderChanged },
+            SettingsController.SwitchToPrevResolution, SettingsController.SwitchToNextResolution);
         SettingsController.eraseDataButton = Panel("eraseData", settings, false);
         Btn("backBut", settings, "Back", settings.AddComponent<GameGuiBehaviour>().HideSettingsCallback);
 

@@ -6,6 +6,7 @@
  */
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using static SceneParts;
@@ -144,26 +145,17 @@ public static class GuiScene
         m.skirmBackBut = Anim(Btn("skirmBackBut", skirm, "Back", mmc.GoToMainFromSkirmish), "mainButSkirm");
         m.skirmBattleBut = Anim(Btn("skirmBattleBut", skirm, "Battle", mmc.GoToBattleFromSkirmish), "mainButSkirm");
 
-        // settings: each control is named after its saved key
-        GameObject settings = SettingsController.panel = Panel("settingsPanel", canvas, false);
-        Toggle fx = Toggle("postprocessEnabled", settings, mmc.AdvancedFXValueChanged);
+        GameObject settings = SettingsPanel(canvas,
+            new UnityAction<bool>[] { mmc.AdvancedFXValueChanged, mmc.GlitchEffectValueChanged, mmc.ExplosionsFlashValueChanged, mmc.RenderStarsValueChanged,
+                mmc.ManualRocketHomingValueChanged, mmc.ManualThorpedeHomingValueChanged },
+            new UnityAction<float>[] { mmc.MusicSliderChanged, mmc.SoundSliderChanged, mmc.ScrollSensitivitySliderChanged, mmc.ZoomSensitivitySliderChanged },
+            mmc.ResolutionChangePrev, mmc.ResolutionChangeNext);
+        Toggle fx = settings.GetComponentInChildren<Toggle>(true);   // postprocessEnabled
         PostprocessSwitcher ps = canvas.AddComponent<PostprocessSwitcher>();   // applies the saved value at the menu's start
         ps.myCam = cam;
         ps.toggle = fx.gameObject;
         fx.onValueChanged.AddListener(ps.SwitchFunction);
-        Toggle("explosionsFlash", settings, mmc.ExplosionsFlashValueChanged);
-        Toggle("glitchEnabled", settings, mmc.GlitchEffectValueChanged);
-        Toggle("renderStars", settings, mmc.RenderStarsValueChanged);
-        Toggle("manualRocketHoming", settings, mmc.ManualRocketHomingValueChanged);
-        Toggle("manualThorpedeHoming", settings, mmc.ManualThorpedeHomingValueChanged);
         Trigger(Toggle("windowed", settings, null).gameObject, null, null, () => mmc.OnWindowedClick(null));
-        Slider("musicVolume", settings, mmc.MusicSliderChanged);
-        Slider("soundVolume", settings, mmc.SoundSliderChanged);
-        Slider("scrollSensitivity", settings, mmc.ScrollSensitivitySliderChanged);
-        Slider("zoomSensitivity", settings, mmc.ZoomSensitivitySliderChanged);
-        Btn("resolutionPrev", settings, "<", mmc.ResolutionChangePrev);
-        SettingsController.resolutionText = Label("resolution", settings, "");
-        Btn("resolutionNext", settings, ">", mmc.ResolutionChangeNext);
         SettingsController.eraseDataButton = Btn("eraseData", settings, "Erase expedition progress", () => ExpeditionScreenManager.Instance.ShowResettingDataPanel());
         Btn("backBut", settings, "Back", mmc.HideSettings);
 

@@ -80,6 +80,22 @@ public static class SceneParts
         Panel(name, parent).AddComponent<Slider>().onValueChanged.AddListener(changed);
     }
 
+    // the settings panel of the menu and the battle; each control is named after its saved key
+    public static GameObject SettingsPanel(GameObject canvas, UnityAction<bool>[] toggles, UnityAction<float>[] sliders, UnityAction prev, UnityAction next)
+    {
+        GameObject settings = SettingsController.panel = Panel("settingsPanel", canvas, false);
+        string[] keys = { "postprocessEnabled", "glitchEnabled", "explosionsFlash", "renderStars", "manualRocketHoming", "manualThorpedeHoming" };
+        for (int i = 0; i < keys.Length; i++)
+            Toggle(keys[i], settings, toggles[i]);
+        keys = new[] { "musicVolume", "soundVolume", "scrollSensitivity", "zoomSensitivity" };
+        for (int i = 0; i < keys.Length; i++)
+            Slider(keys[i], settings, sliders[i]);
+        Btn("resolutionPrev", settings, "<", prev);
+        SettingsController.resolutionText = Label("resolution", settings, "");
+        Btn("resolutionNext", settings, ">", next);
+        return settings;
+    }
+
     public static Scrollbar Bar(string name, GameObject parent)
     {
         return Panel(name, parent).AddComponent<Scrollbar>();
