@@ -55,7 +55,7 @@ public static class Program
     }
 }
 
-/// <summary>The host's commands: frames, wait, call, key, collide, show, quit.</summary>
+/// <summary>The host's commands: frames, wait, call, click, drag, scroll, key, collide, show, quit.</summary>
 public static class HostCommands
 {
     /// <summary>Runs one command line and prints what it did. Returns false when the host should stop.</summary>
@@ -88,8 +88,7 @@ public static class HostCommands
                     break;
                 case "key":
                     {
-                        string kn = Need(args, 1, "key KEYCODE")[0];   // a digit is its Alpha key ("2" = Alpha2)
-                        KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), kn.Length == 1 && char.IsDigit(kn[0]) ? "Alpha" + kn : kn, true);
+                        KeyCode k = Key(Need(args, 1, "key KEYCODE")[0]);
                         Host.PressKey(k);
                         Host.Frame();
                         output.WriteLine("pressed " + k);
@@ -108,13 +107,44 @@ public static class HostCommands
                     }
                 case "click":
                     {
-                        string name = string.Join(" ", Need(args, 1, "click OBJECT"));
+                        bool right = Need(args, 1, "click OBJECT [right]").Count > 1 && args[args.Count - 1] == "right";
+                        string name = string.Join(" ", right ? args.Take(args.Count - 1) : args);
                         GameObject go = FindObject(name);
                         if (go == null) throw new ArgumentException("no active object named '" + name + "'");
-                        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition };
+                        Press(go, right ? 1 : 0);
+                        var click = new PointerEventData(EventSystem.current) { button = right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left, position = Input.mousePosition };
                         foreach (IPointerClickHandler h in go.GetComponents<Component>().OfType<IPointerClickHandler>()) h.OnPointerClick(click);
                         Host.Frame();
-                        output.WriteLine("clicked " + name);
+                        output.WriteLine("clicked " + name + (right ? " (right button)" : ""));
+                        break;
+                    }
+                case "drag":
+                    {
+                        Need(args, 2, "drag OBJECT x,y [KEYCODE]");
+                        GameObject go = FindObject(args[0]);
+                        if (go == null) throw new ArgumentException("no active object named '" + args[0] + "'");
+                        string[] xy = args[1].Split(',');
+                        Vector3 to = Camera.main.WorldToScreenPoint(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), go.transform.position.z));
+                        Press(go, 0);
+                        var drag = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition, pressPosition = Input.mousePosition, pointerDrag = go, dragging = true };
+                        foreach (IBeginDragHandler h in go.GetComponents<Component>().OfType<IBeginDragHandler>()) h.OnBeginDrag(drag);
+                        drag.delta = (Vector2)to - drag.position;
+                        drag.position = Input.mousePosition = to;
+                        foreach (IDragHandler h in go.GetComponents<Component>().OfType<IDragHandler>()) h.OnDrag(drag);
+                        if (args.Count > 2) Host.PressKey(Key(args[2]));   // a key pressed while the drag lasts
+                        Host.Frame();
+                        drag.dragging = false;
+                        foreach (IEndDragHandler h in go.GetComponents<Component>().OfType<IEndDragHandler>()) h.OnEndDrag(drag);
+                        Host.Frame();
+                        output.WriteLine("dragged " + args[0] + " to " + args[1] + (args.Count > 2 ? ", pressing " + Key(args[2]) : ""));
+                        break;
+                    }
+                case "scroll":
+                    {
+                        float n = float.Parse(Need(args, 1, "scroll N")[0], CultureInfo.InvariantCulture);
+                        Host.SetAxis("Mouse ScrollWheel", n);
+                        Host.Frame();
+                        output.WriteLine("scrolled " + n.ToString(CultureInfo.InvariantCulture));
                         break;
                     }
                 case "show":
@@ -125,7 +155,7 @@ public static class HostCommands
                     output.WriteLine("bye");
                     return false;
                 default:
-                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, click, key, collide, show, quit)");
+                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, click, drag, scroll, key, collide, show, quit)");
                     break;
             }
         }
@@ -139,6 +169,22 @@ public static class HostCommands
             return false;
         }
         return true;
+    }
+
+    static KeyCode Key(string name)   // a digit is its Alpha key ("2" = Alpha2)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name.Length == 1 && char.IsDigit(name[0]) ? "Alpha" + name : name, true);
+    }
+
+    // The button goes down on the object for a frame, as Input reports it: the pointer moves onto a world object
+    // (through the main camera), and a world object with a collider under it gets OnMouseDown (left button).
+    static void Press(GameObject go, int button)
+    {
+        bool world = !(go.transform is RectTransform) && Camera.main != null;
+        Host.SetMouse(world ? Camera.main.WorldToScreenPoint(go.transform.position) : Input.mousePosition, true, button);
+        Collider2D col = go.GetComponent<Collider2D>();
+        if (world && button == 0 && col != null && col.enabled) Host.Send(go, "OnMouseDown");
+        Host.Frame();
     }
 
     static List<string> Need(List<string> args, int n, string usage)
@@ -297,7 +343,11 @@ public static class HostCommands
         if (enemy != null || friendly != null)
             sb.Append("  [ship at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
               .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", hp ")
-              .Append(enemy != null ? enemy.getHP() : friendly.getHP()).Append(']');
+              .Append(enemy != null ? enemy.getHP() : friendly.getHP())
+              .Append(friendly != null ? ", plan " + friendly.PlannedPoint.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + friendly.PlannedPoint.y.ToString("0.0", CultureInfo.InvariantCulture)
+                  + (friendly.ActiveAbility != Abilities.AbilityType.none ? ", " + friendly.ActiveAbility : "") : "").Append(']');
+        SelectionUnit frame = go.GetComponent<SelectionUnit>();
+        if (frame != null && frame.GetComponentsInChildren<SpriteRenderer>().Any(r => r.enabled)) sb.Append("  [shown]");
         output.WriteLine(sb.ToString());
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf) ShowTree(child.gameObject, depth + 1, output);

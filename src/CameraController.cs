@@ -74,5 +74,7 @@ public class CameraController : MonoBehaviour
 			States.interWave.OnZoomChanged();
 		foreach (EnemySpaceship e in GameStorage.getInstance().enemyShips)
 			e.onZoomChanged();
+		foreach (FriendlySpaceship f in GameStorage.getInstance().friendlyShips)
+			f.onZoomChanged();
 	}
 }

@@ -147,8 +147,6 @@ public class FriendlySpaceship : MonoBehaviour
 		if (inDefect && currentDefect.GetType() == typeof(Defects.EngineCrash))
 			len = minLen;
 		attackIcon.transform.localPosition = Quaternion.Euler(0, 0, ang) * new Vector2(0, -len);
-		if (States.inTutorial && States.tutorialStep == 2) TutorialController.getInstance().activateNextButtonStep2();
-		else if (States.inTutorial && States.tutorialStep == 3) TutorialController.getInstance().switchToStep4();
 	}
 
 	/// <summary>Plans the next turn straight ahead, at full range or (minimal) at the shortest.</summary>
@@ -257,6 +255,7 @@ public class FriendlySpaceship : MonoBehaviour
 		}
 		if (sel_unit != null)
 			sel_unit.Hide();
+		showPictogram(false);
 	}
 
 	public void STEP()
@@ -362,6 +361,26 @@ public class FriendlySpaceship : MonoBehaviour
 		activeAbil = Abilities.AbilityType.none;
 		AbilitySwitched();
 		setForwardTrajectory(false);
+		onZoomChanged();
+		if (States.currentSelected == gameObject)
+			States.infoPopupController.ShowPopup(this);
+	}
+
+	// zoomed out, the ship shows its pictogram (as EnemySpaceship.onZoomChanged), but not during a turn or the prewarp
+	public void onZoomChanged()
+	{
+		if (!States.WorldRunning && !States.prewarpInWork)
+			showPictogram(isAlive() && States.currentZoom >= 20.0f);
+	}
+
+	// the pictogram, sized to the zoom, stands in for the ship's fires
+	private void showPictogram(bool on)
+	{
+		PICTOGRAM.SetActive(on);
+		PICTOGRAM.transform.localScale = new Vector3(States.currentZoom / 20.0f, States.currentZoom / 20.0f, 1.0f);
+		for (int i = 0; i < fireObjects.Length; i++)
+			if (fireStates[i])
+				fireObjects[i].SetActive(!on);
 	}
 
 	public void Attacked(int damage, GameObject attacker, KillType attackType)
@@ -435,6 +454,7 @@ public class FriendlySpaceship : MonoBehaviour
 		StartCoroutine(later(destroyAllDelay, gameObject, false));
 		shipMesh.GetComponent<MeshBehaviour>().deactivate();
 		tapArea.SetActive(false);
+		PICTOGRAM.SetActive(false);
 		if (States.currentSelected == gameObject)
 			onDeselected();
 		GameStorage.getInstance().removeFromList(this);

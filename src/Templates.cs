@@ -582,6 +582,7 @@ public class Templates
         redArrowPrefab = Asset("redArrow");
         redArrowPrefab.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("gui/red_arrow");
         redArrowPrefab.AddComponent<ArrowBeh>();
+        redArrowPrefab.AddComponent<CircleCollider2D>();
 
         // fleet set-up (FleetManager)
         shipContainerPrefab = Register("ships_icons/ship_container", UIAsset("ship_container"));
@@ -656,6 +657,7 @@ public class Templates
 
         GameObject attackIcon = Child("attack_icon", rt);
         attackIcon.transform.localPosition = new Vector3(0, -pt.maxRange, 0);
+        if (ally) attackIcon.AddComponent<AttackIconDrag>();
 
         GameObject damagePanel = Child("damage_panel", rt);
         damagePanel.AddComponent<DamagePanel>();
@@ -683,6 +685,7 @@ public class Templates
 
         GameObject tapArea = Child("tap_area", rt);
         tapArea.AddComponent<CircleCollider2D>();
+        tapArea.AddComponent<ShipTapArea>();
 
         GameObject colliderObject = Child("collider", rt);
         colliderObject.tag = root.tag;

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,6 +35,14 @@ public class BattleGuiTests
 		Host.Frame();
 	}
 
+	// a line typed into the host, as a player's input
+	static void Command(string line)
+	{
+		var output = new StringWriter();
+		HostCommands.Execute(line, output);
+		Assert.DoesNotContain("error", output.ToString());
+	}
+
 	static GameObject Find(string name)
 	{
 		return Host.SceneRoots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).First(t => t.name == name).gameObject;
@@ -63,6 +73,37 @@ public class BattleGuiTests
 		heron.onDeselected();
 		Assert.False(Find("info_popup").activeSelf);
 		Assert.Null(States.currentSelected);
+	}
+
+	[Fact]
+	public void ATapSelectsAShipAndDeselectsTheOneBefore()
+	{
+		Ready();
+		Command("click tap_area#1");
+		Assert.Same(falcon.gameObject, States.currentSelected);
+		Assert.Equal(falcon.ShipName, Text("name"));
+		Assert.Contains(falcon.GetComponentInChildren<SelectionUnit>().GetComponentsInChildren<SpriteRenderer>(true), r => r.enabled);
+
+		Command("click tap_area#4");
+		Assert.Same(enemy.gameObject, States.currentSelected);
+		Assert.Equal(enemy.ShipName, Text("name"));
+		Assert.DoesNotContain(falcon.GetComponentInChildren<SelectionUnit>().GetComponentsInChildren<SpriteRenderer>(true), r => r.enabled);
+	}
+
+	[Fact]
+	public void DraggingTheAttackIconPlansThePathAndTheAbilityKeysActOnTheDraggedShip()
+	{
+		Ready();
+		Vector3 to = falcon.transform.TransformPoint(new Vector3(3, -6, 0)), far = falcon.transform.TransformPoint(new Vector3(0, -50, 0));
+		Command("drag attack_icon#1 " + to.x.ToString(CultureInfo.InvariantCulture) + "," + to.y.ToString(CultureInfo.InvariantCulture) + " 1");
+		Assert.True(Vector2.Distance(to, falcon.PlannedPoint) < 0.01f);
+		Assert.Equal(Abilities.AbilityType.homingMissle, falcon.ActiveAbility);   // key 1 during the drag
+		Assert.Null(States.currentDragIcon);
+		Key(KeyCode.Alpha1);                                                        // after it: no ship to act on
+		Assert.Equal(Abilities.AbilityType.homingMissle, falcon.ActiveAbility);
+
+		Command("drag attack_icon#1 " + far.x.ToString(CultureInfo.InvariantCulture) + "," + far.y.ToString(CultureInfo.InvariantCulture));
+		Assert.Equal(falcon.getPlaneTemplate().maxRange, Vector2.Distance(falcon.transform.position, falcon.PlannedPoint), 3);
 	}
 
 	[Fact]
@@ -144,6 +185,7 @@ public class BattleGuiTests
 		Assert.True(States.currentZoom > 10f);
 		Assert.Equal(States.currentZoom, Camera.main.orthographicSize);
 		Assert.Equal(States.currentZoom * Camera.main.aspect, States.currentViewportW, 3);
+		Assert.True(falcon.PICTOGRAM.activeSelf);
 
 		// a ship beyond the view's bottom-left corner: its arrow at the corner, pointing there
 		heron.transform.position = Camera.main.transform.position + new Vector3(-3 * States.currentViewportW, -3 * States.currentViewportH, 10);
@@ -152,8 +194,7 @@ public class BattleGuiTests
 		Assert.True(arrow.activeSelf);
 		Assert.Equal(225f, arrow.transform.localEulerAngles.z, 3);
 
-		Host.Send(arrow, "OnMouseDown");
-		Host.Frame();
+		Command("click redArrow(Clone)#" + (Host.SceneRoots.Where(g => g.name == "redArrow(Clone)" && g.activeSelf).ToList().IndexOf(arrow) + 1));
 		Assert.Equal((Vector2)heron.transform.position, (Vector2)Camera.main.transform.position);
 		Host.Frames(2);
 		Assert.False(arrow.activeSelf);

@@ -57,11 +57,14 @@ public class TutorialTests
 		Click("next");                                         // step 1's Next, before the 1 s auto-advance
 		Host.Wait(1.1f);
 		Assert.Equal(2, States.tutorialStep);
-		ally.setTrajectory(new Vector2(-5, 3));                // the attack icon dragged
+		ally.onAbilitySwitched(1);                             // not the step's move
+		Assert.False(tc.step2LayerNextBut.activeSelf);
+		HostCommands.Execute("drag attack_icon -5,3", System.IO.TextWriter.Null);
+		Assert.True(Vector2.Distance(new Vector2(-5, 3), ally.PlannedPoint) < 0.01f);
 		Click("next");
 		Assert.Equal(3, States.tutorialStep);
 		Assert.Equal(0, tc.allyShipMesh.GetComponent<Renderer>().sortingOrder);
-		ally.setTrajectory(new Vector2(-4, -2));
+		HostCommands.Execute("drag attack_icon -4,-2", System.IO.TextWriter.Null);
 		Assert.Equal(4, States.tutorialStep);
 		ally.onAbilitySwitched(2);
 		Assert.Equal(214, States.tutorialStep);
