@@ -331,6 +331,8 @@ public static class HostCommands
         if (toggle != null) sb.Append("  [toggle ").Append(toggle.isOn ? "on" : "off").Append(']');
         Slider slider = go.GetComponent<Slider>();
         if (slider != null) sb.Append("  [slider ").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
+        Scrollbar bar = go.GetComponent<Scrollbar>();
+        if (bar != null) sb.Append("  [scrollbar ").Append(bar.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
         InputField input = go.GetComponent<InputField>();
         if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
         Camera cam = go.GetComponent<Camera>();
