@@ -39,6 +39,7 @@ public static class BattleScene
             a.transform.position = asteroids[i];
             a.AddComponent<CircleCollider2D>().radius = 2f;
             a.AddComponent<Asteroid>();
+            a.layer = LayerMask.NameToLayer("common_obstacles");   // the enemy's FindObstacles looks for it
         }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Scene "expedition" (build index 2): the expedition battle. ExpeditionFleetSpawner places the warped-in fleet and the
- * setup's enemies at its 15 + 15 spawn points, ExpeditionMapObjectsSpawner scatters asteroids, and ExpeditionWinLose
- * shows the results window when GameStorage ends the battle.
+ * setup's enemies at its 15 + 15 spawn points, ExpeditionMapObjectsSpawner scatters asteroids, nebulae, gas fields and
+ * mines, and ExpeditionWinLose shows the results window when GameStorage ends the battle.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,7 +36,11 @@ public static class ExpeditionScene
         asteroid.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("asteroids/asteroid");
         asteroid.AddComponent<CircleCollider2D>();
         asteroid.AddComponent<Asteroid>();
+        asteroid.layer = LayerMask.NameToLayer("common_obstacles");   // the enemy's FindObstacles looks for it
         map.Asteroids = new[] { asteroid };
+        map.Nebula = Templates.getInstance().nebulaPrefab;
+        map.Gas = Templates.getInstance().neutralGasPrefab;
+        map.Mine = Templates.getInstance().neutralMinePrefab;
 
         // the results window: battle results, new rank, and the ad offer
         ExpeditionWinLose w = canvas.AddComponent<ExpeditionWinLose>();

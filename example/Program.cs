@@ -101,9 +101,9 @@ public static class HostCommands
                         GameObject target = FindObject(args[0]), other = FindObject(args[1]);
                         if (target == null) throw new ArgumentException("no active object named '" + args[0] + "'");
                         if (other == null) throw new ArgumentException("no active object named '" + args[1] + "'");
-                        Host.SendCollision(target, other);
+                        bool sent = Host.SendCollision(target, other);
                         Host.Frame();
-                        output.WriteLine("collision sent to " + target.name + " from " + other.name);
+                        output.WriteLine(sent ? "collision sent to " + target.name + " from " + other.name : "no collision: a collider is disabled");
                         break;
                     }
                 case "click":
@@ -298,6 +298,11 @@ public static class HostCommands
             sb.Append("  [ship at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
               .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", hp ")
               .Append(enemy != null ? enemy.getHP() : friendly.getHP()).Append(']');
+        else if (go.GetComponent<Asteroid>() != null || go.GetComponent<Nebula>() != null || go.GetComponent<MissleBehaviour>() != null)
+            sb.Append("  [at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
+              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(']');
+        MeshRenderer mesh = go.GetComponent<MeshRenderer>();
+        if (mesh != null && !mesh.enabled) sb.Append("  [hidden]");
         output.WriteLine(sb.ToString());
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf) ShowTree(child.gameObject, depth + 1, output);

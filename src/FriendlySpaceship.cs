@@ -128,6 +128,9 @@ public class FriendlySpaceship : MonoBehaviour
 	public ArrayList getGuns() { return planeTemplate.guns; }
 	public float VisionRadius { get { return planeTemplate.visionRadius * (activeAbil == Abilities.AbilityType.radar ? 3 : 1); } }
 	public Abilities.AbilityType ActiveAbility { get { return activeAbil; } }
+	/// <summary>In a nebula (Nebula): the enemy sees the ship only within a third of its vision radius.</summary>
+	public bool HiddenByNebula { get; private set; }
+	public void InHiddenArea(bool f) { HiddenByNebula = f; }
 
 	/// <summary>The end point of the next turn's path (world).</summary>
 	public Vector3 PlannedPoint { get { return attackIcon.transform.position; } }

@@ -198,8 +198,8 @@ public class GameStorage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The nearest live friendly ship (the enemy's target) or null. visibleCommon: a friendly ship has the enemy within its
-	/// vision radius; visibleInNebula: it sees it despite a nebula (within a third of that radius).
+	/// The nearest live friendly ship that the enemy sees (the enemy's target) or null. visibleCommon: a friendly ship or
+	/// probe has the enemy within its vision radius; visibleInNebula: it sees it despite a nebula (within a third of that radius).
 	/// </summary>
 	public FriendlySpaceship getNearbyFriendly(EnemySpaceship enemy, ref bool visibleCommon, ref bool visibleInNebula)
 	{
@@ -212,17 +212,46 @@ public class GameStorage : MonoBehaviour
 			if (!f.isAlive())
 				continue;
 			d = ((Vector2)(f.SelfTransform.position - enemy.transform.position)).sqrMagnitude;
-			if (d < best)
+			if (d < best && seenByEnemies(f))
 			{
 				best = d;
 				nearest = f;
 			}
-			if (d <= f.VisionRadius * f.VisionRadius)
-				visibleCommon = true;
-			if (d <= f.VisionRadius * f.VisionRadius / 9.0f)
-				visibleInNebula = true;
+			look(f.SelfTransform.position, f.VisionRadius, enemy, ref visibleCommon, ref visibleInNebula);
 		}
+		// a probe sees as its ship does
+		foreach (MissleBehaviour z in MisslePoolManager.getInstance().getZonds(MissleSide.FRIENDLY))
+			look(z.transform.position, (z.OwnerShip as FriendlySpaceship).VisionRadius, enemy, ref visibleCommon, ref visibleInNebula);
 		return nearest;
+	}
+
+	private static void look(Vector3 from, float radius, EnemySpaceship enemy, ref bool visibleCommon, ref bool visibleInNebula)
+	{
+		float d = ((Vector2)(from - enemy.transform.position)).sqrMagnitude;
+		if (d <= radius * radius)
+			visibleCommon = true;
+		if (d <= radius * radius / 9.0f)
+			visibleInNebula = true;
+	}
+
+	/// <summary>
+	/// Whether the enemy sees the friendly ship: an enemy ship or probe has it within that ship's vision area, or within
+	/// a third of its radius while the friendly ship is in a nebula.
+	/// </summary>
+	public bool seenByEnemies(FriendlySpaceship f)
+	{
+		foreach (EnemySpaceship e in enemyShips)
+			if (e.isAlive() && sees(e, e.SelfTransform.position, f))
+				return true;
+		foreach (MissleBehaviour z in MisslePoolManager.getInstance().getZonds(MissleSide.ENEMY))
+			if (sees(z.OwnerShip as EnemySpaceship, z.transform.position, f))
+				return true;
+		return false;
+	}
+
+	private static bool sees(EnemySpaceship e, Vector3 from, FriendlySpaceship f)
+	{
+		return ((Vector2)(f.SelfTransform.position - from)).sqrMagnitude <= (f.HiddenByNebula ? e.VisionArea3Sqr : e.VisionAreaSqr);
 	}
 
 	/// <summary>
@@ -249,7 +278,7 @@ public class GameStorage : MonoBehaviour
 		}
 	}
 
-	// what a side's guns may fire at: the live ships (enemies only where seen) and the mirages of the other side
+	// what a side's guns may fire at: the live ships that side sees and the mirages of the other side
 	public List<Transform> getTargets(bool forFriendly)
 	{
 		List<Transform> l = new List<Transform>();
@@ -262,7 +291,7 @@ public class GameStorage : MonoBehaviour
 		else
 		{
 			foreach (FriendlySpaceship f in friendlyShips)
-				if (f.isAlive())
+				if (f.isAlive() && seenByEnemies(f))
 					l.Add(f.SelfTransform);
 		}
 		foreach (MirageBeh m in activeMirages)

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// A rocket, torpedo, zond, gas cloud or mine in flight.
+// A rocket, torpedo, zond, gas cloud or mine in flight, or a neutral gas field or mine of the expedition map.
 public class MissleBehaviour : MonoBehaviour
 {
 	// by MissleType: ROCKET, THORPEDE, GAS, MINES, ZOND
@@ -39,7 +39,7 @@ public class MissleBehaviour : MonoBehaviour
 		if (!States.WorldRunning)
 			return;
 		life -= Time.fixedDeltaTime;
-		if (life <= 0)
+		if (life <= 0 && side != MissleSide.NEUTRAL)   // a map object stays
 		{
 			Boom();
 			return;
@@ -49,8 +49,8 @@ public class MissleBehaviour : MonoBehaviour
 
 		if (type == MissleType.GAS)
 		{
-			// the cloud burns the ships of the other side while they are in it
-			foreach (MonoBehaviour s in ships(hitsEnemies))
+			// the cloud burns the ships of the other side (of both, when neutral) while they are in it
+			foreach (MonoBehaviour s in targets())
 			{
 				bool inside = isAlive(s) && ((Vector2)(s.transform.position - transform.position)).sqrMagnitude < r * r;
 				if (inside && !gassed.Contains(s))
@@ -77,11 +77,12 @@ public class MissleBehaviour : MonoBehaviour
 			}
 		}
 		transform.position += (Vector3)(dir * speeds[(int)type] * Time.fixedDeltaTime);
-		if (type == MissleType.ZOND)
+		if (type == MissleType.ZOND)   // a probe only looks: GameStorage counts what it sees
 			return;
 
 		KillType kt = type == MissleType.ROCKET ? KillType.BY_ROCKET : type == MissleType.THORPEDE ? KillType.BY_THORPEDE : KillType.BY_MINE;
-		MonoBehaviour hit = getNearestShip(hitsEnemies, transform.position, r);
+		MonoBehaviour hit = side != MissleSide.NEUTRAL ? getNearestShip(hitsEnemies, transform.position, r)
+			: getNearestShip(true, transform.position, r) ?? getNearestShip(false, transform.position, r);
 		// the owner can run into its own missile once it has left it
 		bool nearOwner = ownerShip != null && isAlive(ownerShip) && ((Vector2)(ownerShip.transform.position - transform.position)).sqrMagnitude < r * r;
 		armed |= !nearOwner;
@@ -103,6 +104,19 @@ public class MissleBehaviour : MonoBehaviour
 			gasArea(s, false);
 		gassed.Clear();
 		gameObject.SetActive(false);
+	}
+
+	public MonoBehaviour OwnerShip { get { return ownerShip; } }
+
+	// the ships of the other side, or of both for a neutral map object
+	private IEnumerable<MonoBehaviour> targets()
+	{
+		if (side != MissleSide.FRIENDLY)
+			foreach (MonoBehaviour s in ships(false))
+				yield return s;
+		if (side != MissleSide.ENEMY)
+			foreach (MonoBehaviour s in ships(true))
+				yield return s;
 	}
 
 	public static IList ships(bool enemies)

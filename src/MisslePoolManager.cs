@@ -33,6 +33,12 @@ public class MisslePoolManager
 		if (type == MissleType.ROCKET) go.tag = TagsStorage.ROCKET_TAG;
 		else if (type == MissleType.THORPEDE) go.tag = TagsStorage.THORPEDE_TAG;
 		else if (type == MissleType.ZOND) go.tag = side == MissleSide.ENEMY ? TagsStorage.ZOND_ENEMY_TAG : TagsStorage.ZOND_FRIENDLY_TAG;
+		if (type == MissleType.ROCKET || type == MissleType.THORPEDE || type == MissleType.ZOND)
+		{
+			// what an asteroid meets (Asteroid)
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<CircleCollider2D>().radius = 0.2f;
+		}
 		go.SetActive(false);
 		MissleBehaviour m = go.AddComponent<MissleBehaviour>();
 		m.side = side;
@@ -90,6 +96,12 @@ public class MisslePoolManager
 				&& ((Vector2)(m.transform.position - ship.transform.position)).sqrMagnitude < rangeSqr)
 				m.Boom();
 		}
+	}
+
+	// The side's probes in flight
+	public List<MissleBehaviour> getZonds(MissleSide side)
+	{
+		return pool.FindAll(m => m != null && m.gameObject.activeSelf && m.side == side && m.type == MissleType.ZOND);
 	}
 
 	// The nearest player's rocket or torpedo within radius of the ship, or null

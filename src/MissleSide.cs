@@ -1,4 +1,4 @@
 public enum MissleSide
 {
-	FRIENDLY, ENEMY
+	FRIENDLY, ENEMY, NEUTRAL
 }

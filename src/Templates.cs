@@ -550,6 +550,7 @@ public class Templates
     public GameObject Expeditions_BattleSetupUnit, Expeditions_BattlePerkUnit;
     public GameObject GunInfoPrefab, DEBUG_TEST_MESH, EcmExplosion, redArrowPrefab, gunArcPrefab;
     public GameObject shipContainerPrefab, shipSlotPrefab;
+    public GameObject nebulaPrefab, neutralGasPrefab, neutralMinePrefab;
     public Material GunParticleNpStencil;
     public Sprite postprocessSwitcherOn, postprocessSwitcherOff;
 
@@ -582,6 +583,16 @@ public class Templates
         redArrowPrefab = Asset("redArrow");
         redArrowPrefab.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("gui/red_arrow");
         redArrowPrefab.AddComponent<ArrowBeh>();
+
+        // the expedition map's nebula (a trigger: Nebula hides the ships in it) and its neutral gas field and mine
+        nebulaPrefab = Asset("nebula");
+        nebulaPrefab.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("effects/nebula");
+        CircleCollider2D nebulaArea = nebulaPrefab.AddComponent<CircleCollider2D>();
+        nebulaArea.radius = 7f;
+        nebulaArea.isTrigger = true;
+        nebulaPrefab.AddComponent<Nebula>();
+        neutralGasPrefab = NeutralMissle("gas_field", MissleType.GAS);
+        neutralMinePrefab = NeutralMissle("mine", MissleType.MINES);
 
         // fleet set-up (FleetManager)
         shipContainerPrefab = Register("ships_icons/ship_container", UIAsset("ship_container"));
@@ -649,6 +660,7 @@ public class Templates
         bool fighter = id >= PlaneTemplates.AllyHeavyFighter;
         GameObject root = Asset((ally ? "friendly_" : "enemy_") + pt.classname);
         root.tag = ally ? TagsStorage.FRIENDLY_TAG : TagsStorage.ENEMY_TAG;
+        root.AddComponent<Rigidbody2D>();   // a collision with the ship gives the root
         Transform rt = root.transform;
 
         GameObject mesh = MeshObject(Child("mesh", rt), "materials/ships/" + (int)id);
@@ -682,7 +694,7 @@ public class Templates
         shield.SetActive(false);
 
         GameObject tapArea = Child("tap_area", rt);
-        tapArea.AddComponent<CircleCollider2D>();
+        tapArea.AddComponent<CircleCollider2D>().isTrigger = true;   // for taps: only "collider" meets asteroids
 
         GameObject colliderObject = Child("collider", rt);
         colliderObject.tag = root.tag;
@@ -748,6 +760,17 @@ public class Templates
     private static GameObject UIAsset(string name)
     {
         return Host.NewPrefab(name, true);
+    }
+
+    // a map object of no side: it hits the ships of both (MissleBehaviour)
+    private static GameObject NeutralMissle(string name, MissleType type)
+    {
+        GameObject g = Asset(name);
+        g.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("effects/" + name);
+        MissleBehaviour m = g.AddComponent<MissleBehaviour>();
+        m.side = MissleSide.NEUTRAL;
+        m.type = type;
+        return g;
     }
 
     private static GameObject Register(string path, GameObject prefab)

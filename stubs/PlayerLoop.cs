@@ -240,12 +240,15 @@ namespace UnityEngine
 
         /// <summary>Calls a Unity message (e.g. "OnMouseDown") on every MonoBehaviour of target.</summary>
         public static void Send(GameObject target, string message, params object[] args) => SendMessageTo(target, message, args ?? Array.Empty<object>(), false);
-        /// <summary>Calls OnCollisionEnter2D(Collision2D{gameObject=other}) on target's behaviours.</summary>
-        public static void SendCollision(GameObject target, GameObject other)
+        /// <summary>Calls OnCollisionEnter2D(Collision2D{gameObject=other}) on target's behaviours, unless either object
+        /// (with its children) has no enabled collider, which Unity never lets collide; false when nothing was sent.</summary>
+        public static bool SendCollision(GameObject target, GameObject other)
         {
-            if (Object.IsNull(target) || !target.activeInHierarchy) return;
+            if (Object.IsNull(target) || !target.activeInHierarchy || Object.IsNull(other)) return false;
+            if (!target.GetComponentsInChildren<Collider2D>().Any(c => c.enabled) || !other.GetComponentsInChildren<Collider2D>().Any(c => c.enabled)) return false;
             var col = new Collision2D(other);
             SendMessageTo(target, "OnCollisionEnter2D", new object[] { col }, false);
+            return true;
         }
 
         // ---- the frame ----
@@ -281,7 +284,7 @@ namespace UnityEngine
                 {
                     Time.s_fixedTime += Time.fixedDeltaTime;
                     Time.s_inFixed = true;
-                    try { foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "FixedUpdate"); }
+                    try { foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "FixedUpdate"); Physics2D.Simulate(); }
                     finally { Time.s_inFixed = false; }
                 }
 

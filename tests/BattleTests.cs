@@ -96,4 +96,43 @@ public class BattleTests
 		Assert.Same(States.currentCampaign, States.nextCampToMove);
 		Assert.False(States.returnToSkirmish);
 	}
+
+	[Fact]
+	public void ShipFlownIntoAnAsteroidIsDestroyed()
+	{
+		FriendlySpaceship f = gs.getFriendly(0);
+		Vector3 asteroid = GameObject.Find("asteroid_0").transform.position;
+		f.transform.position = asteroid + new Vector3(-4f, 0f, 0f);   // heading right, at the asteroid
+		f.setTrajectory(asteroid);
+		gs.launchStep();
+		Host.Wait(3.1f);
+		Assert.False(f.isAlive());
+		Assert.DoesNotContain(f, gs.friendlyShips);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ShipInANebulaIsSeenOnlyWithinAThirdOfTheOpponentsVisionRadius()
+	{
+		EnemySpaceship e = gs.getEnemy(0);
+		FriendlySpaceship f = gs.getFriendly(0);
+		Object.Instantiate(Templates.getInstance().nebulaPrefab, e.transform.position, Quaternion.identity);
+		Object.Instantiate(Templates.getInstance().nebulaPrefab, f.transform.position, Quaternion.identity);
+		Host.Frames(2);   // a physics step: the nebulae's triggers
+		Assert.True(e.HiddenByNebula && f.HiddenByNebula);
+
+		e.CalcNearby();   // the fleets are some 30 apart: within sight, not within a third of it
+		Assert.False(e.VisibleForGuns);
+		Assert.DoesNotContain(gs.getTargets(true), t => t == e.SelfTransform);
+		Assert.False(gs.seenByEnemies(f));
+		Assert.True(gs.seenByEnemies(gs.getFriendly(2)));   // out of the nebulae
+
+		EnemySpaceship e2 = gs.getEnemy(1);
+		e2.transform.position = f.transform.position + new Vector3(Mathf.Sqrt(e2.VisionArea3Sqr) - 0.5f, 0f, 0f);
+		Assert.True(gs.seenByEnemies(f));
+		f.transform.position = e.transform.position + new Vector3(f.VisionRadius / 3f - 0.5f, 0f, 0f);
+		e.CalcNearby();
+		Assert.True(e.VisibleForGuns);
+		Assert.Contains(gs.getTargets(true), t => t == e.SelfTransform);
+	}
 }
