@@ -660,7 +660,7 @@ public class Templates
         bool fighter = id >= PlaneTemplates.AllyHeavyFighter;
         GameObject root = Asset((ally ? "friendly_" : "enemy_") + pt.classname);
         root.tag = ally ? TagsStorage.FRIENDLY_TAG : TagsStorage.ENEMY_TAG;
-        root.AddComponent<Rigidbody2D>();   // a collision with the ship gives the root
+        root.AddComponent<Rigidbody2D>();   // the body: a collision with the ship gives the root (Asteroid)
         Transform rt = root.transform;
 
         GameObject mesh = MeshObject(Child("mesh", rt), "materials/ships/" + (int)id);
