@@ -371,10 +371,10 @@ namespace UnityEngine
     }
 
 
-    // Stand-in for UnityEngine.Random: a seeded System.Random (InitState re-seeds; Host.Reset re-seeds with 0).
+    // Stand-in for UnityEngine.Random: a System.Random seeded at start (InitState re-seeds; Host.Reset re-seeds with 0).
     public static class Random
     {
-        static System.Random rng = new System.Random(0);
+        static System.Random rng = new System.Random();   // seeded at start, as Unity does
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
         public static float Range(float min, float max) { double t = rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1); return (float)(min + (max - min) * t); }
