@@ -80,6 +80,57 @@ public class BattleTests
 		Assert.Equal("gui", Host.CurrentScene);
 	}
 
+	static int Active<T>() where T : Component
+	{
+		return Host.SceneRoots.Count(g => g.activeSelf && g.GetComponent<T>() != null);
+	}
+
+	// bullets and missiles as the turn fires them: guns at enemies in range, the homing missile from mid-turn
+	[Fact]
+	public void GunsAndAHomingMissileHitTheEnemyDuringATurn()
+	{
+		FriendlySpaceship f = gs.getFriendly(0);
+		EnemySpaceship e = gs.getEnemy(0);
+		f.transform.position = e.transform.position + new Vector3(-12f, 0f, 0f);
+		f.setTrajectory(e.transform.position);
+		f.onAbilitySwitched(1);
+		Assert.Equal(Abilities.AbilityType.homingMissle, f.ActiveAbility);
+		int hp = gs.enemyShips.Sum(s => s.getHP());
+		gs.launchStep();
+		Host.Wait(1.55f);
+		Assert.Equal(1, Active<MissleBehaviour>());
+		Host.Wait(1.55f);
+		Assert.Equal(0, Active<MissleBehaviour>());
+		Assert.True(hp - gs.enemyShips.Sum(s => s.getHP()) > MissleBehaviour.damages[(int)MissleType.ROCKET]);   // and bullets
+		Assert.Empty(Host.Errors);
+	}
+
+	// the frigate lays mines along its path; a mine waits through the turns for an enemy to come near
+	[Fact]
+	public void MinesLaidInATurnWaitForAnEnemyToComeNear()
+	{
+		FriendlySpaceship frigate = gs.friendlyShips.First(s => s.planeTemplateId == Templates.PlaneTemplates.AllyFrigate);
+		frigate.onAbilitySwitched(1);
+		Assert.Equal(Abilities.AbilityType.mines, frigate.ActiveAbility);
+		gs.launchStep();
+		Host.Wait(3.1f);
+		GameObject mine = Host.SceneRoots.First(g => g.activeSelf && g.GetComponent<MissleBehaviour>() != null);
+		int mines = Active<MissleBehaviour>();
+		Assert.True(mines > 1);
+		gs.launchStep();
+		Host.Wait(3.1f);
+		Assert.Equal(mines, Active<MissleBehaviour>());   // its own fleet beside them does not set them off
+
+		EnemySpaceship e = gs.getEnemy(0);
+		e.transform.position = mine.transform.position + new Vector3(1f, 0f, 0f);
+		int hp = e.getHP();
+		gs.launchStep();
+		Host.Wait(0.2f);
+		Assert.False(mine.activeSelf);
+		Assert.True(e.getHP() <= hp - MissleBehaviour.damages[(int)MissleType.MINES]);   // the fleet's guns fire too
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void ShipFlownIntoAnAsteroidIsDestroyed()
 	{
