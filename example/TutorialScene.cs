@@ -52,6 +52,7 @@ public static class TutorialScene
         ally.attackIcon.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("gui/attack_icon");
         tc.allyAbil = World("abil_icon", ally.attackIcon, Templates.AbilitiesIcons.getIcon(Abilities.AbilityType.homingMissle, false));
         tc.allyAbil.transform.localPosition = new Vector3(1f, 0f, 0f);
+        Trigger(tc.allyAbil, null, null, () => ally.onAbilitySwitched(1));   // a tap switches the ability it shows, the ally's first
         tc.enemyShipMesh = enemy.shipMesh;
         tc.allyAttackIconArrow = Arrow(World("attack_icon_arrow", ally.attackIcon, null));
         tc.allyAbilIconArrow = Arrow(World("abil_icon_arrow", tc.allyAbil, null));

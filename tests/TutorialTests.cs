@@ -59,6 +59,7 @@ public class TutorialTests
 		Assert.Equal(2, States.tutorialStep);
 		ally.onAbilitySwitched(1);                             // not the step's move
 		Assert.False(tc.step2LayerNextBut.activeSelf);
+		ally.onAbilitySwitched(1);
 		HostCommands.Execute("drag attack_icon -5,3", System.IO.TextWriter.Null);
 		Assert.True(Vector2.Distance(new Vector2(-5, 3), ally.PlannedPoint) < 0.01f);
 		Click("next");
@@ -66,17 +67,18 @@ public class TutorialTests
 		Assert.Equal(0, tc.allyShipMesh.GetComponent<Renderer>().sortingOrder);
 		HostCommands.Execute("drag attack_icon -4,-2", System.IO.TextWriter.Null);
 		Assert.Equal(4, States.tutorialStep);
-		ally.onAbilitySwitched(2);
+		HostCommands.Execute("click abil_icon", System.IO.TextWriter.Null);
 		Assert.Equal(214, States.tutorialStep);
+		Assert.Equal(Abilities.AbilityType.homingMissle, ally.ActiveAbility);
 		Click("next");
 		Assert.Equal(5, States.tutorialStep);
 		Click("turnBut");
 		Assert.False(tc.step5Layer.activeSelf);
 		Host.Wait(3.1f);
 		Assert.Equal(6, States.tutorialStep);
-		ally.onSelected();
+		HostCommands.Execute("click tap_area", System.IO.TextWriter.Null);
 		Click("next");
-		GameStorage.getInstance().getEnemy(0).onSelected();
+		HostCommands.Execute("click tap_area#2", System.IO.TextWriter.Null);
 		Click("next");
 		Assert.Equal(8, States.tutorialStep);
 		Click("next");
