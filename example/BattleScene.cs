@@ -31,6 +31,7 @@ public static class BattleScene
             spawn.transform.eulerAngles = new Vector3(0f, 180f, 270f);
         }
         new GameObject("FleetSpawner").AddComponent<FleetSpawner>();
+        new GameObject("ADSRessurectionHelper").AddComponent<ADSRessurectionHelper>();
 
         Vector3[] asteroids = { new Vector3(0f, 22f, 0f), new Vector3(-6f, -24f, 0f), new Vector3(10f, -30f, 0f) };
         for (int i = 0; i < asteroids.Length; i++)

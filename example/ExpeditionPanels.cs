@@ -43,7 +43,7 @@ public static class ExpeditionPanels
         m.HangarContainer = Panel("hangar", m.HangarScreen);
         m.BarForAdaptersHangar = Bar("hangar_bar", m.HangarScreen);
         m.SelNo = Label("no_selection", m.HangarScreen, "Select a ship").gameObject;
-        m.SelYes = Panel("info", m.HangarScreen);
+        m.SelYes = Panel("info", m.HangarScreen, false);   // the info, cost and Buy show on a selection
         m.Info_ShipClass = Label("class", m.SelYes);
         m.Info_ShipIcon = Img("icon", m.SelYes);
         m.Info_ShipDesc = Label("desc", m.SelYes);
@@ -59,6 +59,8 @@ public static class ExpeditionPanels
         m.Info_Cost_text = Label("cost", m.HangarScreen);
         m.AddRemoveButton = Btn("buy_sell_button", m.HangarScreen, "Buy", m.BuySellButtonCallback);
         m.AddRemoveButtonText = m.AddRemoveButton.GetComponentInChildren<Text>();
+        m.Info_Cost_text.gameObject.SetActive(false);
+        m.AddRemoveButton.SetActive(false);
 
         // warp-in: hangar list, 15 slots (7..15 AI controlled, locked below their rank), info and battle info
         m.WarpInScreen = Panel("warp_in_screen", panel);
@@ -123,6 +125,16 @@ public static class ExpeditionPanels
         Btn("yes_button", m.ResettingDataPanel, "Yes", m.EraseData);
         Btn("no_button", m.ResettingDataPanel, "No", m.HideResettingDataPanel);
         m.ResettingDataPanel.SetActive(false);
+
+        // the info popup of an enemy ship in the battle set-up (its Start registers it)
+        ExpeditionEnemyInfoPopupController ep = Panel("enemy_info", canvas).AddComponent<ExpeditionEnemyInfoPopupController>();
+        ep.popup = Panel("enemy_info_popup", ep.gameObject, false);
+        ep.name = Label("name", ep.popup);
+        ep.hp = Label("hp", ep.popup);
+        ep.speed = Label("speed", ep.popup);
+        ep.turn = Label("turn", ep.popup);
+        ep.Info_Abils = Abils(ep.popup);
+        ep.Info_WeaponsContainer = Panel("weapons", ep.popup);
 
         GameObject help = Panel("expeditions_help", canvas);  // active, so that its Start registers it
         ExpeditionsHelpController h = help.AddComponent<ExpeditionsHelpController>();

@@ -17,6 +17,7 @@ public static class FleetPanels
         // fleet set-up
         FleetManager f = holder.AddComponent<FleetManager>();
         GameObject panel = f.ManageFleetPanel = Panel("ManageFleetPanel", canvas, false);
+        Trigger(panel, null, null, panel.AddComponent<PanelHandler>().Click);   // a tap beside the ships deselects
         f.MissionName = Label("mission_name", panel);
         f.RankImg = Img("rank_img", panel);
         f.RankText = Label("rank", panel);
@@ -42,7 +43,7 @@ public static class FleetPanels
             f.Info_Abils[i].AddComponent<InfoPopupAbilHandler>().bar = f.ScrollbarForGuns;
         }
         f.AddRemoveButton = Btn("add_remove_button", panel, "Add", f.AddRemoveClick);
-        f.AddRemoveButtonText = f.AddRemoveButton.GetComponentInChildren<Text>();
+        f.AddRemoveButtonText = f.AddRemoveButton.GetComponentInChildren<Text>(true);
         f.StartButton = Btn("start_button", panel, "Start", f.StartButClick);
         Btn("back_button", panel, "Back", f.Hide);
 

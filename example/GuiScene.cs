@@ -34,7 +34,7 @@ public static class GuiScene
         GameObject main = m.mainMenu = Panel("mainMenu", canvas);
         m.campBut = Anim(Btn("campBut", main, "Campaign", mmc.GoToCampaignsFromMain), "mainButtons");
         m.skirmBut = Anim(Btn("skirmBut", main, "Skirmish", mmc.GoToSkirmishFromMain), "mainButtons");
-        m.expeditionsBut = Anim(Btn("expeditionsBut", main, "Expeditions", mmc.GoToExpeditionsGameMode), "mainButtons");
+        m.expeditionsBut = Anim(Btn("expeditionsBut", main, "Expeditions", iac.GoToExpeditions), "mainButtons");
         m.helpBut = Anim(Btn("helpBut", main, "Help", mmc.GoToHelpFromMain), "mainButtons");
         m.settingsBut = Anim(Btn("settingsBut", main, "Settings", mmc.ShowSettings), "mainButtons");
         Btn("plotBut", main, "Plot", mmc.GoToPlotFromMain);
@@ -115,7 +115,8 @@ public static class GuiScene
         foreach (Templates.CampaignInfo ci in Templates.getInstance().campaignsList)
         {
             GameObject view = ci.id == 0 ? m.main_missionScrollview : m.dog_missionScrollview;
-            view.AddComponent<Scrollbar>();
+            Scrollbar list = view.AddComponent<Scrollbar>();
+            if (ci.id == 0) list.onValueChanged.AddListener(mmc.CampScrollbarValueChanged);   // its position is kept
             for (int i = 0; i < ci.levels.Length; i++)
             {
                 int level = i;
@@ -136,8 +137,9 @@ public static class GuiScene
         GameObject skirm = Panel("skirmishMenu", canvas, false);
         ScrollRect modes = (m.scrollbar = Panel("scrollbar", skirm)).AddComponent<ScrollRect>();
         modes.onValueChanged.AddListener(mmc.onValue);
-        Btn("scrollLeft", skirm, "<", mmc.scrollBut1);
-        Btn("scrollRight", skirm, ">", mmc.scrollBut2);
+        (modes.content = (RectTransform)Panel("lobbies", m.scrollbar).transform).sizeDelta = new Vector2(200f, 100f);  // two views wide
+        Btn("scrollLeft", skirm, "<", mmc.scrollBut2);   // +300 px/s: the content moves right, the view goes left
+        Btn("scrollRight", skirm, ">", mmc.scrollBut1);
         m.skirmAvailableContainer = Anim(Panel("skirmAvailableContainer", skirm), "skirmContainer");
         m.skirmRankContainer = Anim(Panel("skirmRankContainer", skirm), "skirmContainer");
         m.skirmBackBut = Anim(Btn("skirmBackBut", skirm, "Back", mmc.GoToMainFromSkirmish), "mainButSkirm");

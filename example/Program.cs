@@ -23,6 +23,7 @@ public static class Program
         try
         {
             Host.LoadScene(scene);
+            Host.Frame();   // Start runs in the first frame, before any input reaches the scene
             Console.WriteLine("scene " + scene + " loaded");
         }
         catch (Exception e)
@@ -34,6 +35,7 @@ public static class Program
         {
             if (!HostCommands.Execute(line, Console.Out)) break;
         }
+        Application.Quit();   // the application closes: PlayerPrefs are written
         return 0;
     }
 
@@ -117,6 +119,21 @@ public static class HostCommands
                         output.WriteLine("clicked " + name);
                         break;
                     }
+                case "hover":
+                    {
+                        // the pointer moves onto the object: pointer exit to the one it leaves, pointer enter to it
+                        string name = string.Join(" ", Need(args, 1, "hover OBJECT"));
+                        GameObject go = FindObject(name);
+                        if (go == null) throw new ArgumentException("no active object named '" + name + "'");
+                        var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+                        if (hovered != null && hovered != go)
+                            foreach (IPointerExitHandler h in hovered.GetComponents<Component>().OfType<IPointerExitHandler>()) h.OnPointerExit(pointer);
+                        hovered = go;
+                        foreach (IPointerEnterHandler h in go.GetComponents<Component>().OfType<IPointerEnterHandler>()) h.OnPointerEnter(pointer);
+                        Host.Frame();
+                        output.WriteLine("pointer on " + name);
+                        break;
+                    }
                 case "show":
                     Show(args.Count > 0 ? string.Join(" ", args) : null, output);
                     break;
@@ -140,6 +157,8 @@ public static class HostCommands
         }
         return true;
     }
+
+    static GameObject hovered;   // the object under the pointer since the last hover
 
     static List<string> Need(List<string> args, int n, string usage)
     {
@@ -285,6 +304,9 @@ public static class HostCommands
         if (toggle != null) sb.Append("  [toggle ").Append(toggle.isOn ? "on" : "off").Append(']');
         Slider slider = go.GetComponent<Slider>();
         if (slider != null) sb.Append("  [slider ").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture)).Append(']');
+        ScrollRect scroll = go.GetComponent<ScrollRect>();
+        if (scroll != null) sb.Append("  [scroll ").Append(scroll.normalizedPosition.x.ToString("0.##", CultureInfo.InvariantCulture)).Append(", ")
+                              .Append(scroll.normalizedPosition.y.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
         InputField input = go.GetComponent<InputField>();
         if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
         Camera cam = go.GetComponent<Camera>();

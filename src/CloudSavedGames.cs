@@ -20,7 +20,6 @@ public class CloudSavedGames
 	public void SetInt(string key, int value)
 	{
 		PlayerPrefs.SetInt(key, value);
-		PlayerPrefs.Save();
 	}
 
 	public string GetString(string key, string def)
@@ -31,6 +30,5 @@ public class CloudSavedGames
 	public void SetString(string key, string value)
 	{
 		PlayerPrefs.SetString(key, value);
-		PlayerPrefs.Save();
 	}
 }

@@ -177,7 +177,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
                 return null;
             }
             foreach (ExpeditionWarpInSlot es in WARPIN_Slots){
-                if (es.IsFree){
+                if (es.IsFree && es.Available){
                     return es;
                 }
             }

@@ -115,8 +115,11 @@ public class ExpeditionWinLose : MonoBehaviour
 		totalCredits = creditsDestroyed - creditsRepair + creditsBattleConditionBonus;
 
 
-		if (totalCredits <= 0) //spend credits if costRepairs > credits earned
-			ExpeditionMode.Instance.SpendCredits(-totalCredits);
+		if (totalCredits <= 0) //spend credits if costRepairs > credits earned, once
+		{
+			if (cr_reached_count++ == 0)
+				ExpeditionMode.Instance.SpendCredits(-totalCredits);
+		}
 		else if (cr_reached_count == 0
 		         || (cr_reached_count == 1 && doubleCredits))
 		{

@@ -69,7 +69,7 @@ public class MainMenuStarter : MonoBehaviour
 			int stars = CloudSavedGames.getInstance().GetInt("mission" + campaign.levels[i] + "Stars", 0);
 			Button b = buttons[i];
 			b.interactable = IsOpen(i);
-			b.GetComponentInChildren<Text>().text = "Mission " + (i + 1) + ": " + (b.interactable ? lvl.levelName + (stars > 0 ? "  " + stars + " stars" : "") : "locked");
+			b.GetComponentInChildren<Text>().text = "Mission " + lvl.num + ": " + (b.interactable ? lvl.levelName + (stars > 0 ? "  " + stars + " stars" : "") : "locked");
 		}
 		GetComponent<HelpMenuController>().OnEv();
 	}
@@ -86,7 +86,7 @@ public class MainMenuStarter : MonoBehaviour
 			return;
 		Templates.LevelInfo lvl = Templates.getInstance().getLevel(States.currentCampaign.levels[i]);
 		Text[] texts = descriptionPanel.GetComponentsInChildren<Text>();
-		texts[0].text = "Mission " + (i + 1) + ": " + lvl.levelName;
+		texts[0].text = "Mission " + lvl.num + ": " + lvl.levelName;
 		texts[1].text = lvl.description;
 		States.selectedLevel = i;
 		start_but.SetActive(true);

@@ -108,7 +108,7 @@ public class SkirmishController : MonoBehaviour {
                 States.skirmCurRankId = 12;
                 if (instance.progress_bar_text != null)
                 {
-                    instance.progress_bar_text.GetComponent<Text>().text = (stars - SkirmishStorage.StaticData.ranks[12].starsToEarn).ToString();
+                    instance.progress_bar_text.GetComponent<Text>().text = (stars - SkirmishStorage.StaticData.ranks[SkirmishStorage.StaticData.ranks.Length - 2].starsToEarn).ToString();
                 }
 
                 if (instance.progress_bar_unit != null)

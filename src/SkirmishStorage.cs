@@ -27,8 +27,9 @@ public class SkirmishStorage
 		public static GameObject AvailableSkirmishContainerPrefab;
 	}
 
-	// stars needed for each rank (the debug ladder in HelpMenuController.skirmishAddLevel steps through them)
-	static readonly int[] stars = { 0, 10, 30, 60, 100, 150, 210, 280, 330, 380, 430, 480, 530 };
+	// stars needed for each rank (the debug ladder in HelpMenuController.skirmishAddLevel steps through them); rank 12
+	// is the top one the lobby reaches, and the lobby reads its threshold as the last but one
+	static readonly int[] stars = { 0, 10, 30, 60, 100, 150, 210, 280, 330, 380, 430, 480, 530, 580 };
 
 	// the fleet, one ship a line: class id, rank that brings it
 	static readonly int[,] fleet =

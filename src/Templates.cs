@@ -483,7 +483,7 @@ public class Templates
     private const PlaneTemplates eHf = PlaneTemplates.EnemyHeavyFighter, eNf = PlaneTemplates.EnemyNewFighter, eSc = PlaneTemplates.EnemyNewScout,
         eRf = PlaneTemplates.EnemyRoundFighter, eSf = PlaneTemplates.EnemyShieldedFighter;
 
-    // Missions by level id; the main campaign is 1..20, the dogfight campaign 21..30.
+    // Missions by level id; the main campaign is 1..20, the dogfight campaign 21..30 (its missions 1..10).
     private readonly Dictionary<int, LevelInfo> levels = new Dictionary<int, LevelInfo>
     {
         { 1, new LevelInfo(1, "First Contact", "A pair of raider corvettes crossed the border. Drive them off.", 3, 15, Ships(aCo), Ships(eCo, eCo)) },
@@ -507,16 +507,16 @@ public class Templates
         { 19, new LevelInfo(19, "Twin Leviathans", "Two enemy battlecruisers guard the way to the capital.", 8, 130, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eBc, eDe, eFr, eCo)) },
         { 20, new LevelInfo(20, "Last Stand", "The enemy throws everything it has left at us. Win the war.", 9, 145, Ships(aCo, aFr, aDe, aCr, aBc), Ships(eBc, eBc, eCr, eCr, eDe, eFr, eCo)) },
 
-        { 21, new LevelInfo(21, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(aNf), Ships(eNf, eNf)) },
-        { 22, new LevelInfo(22, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(aNf, aSc), Ships(eSc, eNf, eNf)) },
-        { 23, new LevelInfo(23, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(aNf, aSc, aHf), Ships(eHf, eHf, eNf)) },
-        { 24, new LevelInfo(24, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(aNf, aSc, aHf, aRf), Ships(eRf, eRf, eNf, eSc)) },
-        { 25, new LevelInfo(25, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eNf)) },
-        { 26, new LevelInfo(26, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eNf, eNf, eNf, eRf, eHf, eSc)) },
-        { 27, new LevelInfo(27, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eSf, eRf, eRf)) },
-        { 28, new LevelInfo(28, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eHf, eNf, eNf, eNf)) },
-        { 29, new LevelInfo(29, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eNf, eSc)) },
-        { 30, new LevelInfo(30, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eRf, eNf, eSc)) },
+        { 21, new LevelInfo(1, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(aNf), Ships(eNf, eNf)) },
+        { 22, new LevelInfo(2, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(aNf, aSc), Ships(eSc, eNf, eNf)) },
+        { 23, new LevelInfo(3, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(aNf, aSc, aHf), Ships(eHf, eHf, eNf)) },
+        { 24, new LevelInfo(4, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(aNf, aSc, aHf, aRf), Ships(eRf, eRf, eNf, eSc)) },
+        { 25, new LevelInfo(5, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eNf)) },
+        { 26, new LevelInfo(6, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eNf, eNf, eNf, eRf, eHf, eSc)) },
+        { 27, new LevelInfo(7, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eSf, eRf, eRf)) },
+        { 28, new LevelInfo(8, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eHf, eHf, eHf, eNf, eNf, eNf)) },
+        { 29, new LevelInfo(9, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eNf, eSc)) },
+        { 30, new LevelInfo(10, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(aNf, aSc, aHf, aRf, aSf), Ships(eSf, eSf, eHf, eHf, eRf, eRf, eNf, eSc)) },
     };
 
     public LevelInfo getLevel(int levelId)

@@ -21,7 +21,8 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         /// <summary>The licence check of the stand-in: never passes.</summary>
         public static bool HasProLicense() => false;
-        public static void Quit() { Host.RequestQuit(); }
+        /// <summary>Writes PlayerPrefs, as quitting does, and ends the host.</summary>
+        public static void Quit() { PlayerPrefs.Save(); Host.RequestQuit(); }
     }
 
     public static class Screen
@@ -42,7 +43,7 @@ namespace UnityEngine
     }
 
     /// <summary>Key-value store persisted to UNITY_PREFS_DIR/playerprefs.prefs (default: the working folder),
-    /// rewritten on every change. Line format: type TAB escaped-key TAB escaped-value.</summary>
+    /// written on Save and on Application.Quit. Line format: type TAB escaped-key TAB escaped-value.</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, object> s_data;
@@ -113,9 +114,9 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        public static void SetInt(string key, int value) { Data[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Data[key] = value; Save(); }
-        public static void SetString(string key, string value) { Data[key] = value ?? ""; Save(); }
+        public static void SetInt(string key, int value) { Data[key] = value; }
+        public static void SetFloat(string key, float value) { Data[key] = value; }
+        public static void SetString(string key, string value) { Data[key] = value ?? ""; }
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key) => GetFloat(key, 0f);
@@ -123,8 +124,8 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
+        public static void DeleteKey(string key) { Data.Remove(key); }
+        public static void DeleteAll() { Data.Clear(); }
     }
 
     /// <summary>Assets by path: what the game registers (prefabs ...) and, for missing art, blank placeholders.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI package UnityEngine.UI (engine absent): Graphic, Text, Image, Selectable, Button, Toggle,
 // ToggleGroup, Scrollbar, Slider, ScrollRect, InputField and Outline: value holders whose events fire when their
-// values change or when their pointer handlers are called.
+// values change or when their pointer handlers are called; a ScrollRect also scrolls by its velocity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -206,7 +206,9 @@ namespace UnityEngine.UI
         public Scrollbar horizontalScrollbar;
         public Scrollbar verticalScrollbar;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        /// <summary>Held as set; the stand-in does not move the content by it.</summary>
+        const float DecelerationRate = 0.135f;   // Unity's default: the velocity left after a second
+        /// <summary>Pixels a second; each frame moves the content by it (normalized over the part of the content that
+        /// lies outside the view), slowing by DecelerationRate and stopping at the content's edges.</summary>
         public Vector2 velocity { get; set; }
         public Vector2 normalizedPosition
         {
@@ -224,6 +226,22 @@ namespace UnityEngine.UI
             if (old != m_Normalized) onValueChanged.Invoke(m_Normalized);
         }
         public void StopMovement() => velocity = Vector2.zero;
+        void LateUpdate()
+        {
+            if (velocity == Vector2.zero || content == null) return;
+            float dt = Time.unscaledDeltaTime;
+            velocity *= Mathf.Pow(DecelerationRate, dt);
+            if (velocity.magnitude < 1f) velocity = Vector2.zero;
+            Vector2 n = normalizedPosition, v = velocity, hidden = content.rect.size - ((RectTransform)transform).rect.size;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (hidden[axis] <= 0f || !(axis == 0 ? horizontal : vertical)) { v[axis] = 0f; continue; }
+                n[axis] -= velocity[axis] * dt / hidden[axis];   // the content moving left shows more of its right
+                if (n[axis] < 0f || n[axis] > 1f) { n[axis] = Mathf.Clamp01(n[axis]); v[axis] = 0f; }
+            }
+            velocity = v;
+            normalizedPosition = n;
+        }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }

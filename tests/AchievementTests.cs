@@ -23,6 +23,7 @@ public class AchievementTests
 	// a new process on the same saved progress
 	static void Restart()
 	{
+		Application.Quit();   // writes the prefs
 		string save = File.ReadAllText(PlayerPrefs.FilePath);
 		TestHost.Fresh();
 		File.WriteAllText(PlayerPrefs.FilePath, save);

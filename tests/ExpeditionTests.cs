@@ -158,6 +158,48 @@ public class ExpeditionTests
 	}
 
 	[Fact]
+	public void AddLeavesTheSlotsAboveTheRankEmpty()
+	{
+		CloudSavedGames.getInstance().SetInt("expeditions_rank", 1);   // 40 points, slots 1-7
+		Open();
+		Buy(8);
+		WarpIn();
+		for (int i = 0; i < 7; i++) Assert.True(AddFromHangar());
+		Assert.False(AddFromHangar());
+		Assert.Equal("Fleet points: 35 / 40", esm.WARPIN_FPLabel.text);
+		Assert.True(esm.WARPIN_Slots[7].IsFree);
+	}
+
+	[Fact]
+	public void RepairsAboveTheEarningsAreChargedOnceWhenTheAdDoublesTheXP()
+	{
+		IronSource.Agent.init("test");
+		CloudSavedGames.getInstance().SetInt("expeditions_stage0_haveSetup", 1);   // battle 1: one enemy corvette
+		CloudSavedGames.getInstance().SetInt("expeditions_fleet_stage0_0_0", (int)Templates.PlaneTemplates.EnemyCorvette);
+		Open();
+		Buy(5);
+		WarpIn();
+		for (int i = 0; i < 5; i++) AddFromHangar();
+		int credits = ExpeditionMode.Instance.CurrentMoney;
+		esm.WARPIN_BattleButtonCallback();
+		Host.Wait(2);
+		GameStorage gs = GameStorage.getInstance();
+		foreach (FriendlySpaceship f in gs.friendlyShips)
+			f.Attacked(f.getHP() / 2, gs.enemyShips[0].gameObject, KillType.BY_GUN);
+		gs.enemyShips[0].Attacked(100000, gs.friendlyShips[0].gameObject, KillType.BY_FIRE);
+		Host.Wait(2);
+		ExpeditionWinLose w = ExpeditionWinLose.Instance;
+		Assert.True(w.Panel.activeSelf);
+		int total = ExpeditionBattleStatistics.CreditsEarnedDestroy / 2 - gs.CalculateExpeditionRepair();
+		Assert.True(total < 0);
+		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);
+		Assert.True(w.AdsContainer.activeSelf);   // x2 XP
+		w.ShowVideo();
+		Assert.StartsWith("Total x2", w.ExpTotal.text);
+		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);
+	}
+
+	[Fact]
 	public void StageFourWarpInNeedsTheExpansion()
 	{
 		FieldInfo store = typeof(IAP.InAppManager).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic);

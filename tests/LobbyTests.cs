@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -65,6 +66,31 @@ public class LobbyTests
 			Assert.InRange(to.magnitude, 16f, 40f);
 			Assert.True(Vector3.Dot((e.transform.rotation * new Vector3(0, -1, 0)).normalized, to.normalized) > 0.8f);
 		}
+	}
+
+	static PointerEventData Pointer(PointerEventData.InputButton b) { return new PointerEventData(EventSystem.current) { button = b }; }
+
+	[Fact]
+	public void ShipsAreAddedAndRemovedByButtonAndByRightClick()
+	{
+		FleetManager fm = FleetScreen(0, 0);   // mission 1: 3 slots, 15 points, corvette 5
+		AvailableShipHandler card = fm.AvailableShipsContent.GetComponentInChildren<AvailableShipHandler>();
+		Assert.False(fm.AddRemoveButton.activeSelf);
+		card.Click(Pointer(PointerEventData.InputButton.Left));
+		Assert.True(fm.SelYes.activeSelf);
+		Assert.Equal("Add", fm.AddRemoveButtonText.text);
+		fm.AddRemoveButton.GetComponent<Button>().onClick.Invoke();
+		fm.AddRemoveButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("(2 / 3)", fm.SelectedShipsCount.text);
+
+		fm.SelectedShipsContent.GetComponentInChildren<ShipSlotHandler>().Click(Pointer(PointerEventData.InputButton.Left));
+		Assert.Equal("Remove", fm.AddRemoveButtonText.text);
+		fm.AddRemoveButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("(1 / 3)", fm.SelectedShipsCount.text);
+		Assert.False(fm.AddRemoveButton.activeSelf);
+
+		card.Click(Pointer(PointerEventData.InputButton.Right));
+		Assert.Equal("(2 / 3)", fm.SelectedShipsCount.text);
 	}
 
 	[Fact]
