@@ -476,7 +476,7 @@ public class Templates
     }
 
 
-    // Missions by level id; the main campaign is 1..20, the dogfight campaign 21..30.
+    // Missions by level id; the main campaign is 1..20, the dogfight campaign 21..30 (its missions 1..10).
     private readonly Dictionary<int, LevelInfo> levels = new Dictionary<int, LevelInfo>
     {
         { 1, new LevelInfo(1, "First Contact", "A pair of raider corvettes crossed the border. Drive them off.", 3, 15, Ships(AllyCorvette),
@@ -520,25 +520,25 @@ public class Templates
         { 20, new LevelInfo(20, "Last Stand", "The enemy throws everything it has left at us. Win the war.", 9, 145, Ships(AllyCorvette, AllyFrigate, AllyDestroyer, AllyCruiser, AllyBattlecruiser),
             Ships(EnemyBattlecruiser, EnemyBattlecruiser, EnemyCruiser, EnemyCruiser, EnemyDestroyer, EnemyFrigate, EnemyCorvette)) },
 
-        { 21, new LevelInfo(21, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(AllyNewFighter),
+        { 21, new LevelInfo(1, "Scramble", "Two raider interceptors jump the patrol. Scramble the fighters.", 2, 6, Ships(AllyNewFighter),
             Ships(EnemyNewFighter, EnemyNewFighter)) },
-        { 22, new LevelInfo(22, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(AllyNewFighter, AllyNewScout),
+        { 22, new LevelInfo(2, "Eyes in the Dark", "A raider scout shadows the squadron. Shoot it down.", 3, 8, Ships(AllyNewFighter, AllyNewScout),
             Ships(EnemyNewScout, EnemyNewFighter, EnemyNewFighter)) },
-        { 23, new LevelInfo(23, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter),
+        { 23, new LevelInfo(3, "Heavy Hitters", "Raider heavy fighters escort a missile strike.", 3, 9, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter),
             Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyNewFighter)) },
-        { 24, new LevelInfo(24, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter),
+        { 24, new LevelInfo(4, "Spin Cycle", "The raiders field disc fighters that turn on the spot.", 4, 11, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter),
             Ships(EnemyRoundFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
-        { 25, new LevelInfo(25, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 25, new LevelInfo(5, "Shield Wall", "Shielded fighters lead the raider wing.", 4, 13, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyNewFighter)) },
-        { 26, new LevelInfo(26, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 26, new LevelInfo(6, "Furball", "A swarm of raider fighters closes in from everywhere.", 5, 15, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyNewFighter, EnemyNewFighter, EnemyNewFighter, EnemyRoundFighter, EnemyHeavyFighter, EnemyNewScout)) },
-        { 27, new LevelInfo(27, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 27, new LevelInfo(7, "Ace Squadron", "The raiders' best pilots are out hunting.", 5, 17, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyShieldedFighter, EnemyRoundFighter, EnemyRoundFighter)) },
-        { 28, new LevelInfo(28, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 28, new LevelInfo(8, "Hammer and Anvil", "Heavy fighters pin you while interceptors strike.", 5, 19, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyHeavyFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyNewFighter, EnemyNewFighter, EnemyNewFighter)) },
-        { 29, new LevelInfo(29, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 29, new LevelInfo(9, "No Escape", "The squadron is surrounded. Fight your way out.", 6, 21, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
-        { 30, new LevelInfo(30, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
+        { 30, new LevelInfo(10, "Top Gun", "The raider aces' last wing. Clear the sky.", 6, 24, Ships(AllyNewFighter, AllyNewScout, AllyHeavyFighter, AllyRoundFighter, AllyShieldedFighter),
             Ships(EnemyShieldedFighter, EnemyShieldedFighter, EnemyHeavyFighter, EnemyHeavyFighter, EnemyRoundFighter, EnemyRoundFighter, EnemyNewFighter, EnemyNewScout)) },
     };
 
