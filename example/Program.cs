@@ -57,7 +57,7 @@ public static class Program
     }
 }
 
-/// <summary>The host's commands: frames, wait, call, click, drag, scroll, key, collide, show, quit.</summary>
+/// <summary>The host's commands: frames, wait, call, click, drag, hover, scroll, key, collide, slide, show, quit.</summary>
 public static class HostCommands
 {
     /// <summary>Runs one command line and prints what it did. Returns false when the host should stop.</summary>
@@ -182,7 +182,7 @@ public static class HostCommands
                     output.WriteLine("bye");
                     return false;
                 default:
-                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, click, drag, scroll, key, collide, show, quit)");
+                    output.WriteLine("error: unknown command '" + words[0] + "' (frames, wait, call, click, drag, hover, scroll, key, collide, slide, show, quit)");
                     break;
             }
         }

@@ -53,41 +53,33 @@ public class BattleGuiTests
 		return Find(name).GetComponent<Text>().text;
 	}
 
+	static bool Framed(Component ship)
+	{
+		return ship.GetComponentInChildren<SelectionUnit>().GetComponentsInChildren<SpriteRenderer>(true).Any(r => r.enabled);
+	}
+
 	[Fact]
-	public void SelectingAShipShowsItsInfoPopupAndDeselectingHidesIt()
+	public void ATapSelectsAShipWithItsInfoPopupAndDeselectsTheOneBefore()
 	{
 		Ready();
-		enemy.onSelected();
+		Command("click tap_area#4");
+		Assert.Same(enemy.gameObject, States.currentSelected);
 		Assert.Equal(enemy.ShipName, Text("name"));
 		Assert.False(Find("hp_text").activeSelf);
-		Assert.Equal(GameObjectTag.ENEMY_SPACESHIP, States.currentSelectedTag);
+		Assert.True(Framed(enemy));
 
-		heron.onSelected();
+		Command("click tap_area#3");
+		Assert.Same(heron.gameObject, States.currentSelected);
+		Assert.False(Framed(enemy));
 		Assert.Equal(heron.ShipName, Text("name"));
 		Assert.Equal(heron.getHP() + "/" + heron.getPlaneTemplate().hp, Text("hp_text"));
 		Assert.Contains(heron.getPlaneTemplate().classname + "-class", Text("class"));
 		Assert.Equal(4, Enumerable.Range(0, 7).Count(i => Find("abil_" + i).activeSelf));
 		Assert.NotEmpty(Find("guns").GetComponentsInChildren<GunInfoController>());
-		Assert.Same(heron.gameObject, States.currentSelected);
 
 		heron.onDeselected();
 		Assert.False(Find("info_popup").activeSelf);
 		Assert.Null(States.currentSelected);
-	}
-
-	[Fact]
-	public void ATapSelectsAShipAndDeselectsTheOneBefore()
-	{
-		Ready();
-		Command("click tap_area#1");
-		Assert.Same(falcon.gameObject, States.currentSelected);
-		Assert.Equal(falcon.ShipName, Text("name"));
-		Assert.Contains(falcon.GetComponentInChildren<SelectionUnit>().GetComponentsInChildren<SpriteRenderer>(true), r => r.enabled);
-
-		Command("click tap_area#4");
-		Assert.Same(enemy.gameObject, States.currentSelected);
-		Assert.Equal(enemy.ShipName, Text("name"));
-		Assert.DoesNotContain(falcon.GetComponentInChildren<SelectionUnit>().GetComponentsInChildren<SpriteRenderer>(true), r => r.enabled);
 	}
 
 	[Fact]

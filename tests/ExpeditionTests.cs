@@ -48,14 +48,17 @@ public class ExpeditionTests
 		Host.Frame();
 	}
 
-	// warps the fleet in, runs a turn, and the fleet sets the enemies on fire (a kill credited to the firing ship)
-	void Win()
+	// warps the fleet in, runs a turn, and the fleet sets the enemies on fire (a kill credited to the firing ship);
+	// damaged, every ship has lost half its HP
+	void Win(bool damaged = false)
 	{
 		esm.WARPIN_BattleButtonCallback();
 		Host.Wait(2);
 		GameStorage gs = GameStorage.getInstance();
 		gs.launchStep();
 		Host.Wait(3.5f);
+		foreach (FriendlySpaceship f in damaged ? gs.friendlyShips.ToArray() : new FriendlySpaceship[0])
+			f.Attacked(f.getHP() / 2, gs.enemyShips[0].gameObject, KillType.BY_GUN);
 		foreach (EnemySpaceship e in gs.enemyShips.ToArray())
 			e.Attacked(100000, gs.friendlyShips[0].gameObject, KillType.BY_FIRE);
 		Host.Wait(2);
@@ -138,9 +141,11 @@ public class ExpeditionTests
 	}
 
 	[Fact]
-	public void AdsRaiseTheFleetPointsByAFifthAndDoubleTheXP()
+	public void AdsRaiseTheFleetPointsByAFifthAndDoubleTheXPWithTheRepairChargedOnce()
 	{
 		IronSource.Agent.init("test");
+		CloudSavedGames.getInstance().SetInt("expeditions_stage0_haveSetup", 1);   // battle 1: one enemy corvette
+		CloudSavedGames.getInstance().SetInt("expeditions_fleet_stage0_0_0", (int)Templates.PlaneTemplates.EnemyCorvette);
 		Open();
 		Buy(6);
 		WarpIn();
@@ -149,12 +154,17 @@ public class ExpeditionTests
 		Host.Frame();
 		Assert.Equal("Fleet points: 25 / 30", esm.WARPIN_FPLabel.text);
 		Assert.True(AddFromHangar());
-		Win();
+		int credits = ExpeditionMode.Instance.CurrentMoney;
+		Win(true);
 		int xp = ExpeditionMode.Instance.CurrentXP;
+		int total = ExpeditionBattleStatistics.CreditsEarnedDestroy / 2 - GameStorage.getInstance().CalculateExpeditionRepair();
+		Assert.True(total < 0);
+		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);
 		Assert.True(ExpeditionWinLose.Instance.AdsContainer.activeSelf);
 		ExpeditionWinLose.Instance.ShowVideo();
 		Assert.StartsWith("Total x2", ExpeditionWinLose.Instance.ExpTotal.text);
 		Assert.Equal(2 * xp, ExpeditionMode.Instance.CurrentXP + (ExpeditionMode.Instance.CurrentRankID > 0 ? ExpeditionMode.Instance.CurrentRank.XP : 0));
+		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);   // the repair is charged once
 	}
 
 	[Fact]
@@ -168,35 +178,6 @@ public class ExpeditionTests
 		Assert.False(AddFromHangar());
 		Assert.Equal("Fleet points: 35 / 40", esm.WARPIN_FPLabel.text);
 		Assert.True(esm.WARPIN_Slots[7].IsFree);
-	}
-
-	[Fact]
-	public void RepairsAboveTheEarningsAreChargedOnceWhenTheAdDoublesTheXP()
-	{
-		IronSource.Agent.init("test");
-		CloudSavedGames.getInstance().SetInt("expeditions_stage0_haveSetup", 1);   // battle 1: one enemy corvette
-		CloudSavedGames.getInstance().SetInt("expeditions_fleet_stage0_0_0", (int)Templates.PlaneTemplates.EnemyCorvette);
-		Open();
-		Buy(5);
-		WarpIn();
-		for (int i = 0; i < 5; i++) AddFromHangar();
-		int credits = ExpeditionMode.Instance.CurrentMoney;
-		esm.WARPIN_BattleButtonCallback();
-		Host.Wait(2);
-		GameStorage gs = GameStorage.getInstance();
-		foreach (FriendlySpaceship f in gs.friendlyShips)
-			f.Attacked(f.getHP() / 2, gs.enemyShips[0].gameObject, KillType.BY_GUN);
-		gs.enemyShips[0].Attacked(100000, gs.friendlyShips[0].gameObject, KillType.BY_FIRE);
-		Host.Wait(2);
-		ExpeditionWinLose w = ExpeditionWinLose.Instance;
-		Assert.True(w.Panel.activeSelf);
-		int total = ExpeditionBattleStatistics.CreditsEarnedDestroy / 2 - gs.CalculateExpeditionRepair();
-		Assert.True(total < 0);
-		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);
-		Assert.True(w.AdsContainer.activeSelf);   // x2 XP
-		w.ShowVideo();
-		Assert.StartsWith("Total x2", w.ExpTotal.text);
-		Assert.Equal(credits + total, ExpeditionMode.Instance.CurrentMoney);
 	}
 
 	[Fact]

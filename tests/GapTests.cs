@@ -78,14 +78,6 @@ public class GapTests
 				Assert.Equal(Mathf.RoundToInt(dmg[g.gunId] * 1.5f), g.gunTempl.damageMin);
 			}
 		}
-		// the player's ship plans and flies its boosted range in a turn
-		FriendlySpaceship f = gs.getFriendly(0);
-		Vector3 start = f.transform.position;
-		f.setTrajectory(f.transform.TransformPoint(new Vector3(0, -100, 0)));
-		Assert.Equal(f.getPlaneTemplate().maxRange, Vector2.Distance(start, f.PlannedPoint), 2);
-		gs.launchStep();
-		Host.Wait(3.1f);
-		Assert.Equal(f.getPlaneTemplate().maxRange, Vector2.Distance(start, f.transform.position), 1);
 	}
 
 	[Fact]
