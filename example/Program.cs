@@ -260,10 +260,17 @@ public static class HostCommands
     // "NAME#N" is the N-th active object of that name (clones share their names)
     static GameObject FindObject(string name)
     {
+        int n = Nth(ref name);
+        return SceneObjects(true).Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
+    }
+
+    // the N of a "NAME#N", which loses its "#N" (1 where there is none)
+    static int Nth(ref string name)
+    {
         int hash = name.LastIndexOf('#'), n;
-        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0)
-            return SceneObjects(true).Where(g => g.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
-        return SceneObjects(true).FirstOrDefault(g => g.name == name);
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out n) || n <= 0) return 1;
+        name = name.Substring(0, hash);
+        return n;
     }
 
     static void Call(List<string> args, TextWriter output)
@@ -275,9 +282,7 @@ public static class HostCommands
         List<string> values = args.Skip(1).ToList();
 
         // "Class#N": the N-th active, enabled component of that class
-        int hash = className.LastIndexOf('#'), nth = 1;
-        if (hash > 0 && int.TryParse(className.Substring(hash + 1), out nth) && nth > 0) className = className.Substring(0, hash);
-        else nth = 1;
+        int nth = Nth(ref className);
         Component comp = SceneObjects(true).SelectMany(go => go.GetComponents<Component>()).Where(c =>
             (c.GetType().Name == className || c.GetType().FullName == className) && (!(c is Behaviour b) || b.enabled)).Skip(nth - 1).FirstOrDefault();
         if (comp == null) throw new ArgumentException("no active, enabled " + className + " in the scene");
@@ -350,6 +355,12 @@ public static class HostCommands
         foreach (GameObject root in roots) ShowTree(root, 1, output);
     }
 
+    // a world point as show prints it: "x, y" to a tenth
+    static string At(Vector3 p)
+    {
+        return p.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.0", CultureInfo.InvariantCulture);
+    }
+
     static void ShowTree(GameObject go, int depth, TextWriter output)
     {
         var sb = new StringBuilder();
@@ -369,8 +380,7 @@ public static class HostCommands
         if (input != null) sb.Append("  [input \"").Append(Escape(input.text)).Append("\"]");
         Camera cam = go.GetComponent<Camera>();
         if (cam != null)
-            sb.Append("  [camera at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
-              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", size ")
+            sb.Append("  [camera at ").Append(At(go.transform.position)).Append(", size ")
               .Append(cam.orthographicSize.ToString("0.#", CultureInfo.InvariantCulture)).Append(']');
         AudioSource audio = go.GetComponent<AudioSource>();
         if (audio != null && audio.isPlaying)
@@ -378,14 +388,12 @@ public static class HostCommands
         EnemySpaceship enemy = go.GetComponent<EnemySpaceship>();
         FriendlySpaceship friendly = go.GetComponent<FriendlySpaceship>();
         if (enemy != null || friendly != null)
-            sb.Append("  [ship at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
-              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(", hp ")
+            sb.Append("  [ship at ").Append(At(go.transform.position)).Append(", hp ")
               .Append(enemy != null ? enemy.getHP() : friendly.getHP())
-              .Append(friendly != null ? ", plan " + friendly.PlannedPoint.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + friendly.PlannedPoint.y.ToString("0.0", CultureInfo.InvariantCulture)
+              .Append(friendly != null ? ", plan " + At(friendly.PlannedPoint)
                   + (friendly.ActiveAbility != Abilities.AbilityType.none ? ", " + friendly.ActiveAbility : "") : "").Append(']');
         else if (go.GetComponent<Asteroid>() != null || go.GetComponent<Nebula>() != null || go.GetComponent<MissleBehaviour>() != null)
-            sb.Append("  [at ").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
-              .Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(']');
+            sb.Append("  [at ").Append(At(go.transform.position)).Append(']');
         SelectionUnit frame = go.GetComponent<SelectionUnit>();
         if (frame != null && frame.GetComponentsInChildren<SpriteRenderer>().Any(r => r.enabled)) sb.Append("  [shown]");
         MeshRenderer mesh = go.GetComponent<MeshRenderer>();

@@ -533,8 +533,8 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static bool GetKey(KeyCode key) => s_held.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bHeld.Contains(key - KeyCode.Mouse0));
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bDown.Contains(key - KeyCode.Mouse0));
-        public static bool GetMouseButton(int button) => s_bHeld.Contains(button) || s_held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => s_bDown.Contains(button) || s_down.Contains(KeyCode.Mouse0 + button);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
 
         internal static void BeginFrame()
