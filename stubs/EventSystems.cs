@@ -17,18 +17,10 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual void Reset() { m_Used = false; }
-        public virtual void Use() { m_Used = true; }
-        public virtual bool used => m_Used;
-    }
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
         public EventSystem eventSystem { get; }
-        public GameObject selectedObject { get; set; }
     }
     public class PointerEventData : BaseEventData
     {
@@ -39,33 +31,20 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public int pointerId { get; set; } = -1;
-        public int clickCount { get; set; } = 1;
-        public float clickTime { get; set; }
-        public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
         public override string ToString() => "PointerEventData(button " + button + ", position " + position + ")";
     }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => isActiveAndEnabled;
-        public bool IsDestroyed() => this == null;
     }
 
     public class EventSystem : UIBehaviour
     {
         static EventSystem s_current;
         public static EventSystem current { get => s_current != null ? s_current : null; set => s_current = value; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
         void OnEnable() { if (s_current == null) s_current = this; }
         void OnDisable() { if (s_current == this) s_current = null; }
     }
@@ -90,7 +69,6 @@ namespace UnityEngine.EventSystems
         }
         [SerializeField] List<Entry> m_Delegates;
         public List<Entry> triggers { get => m_Delegates ??= new List<Entry>(); set => m_Delegates = value; }
-        [Obsolete] public List<Entry> delegates { get => triggers; set => triggers = value; }
 
         void Execute(EventTriggerType id, BaseEventData eventData)
         {

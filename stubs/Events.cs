@@ -18,11 +18,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> m_listeners = new List<Delegate>();
         protected void AddDelegate(Delegate d) { if (d != null) m_listeners.Add(d); }
-        protected void RemoveDelegate(Delegate d) { int i = m_listeners.FindLastIndex(x => Equals(x, d)); if (i >= 0) m_listeners.RemoveAt(i); }
-        public void RemoveAllListeners() => m_listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-        /// <summary>Stand-in helper: how many listeners are attached.</summary>
-        public int ListenerCount => m_listeners.Count;
         protected void InvokeAll(params object[] args)
         {
             foreach (var d in m_listeners.ToArray()) d.DynamicInvoke(args.Length == 0 ? null : args);
@@ -44,28 +39,24 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() { foreach (var d in m_listeners.ToArray()) ((UnityAction)d)(); }
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0) { foreach (var d in m_listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (var d in m_listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
     [Serializable]
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var d in m_listeners.ToArray()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
     }
 }

@@ -10,14 +10,7 @@ public static class IronSourceAdUnits
     public const string REWARDED_VIDEO = "rewardedvideo";
 }
 
-public class IronSourcePlacement
-{
-    readonly string m_name, m_rewardName; readonly int m_amount;
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount) { m_name = placementName; m_rewardName = rewardName; m_amount = rewardAmount; }
-    public string getPlacementName() => m_name;
-    public string getRewardName() => m_rewardName;
-    public int getRewardAmount() => m_amount;
-}
+public class IronSourcePlacement { }
 
 public class IronSource
 {
@@ -32,7 +25,7 @@ public class IronSource
     public void showRewardedVideo()
     {
         if (!m_initialized) return;
-        IronSourceEvents.RaiseWatched(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1));
+        IronSourceEvents.RaiseWatched(new IronSourcePlacement());
     }
     internal static void ResetStandIn() { s_agent.m_initialized = false; IronSourceEvents.ClearCallbacks(); }
 }

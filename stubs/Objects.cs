@@ -262,7 +262,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
     }
 

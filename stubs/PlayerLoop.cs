@@ -21,7 +21,7 @@ namespace UnityEngine
         static string s_currentScene;
         static string s_pendingScene;
         internal static int s_deferDepth, s_suppress;
-        static bool s_inFrame, s_endOfFramePhase;
+        static bool s_inFrame;
         static bool s_quit;
 
         /// <summary>Exceptions thrown by game code inside messages and coroutines, and Debug.LogError texts (cleared by Reset).</summary>
@@ -30,7 +30,6 @@ namespace UnityEngine
         public static bool QuitRequested => s_quit;
         internal static void RequestQuit() => s_quit = true;
         public static string CurrentScene => s_currentScene;
-        public static int FrameCount => Time.s_frameCount;
 
         // ---- scenes ----
         public static void RegisterScene(string name, int buildIndex, Action build) => s_scenes[name] = (buildIndex, build);
@@ -289,12 +288,10 @@ namespace UnityEngine
                 }
 
                 foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "Update");
-                RunCoroutines(CoPhase.Normal);
+                RunCoroutines();
                 Animation.TickAll(LiveBehaviours().OfType<Animation>());
                 foreach (var b in LiveBehaviours()) if (b.m_live && b.m_started) Send(b, "LateUpdate");
                 UpdateVisibility();
-                s_endOfFramePhase = true;
-                try { RunCoroutines(CoPhase.EndOfFrame); } finally { s_endOfFramePhase = false; }
 
                 var due = s_destroyQueue.Where(d => d.time <= Time.s_time + 1e-9).ToList();
                 s_destroyQueue.RemoveAll(d => d.time <= Time.s_time + 1e-9);
@@ -346,7 +343,6 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal enum CoPhase { Normal, EndOfFrame }
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -370,19 +366,13 @@ namespace UnityEngine
             foreach (var c in s_coroutines) if (c.m_owner.m_gameObject == go) c.m_done = true;
         }
 
-        static bool Ready(Coroutine co, CoPhase phase)
+        static bool Ready(Coroutine co)
         {
             if (co.m_waitFor != null && !co.m_waitFor.m_done) return false;
-            switch (phase)
-            {
-                case CoPhase.EndOfFrame: return co.m_waitEndOfFrame;
-                default:
-                    return !co.m_waitEndOfFrame && Time.s_frameCount >= co.m_resumeFrame
-                        && Time.s_time >= co.m_resumeTime - 1e-7;
-            }
+            return Time.s_frameCount >= co.m_resumeFrame && Time.s_time >= co.m_resumeTime - 1e-7;
         }
 
-        static void RunCoroutines(CoPhase phase)
+        static void RunCoroutines()
         {
             for (int pass = 0; pass < 10; pass++)
             {
@@ -391,10 +381,10 @@ namespace UnityEngine
                 {
                     if (co.m_done) continue;
                     if (Object.IsNull(co.m_owner) || !co.m_owner.m_gameObject.activeInHierarchy) { co.m_done = true; continue; }
-                    if (co.m_lastFrame == Time.s_frameCount && co.m_lastPhase == phase && !(co.m_waitFor != null && co.m_waitFor.m_done)) continue;
-                    if (!Ready(co, phase)) continue;
+                    if (co.m_lastFrame == Time.s_frameCount && !(co.m_waitFor != null && co.m_waitFor.m_done)) continue;
+                    if (!Ready(co)) continue;
                     Advance(co);
-                    co.m_lastFrame = Time.s_frameCount; co.m_lastPhase = phase;
+                    co.m_lastFrame = Time.s_frameCount;
                     progressed = true;
                 }
                 s_coroutines.RemoveAll(c => c.m_done);
@@ -404,7 +394,7 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            co.m_waitFor = null; co.m_waitEndOfFrame = false;
+            co.m_waitFor = null;
             co.m_resumeFrame = 0; co.m_resumeTime = 0;
             co.m_lastFrame = Time.s_frameCount;
             while (true)
@@ -426,9 +416,6 @@ namespace UnityEngine
                 {
                     case null: co.m_resumeFrame = Time.s_frameCount + 1; return;
                     case WaitForSeconds w: co.m_resumeTime = Time.s_time + w.m_Seconds; co.m_resumeFrame = Time.s_frameCount + 1; return;
-                    case WaitForEndOfFrame _:
-                        if (s_endOfFramePhase) co.m_resumeFrame = Time.s_frameCount + 1; else co.m_waitEndOfFrame = true;
-                        return;
                     case Coroutine c: if (!c.m_done) { co.m_waitFor = c; return; } continue;
                     case IEnumerator e: co.m_stack.Push(e); continue;
                     default: co.m_resumeFrame = Time.s_frameCount + 1; return;
@@ -502,15 +489,13 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_owner;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-        internal bool m_done, m_waitEndOfFrame;
+        internal bool m_done;
         internal int m_resumeFrame, m_lastFrame = -1;
-        internal Host.CoPhase m_lastPhase;
         internal double m_resumeTime;
         internal Coroutine m_waitFor;
         internal Coroutine() { }
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
     public struct Touch
@@ -530,10 +515,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches => new Touch[0];
-        public static int touchCount => 0;
         public static bool GetKey(KeyCode key) => s_held.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bHeld.Contains(key - KeyCode.Mouse0));
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 && s_bDown.Contains(key - KeyCode.Mouse0));
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
 

@@ -14,16 +14,13 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_RaycastTarget = true;
         [SerializeField] Material m_Material;
-        float m_alpha = 1f;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public virtual Material material { get => m_Material; set => m_Material = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
         /// <summary>Fades the rendered alpha (not color.a). The stand-in applies the target alpha at once.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { m_alpha = alpha; canvasRenderer.SetAlpha(alpha); }
-        /// <summary>Stand-in helper: the alpha last set by CrossFadeAlpha.</summary>
-        public float crossFadeAlpha => m_alpha;
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
     }
     public abstract class MaskableGraphic : Graphic
     {
@@ -33,7 +30,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -45,16 +41,12 @@ namespace UnityEngine.UI
         /// <summary>The sprite shown: the override if set, else sprite.</summary>
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
         public Type type { get; set; }
-        public float fillAmount { get => m_fill; set => m_fill = Mathf.Clamp01(value); }
-        float m_fill = 1f;
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
@@ -178,11 +170,6 @@ namespace UnityEngine.UI
         /// <summary>Clamped to [minValue, maxValue] (rounded if wholeNumbers); raises onValueChanged when it changes.</summary>
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
         public void SetValueWithoutNotify(float v) => Set(v, false);
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
         void Set(float v, bool notify)
         {
             float lo = Math.Min(m_MinValue, m_MaxValue), hi = Math.Max(m_MinValue, m_MaxValue);
@@ -225,7 +212,6 @@ namespace UnityEngine.UI
             if (bar != null) bar.value = v;
             if (old != m_Normalized) onValueChanged.Invoke(m_Normalized);
         }
-        public void StopMovement() => velocity = Vector2.zero;
         void LateUpdate()
         {
             if (velocity == Vector2.zero || content == null) return;
@@ -249,49 +235,37 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable, IPointerClickHandler
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] protected string m_Text = "";
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] int m_CharacterLimit;
         public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; if (value != null) value.text = m_Text; } }
-        public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
         public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
         public bool isFocused { get; private set; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         /// <summary>Setting it (truncated to characterLimit) raises onValueChanged when it changes and shows it in textComponent.</summary>
-        public string text { get => m_Text; set => Set(value, true); }
-        public void SetTextWithoutNotify(string v) => Set(v, false);
-        void Set(string v, bool notify)
+        public string text { get => m_Text; set => Set(value); }
+        void Set(string v)
         {
             v ??= "";
             if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
             if (m_Text == v) return;
             m_Text = v;
             if (m_TextComponent != null) m_TextComponent.text = v;
-            if (notify) m_OnValueChanged.Invoke(v);
+            m_OnValueChanged.Invoke(v);
         }
         public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { if (isFocused) { isFocused = false; m_OnEndEdit.Invoke(m_Text); } }
+        public void DeactivateInputField() { isFocused = false; }
         /// <summary>Stand-in helper: types text as a user would (replaces the text, then ends the edit).</summary>
         public void Type(string value) { isFocused = true; text = value; DeactivateInputField(); }
         public virtual void OnPointerClick(PointerEventData eventData) => ActivateInputField();
     }
 
-    public abstract class BaseMeshEffect : UIBehaviour { }
-    public class Shadow : BaseMeshEffect
+    public class Outline : UIBehaviour
     {
         [SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] bool m_UseGraphicAlpha = true;
         public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
     }
-    public class Outline : Shadow { }
 
 }
