@@ -384,7 +384,6 @@ namespace UnityEngine
                     if (co.m_lastFrame == Time.s_frameCount && !(co.m_waitFor != null && co.m_waitFor.m_done)) continue;
                     if (!Ready(co)) continue;
                     Advance(co);
-                    co.m_lastFrame = Time.s_frameCount;
                     progressed = true;
                 }
                 s_coroutines.RemoveAll(c => c.m_done);

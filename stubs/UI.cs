@@ -19,7 +19,7 @@ namespace UnityEngine.UI
         public virtual Material material { get => m_Material; set => m_Material = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-        /// <summary>Fades the rendered alpha (not color.a). The stand-in applies the target alpha at once.</summary>
+        /// <summary>Fades the rendered alpha (not color.a). The stand-in draws nothing: it hands the target alpha to the CanvasRenderer at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
     }
     public abstract class MaskableGraphic : Graphic
