@@ -159,9 +159,22 @@ public class AnimationToPNG : MonoBehaviour
 
             byte[] pngShot = outputtex.EncodeToPNG();
             // The path is relative to the working directory, and WriteAllBytes throws if the
-            // ships_icons folder does not exist.
-            System.IO.File.WriteAllBytes(filename, pngShot);
-            Time.timeScale = originaltimescaleTime;
+            // ships_icons folder does not exist; the textures are freed and the time scale
+            // restored before the failure goes on.
+            try
+            {
+                System.IO.File.WriteAllBytes(filename, pngShot);
+            }
+            catch
+            {
+                done = true;
+                end();
+                throw;
+            }
+            finally
+            {
+                Time.timeScale = originaltimescaleTime;
+            }
         }
         Debug.Log(filename + " Saved!");
         done = true;

@@ -483,6 +483,7 @@ public class EnemySpaceship : MonoBehaviour
         if (inDefect)
         {
             inDefect = false;
+            currentDefect = null;
             if (defectPanel != null)
                 defectPanel.SetActive(false);
         }
@@ -742,7 +743,7 @@ public class EnemySpaceship : MonoBehaviour
             tmpVec.y = y;
             tmpVec.z = selfTransform.position.z;
 
-            mineDist += (forDist - tmpVec).sqrMagnitude;
+            mineDist += (forDist - tmpVec).magnitude;
 
             // Поворачиваем корабль
             if (activeAbil == Abilities.AbilityType.halfRoundTurn)
@@ -826,7 +827,7 @@ public class EnemySpaceship : MonoBehaviour
                 rocketLaunched = true;
             }
 
-            else if (activeAbil == Abilities.AbilityType.mines && mineDist >= 0.49f)
+            else if (activeAbil == Abilities.AbilityType.mines && mineDist >= 0.7f)
             {
                 MisslePoolManager.getInstance().LaunchMine(MissleSide.ENEMY, this, mines_b);
                 mines_b *= -1;
@@ -2670,6 +2671,7 @@ public class EnemySpaceship : MonoBehaviour
             if (prewarpT >= prewarpEnableValue && prewarpParticleActived == false)
             {
                 prewarpParticleActived = true;
+                prewarpParticle.SetActive(true);
             }
         }
 
@@ -2939,10 +2941,11 @@ public class EnemySpaceship : MonoBehaviour
         layerMask = LayerMask.GetMask("common_obstacles", "enemy_obstacles");
 
         sel_unit = GetComponentInChildren<SelectionUnit>();
-        foreach (Transform t in sel_unit.transform)
-        {
-            t.gameObject.GetComponent<SpriteRenderer>().color = SelectionRectColor;
-        }
+        if (sel_unit != null)
+            foreach (Transform t in sel_unit.transform)
+            {
+                t.gameObject.GetComponent<SpriteRenderer>().color = SelectionRectColor;
+            }
 
         ship_name = ShipNamesManager.GetInstance().GetNameEnemy();
 
@@ -2963,7 +2966,8 @@ public class EnemySpaceship : MonoBehaviour
             gameObject.SetActive(true);
         }
 
-        prewarpParticle.SetActive(false);
+        if (prewarpParticle != null)
+            prewarpParticle.SetActive(false);
 
         dmgPanelPos = new Vector3(0.0f, 3.0f, 0.0f);
         planeTemplate = Templates.getInstance().getPlaneTemplate(planeTemplateId);

@@ -72,7 +72,7 @@ public class ExpeditionHangarShipAdapter : MonoBehaviour
         if (ExpeditionShipForSaleAdapter.InDrag)
         {
             ExpeditionShipForSaleAdapter.HoverSlot = null;
-            back_img.color = usual_color;
+            back_img.color = IsFree ? transparent_color : usual_color;
         }
         else
         if (!IsFree && !selected)

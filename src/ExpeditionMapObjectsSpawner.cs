@@ -66,6 +66,8 @@ public class ExpeditionMapObjectsSpawner : MonoBehaviour {
                         Destroy(spawned_objects[j]);
                         spawned_pos.RemoveAt(j);
                         spawned_objects.RemoveAt(j);
+                        if (j < i)
+                            i--;
                     }
                 }
             }
@@ -120,7 +122,7 @@ public class ExpeditionMapObjectsSpawner : MonoBehaviour {
             if (GeneratePos())
             {
                 correctCollide();
-                Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Length)], new Vector3(x, y, -5f), Quaternion.identity);
+                spawned_objects.Add(Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Length)], new Vector3(x, y, -5f), Quaternion.identity));
                 spawned_pos.Add(new Vector2(x, y));
             }
         }

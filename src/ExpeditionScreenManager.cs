@@ -310,7 +310,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
                 _fp_temp += es.ShipTemp.Template.campaignCost;
             }
         }
-        WARPIN_BattleButton.SetActive(HaveBusyWarpInSlot);
+        WARPIN_BattleButton.SetActive(HaveBusyWarpInSlot && _fp_temp <= ExpeditionMode.Instance.PlayerFpLimit);
         WARPIN_FPLabel.text = "Fleet points: " + _fp_temp + " / " + ExpeditionMode.Instance.PlayerFpLimit;
     }
 
@@ -1038,7 +1038,7 @@ public class ExpeditionScreenManager : MonoBehaviour {
 				gunInfoTmp = Instantiate (Templates.getInstance ().GunInfoPrefab);
 				gunInfoTmp.transform.SetParent (WARPIN_Info_WeaponsContainer.transform);
 				gunInfoTmp.GetComponent<GunInfoController> ().AttachedGuns = l;
-				gunInfoTmp.GetComponent<GunInfoController> ().bar = ScrollbarForGuns;
+				gunInfoTmp.GetComponent<GunInfoController> ().bar = WARPIN_Info_Bar;
 				gunInfoTmp.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 
 			}

@@ -76,13 +76,13 @@ public class ExpeditionShipInHangar : MonoBehaviour
      private void AvailabilityChanged() {
           if (IsAvailable)
           {
-               BG.color = usual_color;
+               BG.color = selected ? selected_color : usual_color;
                Content.color = usual_content_color;
           }
           else
           {
-               BG.color = unavailable_color;
-               Content.color = unavailable_content_color;
+               BG.color = selected ? unavailable_selected_color : unavailable_color;
+               Content.color = selected ? usual_content_color : unavailable_content_color;
           }
      }
 

@@ -112,11 +112,12 @@ public class ExpeditionShipNameInputField : MonoBehaviour {
           originalText = main_txt.text;
           editable = true;
           keyboard = new TouchScreenKeyboard(originalText, TouchScreenKeyboardType.ASCIICapable, false, false, false, false, "Ship name");
+          onBecomeEditable.Invoke(originalText);
      }
 
      void EndOfInput()
      {
-          if (UniqueNameFilter(keyboard.text.Trim()) && keyboard.text.Trim().Length > 0 && CharacterFilter(keyboard.text.Trim()) && keyboard.text.Trim().Length < MaxLength)
+          if (!keyboard.wasCanceled && UniqueNameFilter(keyboard.text.Trim()) && keyboard.text.Trim().Length > 0 && CharacterFilter(keyboard.text.Trim()) && keyboard.text.Trim().Length < MaxLength)
                main_txt.text = keyboard.text.Trim();
           else 
                main_txt.text = originalText;

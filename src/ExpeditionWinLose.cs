@@ -75,7 +75,7 @@ public class ExpeditionWinLose : MonoBehaviour
 			: 0;
 
 		expBattleConditionBonus = HavePerk(ExpeditionStorage.PerksIDs.EXP_BOOST)
-			? Mathf.CeilToInt(expEarned * ExpeditionStorage.ExpeditionPerksSettings.CREDITS_BOOST_COEFF)
+			? Mathf.CeilToInt(expEarned * ExpeditionStorage.ExpeditionPerksSettings.EXP_BOOST_COEFF)
 			: 0;
 
 		ExpLabel.SetActive(!ExpeditionMode.ExpeditionStaticData.CurrentSetup.IsGrind);

@@ -106,12 +106,12 @@ public static class GoogleServicesHelper
 		GrimReaperCounter.updateGrimReaperCounter ();
 	}
 
-	static void UpdateConstellationCallback(bool f){
+	static void UpdateConstellationCallback(bool f, int up){
 		if (f) {
-			CloudSavedGames.getInstance ().SetInt ("processConstellation", CloudSavedGames.getInstance ().GetInt ("processConstellation",0) + constUp);
-			// Follows the same exact-match rule: the reward is processed only when the count
-			// equals 90 and the value under "achieve" plus 3 is zero.
-			if (CloudSavedGames.getInstance().GetInt("processConstellation",0) == 90 && CloudSavedGames.getInstance ().GetInt ("achieve"+3,0)==0) {
+			CloudSavedGames.getInstance ().SetInt ("processConstellation", CloudSavedGames.getInstance ().GetInt ("processConstellation",0) + up);
+			// A mission can add several stars at once, so the reward is processed once the count
+			// reaches 90, while the value under "achieve" plus 3 is still zero.
+			if (CloudSavedGames.getInstance().GetInt("processConstellation",0) >= 90 && CloudSavedGames.getInstance ().GetInt ("achieve"+3,0)==0) {
 				AchievementsRewardSystem.Instance.processReward (GoogleAchieves.CONSTELLATION);		
 			}
 		}
@@ -128,7 +128,8 @@ public static class GoogleServicesHelper
 		int star = CloudSavedGames.getInstance ().GetInt ("mission" + mission + "Stars", 0);
 		constUp = a - star;
 		if (constUp > 0) {
-			PlayGamesPlatform.Instance.IncrementAchievement(GoogleServicesHelper.getAchieveCode(GoogleAchieves.CONSTELLATION), constUp, UpdateConstellationCallback);
+			int up = constUp;
+			PlayGamesPlatform.Instance.IncrementAchievement(GoogleServicesHelper.getAchieveCode(GoogleAchieves.CONSTELLATION), constUp, f => UpdateConstellationCallback(f, up));
 		}
 	}
 

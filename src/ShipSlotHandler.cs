@@ -139,12 +139,14 @@ public class ShipSlotHandler : MonoBehaviour
     public void Free()
     {
         shipID = -1;
+        plane_temp = null;
         Changed();
     }
 
     public void SilentFree()
     {
         shipID = -1;
+        plane_temp = null;
         ChangedSilent();
     }
 

@@ -195,7 +195,7 @@ namespace UnityEngine
 
     public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7, Social = 9, Search = 10 }
 
-    /// <summary>The on-screen keyboard: there is none; text and done are what the code (or a test) sets.</summary>
+    /// <summary>The on-screen keyboard: there is none; text, done and wasCanceled are what the code (or a test) sets.</summary>
     public class TouchScreenKeyboard
     {
         public TouchScreenKeyboard(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
@@ -205,5 +205,6 @@ namespace UnityEngine
         public string text { get; set; }
         public bool active { get; set; }
         public bool done { get; set; }
+        public bool wasCanceled { get; set; }
     }
 }

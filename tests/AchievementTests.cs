@@ -109,10 +109,10 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void MissionStarsReachingNinetyRewardConstellationBeforeTheBattleEnds()
+	public void MissionStarsPassingNinetyRewardConstellationBeforeTheBattleEnds()
 	{
 		TestHost.Fresh();
-		CloudSavedGames.getInstance().SetInt("processConstellation", 87);
+		CloudSavedGames.getInstance().SetInt("processConstellation", 88);
 		GameStorage gs = Battle();
 		States.battleMode = BattleMode.CAMPAIGN_MODE;
 		States.currentCampaign = Templates.getInstance().campaignsList[0];
@@ -120,7 +120,7 @@ public class AchievementTests
 		foreach (EnemySpaceship e in gs.enemyShips.ToArray())
 			e.Destroyed();
 		Host.Frames(2);
-		Assert.Equal(90, CloudSavedGames.getInstance().GetInt("processConstellation", 0));
+		Assert.Equal(91, CloudSavedGames.getInstance().GetInt("processConstellation", 0));
 		Assert.Equal("Constellation", Text(AchievementsRewardSystem.Instance.achieveName));
 		Assert.Equal("battle", Host.CurrentScene);   // the result waits for OK
 		Assert.Same(States.currentCampaign, States.nextCampToMove);

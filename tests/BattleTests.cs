@@ -55,14 +55,16 @@ public class BattleTests
 		f.Attacked(20, Bullet(gs.getFriendly(1)), KillType.BY_GUN, new Defects.Fire());
 		Assert.Equal(f.getPlaneTemplate().hp - 20, f.getHP());
 		Assert.IsType<Defects.Fire>(f.getDefect());
-		e.Attacked(15, Bullet(f), KillType.BY_GUN);
+		e.Attacked(15, Bullet(f), KillType.BY_GUN, new Defects.DisableGuns());
 		Assert.Equal(e.getPlaneTemplate().hp - 15, e.getHP());
+		Assert.True(e.isDefected());
 
 		int hp = f.getHP();
 		gs.launchStep();
 		Host.Wait(3.1f);
 		Assert.True(f.getHP() < hp);
 		Assert.Null(f.getDefect());
+		Assert.False(e.isDefected());   // its shots may carry defects again
 	}
 
 	[Fact]
@@ -128,6 +130,18 @@ public class BattleTests
 		Host.Wait(0.2f);
 		Assert.False(mine.activeSelf);
 		Assert.True(e.getHP() <= hp - MissleBehaviour.damages[(int)MissleType.MINES]);   // the fleet's guns fire too
+		Assert.Empty(Host.Errors);
+	}
+
+	// a ship made without a prewarp effect or a selection frame, which the ship's code allows
+	[Fact]
+	public void ShipWithoutPrewarpEffectOrSelectionFrameJoinsTheBattle()
+	{
+		GameObject ship = Object.Instantiate(Templates.getInstance().GetShipPrefab((int)gs.getEnemy(0).planeTemplateId));
+		ship.GetComponent<EnemySpaceship>().prewarpParticle = null;
+		Object.DestroyImmediate(ship.GetComponentInChildren<SelectionUnit>().gameObject);
+		Host.Frames(2);
+		Assert.Equal(4, gs.enemyShips.Count);
 		Assert.Empty(Host.Errors);
 	}
 
