@@ -4,8 +4,8 @@
  * reward. One-shot achievements go through AchieveComplete, which reports 100 percent with a
  * callback per achievement. Grim Reaper and Constellation are incremental: their callbacks also
  * keep a running count in CloudSavedGames, and the reward fires when that count reaches its
- * target. UpdateConstellation leaves its increment in a static field that the later callback
- * reads, so the two calls share state across the asynchronous request.
+ * target. UpdateConstellation hands each request's increment to its own callback, so a second
+ * call before the first answer does not change what the first one adds.
  */
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -28,8 +28,8 @@ public static class GoogleServicesHelper
 	}
 	static int missionNum = -1;
 	/// <summary>
-	/// Holds the star gain computed by UpdateConstellation, which UpdateConstellationCallback adds
-	/// when the service answers; it keeps only the most recent call's value.
+	/// Holds the star gain computed by the most recent UpdateConstellation call; the callback is
+	/// handed its own copy when the request is sent.
 	/// </summary>
 	static int constUp = 0;
 	#region Callbacks
