@@ -1644,10 +1644,10 @@ public class EnemySpaceship : MonoBehaviour
                 {
                     if (currentDefect.GetType() == typeof(Defects.DisableTurnLeft))
                     {
-                        v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                            ((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                        v2tmp1 = new Vector2((target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                            (target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                         v2tmp2 = TagsStorage.oneVec;
 
                         f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
@@ -1682,10 +1682,10 @@ public class EnemySpaceship : MonoBehaviour
                     }
                     else if (currentDefect.GetType() == typeof(Defects.DisableTurnRight))
                     {
-                        v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                            ((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                        v2tmp1 = new Vector2((target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                            (target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                         v2tmp2 = TagsStorage.oneVec;
 
                         f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
@@ -1727,10 +1727,10 @@ public class EnemySpaceship : MonoBehaviour
                     }
                     else if (currentDefect.GetType() == typeof(Defects.EngineCrash))
                     {
-                        v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                            ((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                        v2tmp1 = new Vector2((target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                            (target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                         v2tmp2 = TagsStorage.oneVec;
 
                         f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
@@ -1832,10 +1832,10 @@ public class EnemySpaceship : MonoBehaviour
                     }
                     else
                     {
-                        v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                            ((target as FriendlySpaceship).GetAttackPos(
-                            (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                        v2tmp1 = new Vector2((target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                            (target.GetAttackPos(
+                            target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                         v2tmp2 = TagsStorage.oneVec;
 
                         f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
@@ -1949,10 +1949,10 @@ public class EnemySpaceship : MonoBehaviour
                         }
                         else
                         {
-                            v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                                (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                                ((target as FriendlySpaceship).GetAttackPos(
-                                (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                            v2tmp1 = new Vector2((target.GetAttackPos(
+                                target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                                (target.GetAttackPos(
+                                target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                             v2tmp2 = TagsStorage.oneVec;
 
                             f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
@@ -2120,10 +2120,10 @@ public class EnemySpaceship : MonoBehaviour
                             }
                             else
                             {
-                                v2tmp1 = new Vector2(((target as FriendlySpaceship).GetAttackPos(
-                                    (target as FriendlySpaceship).GetSide(ShipPrioType), this)).x - this.transform.position.x,
-                                    ((target as FriendlySpaceship).GetAttackPos(
-                                    (target as FriendlySpaceship).GetSide(ShipPrioType), this)).y - this.transform.position.y);
+                                v2tmp1 = new Vector2((target.GetAttackPos(
+                                    target.GetSide(ShipPrioType), this)).x - this.transform.position.x,
+                                    (target.GetAttackPos(
+                                    target.GetSide(ShipPrioType), this)).y - this.transform.position.y);
                                 v2tmp2 = TagsStorage.oneVec;
 
                                 f1tmp = (v2tmp2.x * v2tmp1.y - v2tmp2.y * v2tmp1.x);
