@@ -735,7 +735,7 @@ public class EnemySpaceship : MonoBehaviour
                 fireDelta += Time.deltaTime;
             }
 
-            t += Time.fixedDeltaTime / 3.0f;
+            t += Time.fixedDeltaTime / GameStorage.STEP_TIME;
             t = Mathf.Clamp01(t);
 
             Abilities.MoveFunc(t, point1, point2, point3, point4, out x, out y, out f2tmp);
