@@ -144,7 +144,7 @@ public class EnemySpaceship : MonoBehaviour
 
     private bool needShotDefect;
 
-    private FriendlySpaceship nearbyVector;
+    private FriendlySpaceship nearbyFriendly;
     private bool visibleInNebulaClouds;
 
     private bool visibleCommon; // если видимость ниже минимальной, то даже круги врагов не отображаем
@@ -637,7 +637,7 @@ public class EnemySpaceship : MonoBehaviour
     {
         if (!exploded)
         {
-            nearbyVector = GameStorage.getInstance().getNearbyFriendly(this, ref visibleCommon, ref visibleInNebulaClouds);
+            nearbyFriendly = GameStorage.getInstance().getNearbyFriendly(this, ref visibleCommon, ref visibleInNebulaClouds);
         }
     }
 
@@ -1603,7 +1603,7 @@ public class EnemySpaceship : MonoBehaviour
 
     private void CalculatePath()
     {
-        target = nearbyVector;
+        target = nearbyFriendly;
         if (target != null)
         {
             // Если мы рядом с препятствием
@@ -2720,9 +2720,9 @@ public class EnemySpaceship : MonoBehaviour
 
     public void prewarpFinished()
     {
-        nearbyVector = GameStorage.getInstance().getNearbyFriendly(this, ref visibleCommon, ref visibleInNebulaClouds);
+        nearbyFriendly = GameStorage.getInstance().getNearbyFriendly(this, ref visibleCommon, ref visibleInNebulaClouds);
 
-        if (nearbyVector == null)
+        if (nearbyFriendly == null)
         {
             visibleInNebulaClouds = true;
             visibleCommon = true;
