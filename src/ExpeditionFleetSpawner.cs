@@ -16,7 +16,7 @@ public class ExpeditionFleetSpawner : MonoBehaviour {
         ExpeditionBattleStatistics.Clear();
         for (int i=0;i<15;i++) {
             if (ExpeditionMode.Instance.PlayerFleetSetup[i]!=null) {
-                _ship_tmp = GameObject.Instantiate(ExpeditionMode.Instance.PlayerFleetSetup[i].Prefab, SpawnPoints[i].transform.position, SpawnPoints[i].transform.rotation) as GameObject;
+                _ship_tmp = GameObject.Instantiate(ExpeditionMode.Instance.PlayerFleetSetup[i].Prefab, SpawnPoints[i].transform.position, SpawnPoints[i].transform.rotation);
                 _friendly_script = _ship_tmp.GetComponent<FriendlySpaceship>();
 
                 if (i >= 6)
@@ -33,7 +33,7 @@ public class ExpeditionFleetSpawner : MonoBehaviour {
 
         for (int i = 0; i < ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet.Count; i++)
         {
-            _ship_tmp = GameObject.Instantiate(ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet[i].Prefab, EnemySpawnPoints[i].transform.position, EnemySpawnPoints[i].transform.rotation) as GameObject;
+            _ship_tmp = GameObject.Instantiate(ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet[i].Prefab, EnemySpawnPoints[i].transform.position, EnemySpawnPoints[i].transform.rotation);
             _enemy_script = _ship_tmp.GetComponent<EnemySpaceship>();
             _enemy_script.EmcChance = GameStorage.ENEMY_EMC_CHANCE;
             ExpeditionBattleStatistics.EnemysFleetTotalCost += ExpeditionMode.ExpeditionStaticData.CurrentSetup.EnemyFleet[i].Cost;

@@ -102,8 +102,8 @@ public class PostprocessEnabler : MonoBehaviour {
 
 				if (States.battleMode == BattleMode.CAMPAIGN_MODE) {
 					missionNameLabel.GetComponent<Text>().text = "Mission " + (States.selectedLevel + 1) + ": "
-						+ Templates.getInstance().getLevel((int)States.currentCampaign.levels[States.selectedLevel]).levelName;
-					missionDescLabel.GetComponent<Text>().text = Templates.getInstance().getLevel((int)States.currentCampaign.levels[States.selectedLevel]).description;
+						+ Templates.getInstance().getLevel(States.currentCampaign.levels[States.selectedLevel]).levelName;
+					missionDescLabel.GetComponent<Text>().text = Templates.getInstance().getLevel(States.currentCampaign.levels[States.selectedLevel]).description;
 				}
 				else {
 					missionNameLabel.GetComponent<Text>().text = "Skirmish battle #" + States.skirmishTodayPlayed;
