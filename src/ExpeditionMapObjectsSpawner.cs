@@ -27,7 +27,7 @@ public class ExpeditionMapObjectsSpawner : MonoBehaviour {
     private int xChoice, y_range;
 
     float lower, upper, x, y;
-    Vector2 reanimatedPos;
+    Vector2 correctedPos;
 
     List<GameObject> spawned_objects;
 
@@ -102,9 +102,9 @@ public class ExpeditionMapObjectsSpawner : MonoBehaviour {
         {
             if ((new Vector2(x,y) - spawned_pos[i]).sqrMagnitude < distSqr)
             {
-                reanimatedPos = (new Vector2(x, y) - spawned_pos[i]).normalized * DIST + spawned_pos[i];
-                x = reanimatedPos.x;
-                y = reanimatedPos.y;
+                correctedPos = (new Vector2(x, y) - spawned_pos[i]).normalized * DIST + spawned_pos[i];
+                x = correctedPos.x;
+                y = correctedPos.y;
             }
         }
     }
