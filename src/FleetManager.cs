@@ -202,7 +202,7 @@ public class FleetManager : MonoBehaviour
 
         ManageFleetPanel.SetActive(true);
 
-        current_level = (int)States.currentCampaign.levels[level];
+        current_level = States.currentCampaign.levels[level];
 
         currank = CloudSavedGames.getInstance().GetInt("rank" + States.currentCampaign.id + "Campaign", -1);
 
@@ -222,7 +222,7 @@ public class FleetManager : MonoBehaviour
         MissionName.text = "Mission " + lvl_info.num +": "+ lvl_info.levelName;
         
         SelectedShipsCount.text = "(0 / " + lvl_info.ships_count + ")";
-        FleetPoints.text = "Fleet points: 0 / " + (int)(Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus);
+        FleetPoints.text = "Fleet points: 0 / " + (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus);
 
         //clean containers
         foreach (Transform _ in AvailableShipsContent.transform)
@@ -282,7 +282,7 @@ public class FleetManager : MonoBehaviour
         }
 
         SelectedShipsCount.text = "(" + currentSelectedShipsCount + " / " + lvl_info.ships_count + ")";
-        FleetPoints.text = "Fleet points: " + currentFleetPoints + " / " + (int) (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus);
+        FleetPoints.text = "Fleet points: " + currentFleetPoints + " / " + (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus);
         UpdateAvailability();
         UpdateStartButton();
     }
@@ -356,7 +356,7 @@ public class FleetManager : MonoBehaviour
     {
         foreach (AvailableShipHandler ship in available_ships)
         {
-            if ((currentSelectedShipsCount >= lvl_info.ships_count) || (ship.ShipCost + currentFleetPoints > (int)(Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus)))
+            if ((currentSelectedShipsCount >= lvl_info.ships_count) || (ship.ShipCost + currentFleetPoints > (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus)))
             {
                 ship.SetAvailable(false);
             }
@@ -405,7 +405,7 @@ public class FleetManager : MonoBehaviour
             return;
 
 
-        if (Templates.getInstance().getPlaneTemplate(id).campaignCost + currentFleetPoints <= (int)(Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus))
+        if (Templates.getInstance().getPlaneTemplate(id).campaignCost + currentFleetPoints <= (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus))
         {
             slot_tmp.AssignShip(id);
         }
@@ -413,7 +413,7 @@ public class FleetManager : MonoBehaviour
 
     public void AddShip(int id, ShipSlotHandler slot)
     {
-        if (Templates.getInstance().getPlaneTemplate(id).campaignCost + currentFleetPoints <= (int)(Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus))
+        if (Templates.getInstance().getPlaneTemplate(id).campaignCost + currentFleetPoints <= (Mathf.CeilToInt(adsShowed ? lvl_info.maxFleetPoints * ADS_COEFF : lvl_info.maxFleetPoints) + FPBonus))
         {
             slot.AssignShip(id);
         }

@@ -93,7 +93,7 @@ public class GameStorage : MonoBehaviour
 		List<int> enemies = new List<int>();
 		if (States.battleMode == BattleMode.CAMPAIGN_MODE)
 		{
-			enemies.AddRange(Templates.getInstance().getLevel((int)States.currentCampaign.levels[States.selectedLevel]).enemy_ships);
+			enemies.AddRange(Templates.getInstance().getLevel(States.currentCampaign.levels[States.selectedLevel]).enemy_ships);
 		}
 		else
 		{
@@ -451,7 +451,7 @@ public class GameStorage : MonoBehaviour
 		CloudSavedGames save = CloudSavedGames.getInstance();
 		if (States.battleMode == BattleMode.CAMPAIGN_MODE)
 		{
-			int mission = (int)States.currentCampaign.levels[States.selectedLevel];
+			int mission = States.currentCampaign.levels[States.selectedLevel];
 			// a mission's first win raises the campaign rank by one, up to the last rank
 			if (stars > 0 && save.GetInt("mission" + mission + "Stars", 0) == 0)
 			{

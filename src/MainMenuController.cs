@@ -194,7 +194,7 @@ public class MainMenuController : MonoBehaviour
     }
     private void GoToCampaignsFromMainSupport() {
         MainMenuStarter.getInstance().mainMenu.SetActive(false);
-        MainMenuStarter.getInstance().selectCampaign((CampaignInfo)Templates.getInstance().campaignsList[0]);
+        MainMenuStarter.getInstance().selectCampaign(Templates.getInstance().campaignsList[0]);
     }
     public void GoToCampaignsFromMain() {
         if ( States.mainMenuGuiEnabled ) {
