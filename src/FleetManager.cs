@@ -344,7 +344,7 @@ public class FleetManager : MonoBehaviour
 
         Fader.Instance.Show();
 
-        StartCoroutine(WaitSecs(1, delegate() { GameStorage.getInstance().loadLevel(States.selectedLevel); }));
+        StartCoroutine(WaitSecs(Fader.FADE_TIME, delegate() { GameStorage.getInstance().loadLevel(States.selectedLevel); }));
     }
 
     private void UpdateStartButton()

@@ -287,7 +287,7 @@ public class MainMenuController : MonoBehaviour
                         GameStorage.getInstance().loadSkirmishDogfight(true);
         } else {
             Fader.Instance.Show();
-            StartCoroutine(WaitForSec(1f, () => GameStorage.getInstance().loadSkirmish(true)));
+            StartCoroutine(WaitForSec(Fader.FADE_TIME, () => GameStorage.getInstance().loadSkirmish(true)));
         }
     }
     public void GoToBattleFromSkirmish() {
