@@ -4,7 +4,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Campaign fleet set-up, the skirmish and dogfight lobbies, and the battles they load, through scene "gui".
+// Campaign fleet set-up and the rank a won mission raises, the skirmish and dogfight lobbies, and the battles they
+// load, through scene "gui".
 [Collection("game")]
 public class LobbyTests
 {
@@ -102,6 +103,31 @@ public class LobbyTests
 		ad.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("Fleet points: 0 / 22", fm.FleetPoints.text);
 		Assert.False(ad.activeSelf);
+	}
+
+	[Fact]
+	public void FirstWinOfAMissionRaisesTheCampaignRankOnTheFleetScreen()
+	{
+		TestHost.Fresh();
+		CloudSavedGames.getInstance().SetInt("mission1Stars", 3);
+		TestHost.Load("gui");
+		for (int win = 0; win < 2; win++)
+		{
+			TestHost.Find<MainMenuController>().GoToCampaignsFromMain();
+			Host.Wait(1f);
+			MainMenuStarter.getInstance().selectLevel(1);
+			TestHost.Find<HelpMenuController>().loadLevel();
+			Host.Frame();
+			Assert.Equal(win == 0 ? "Cadet" : "Ensign", FleetManager.Instance.RankText.text);   // campaign 0 starts at rank 0
+			FleetManager.Instance.AddShip(1);
+			FleetManager.Instance.StartButClick();
+			Host.Wait(4f);
+			foreach (EnemySpaceship e in GameStorage.getInstance().enemyShips.ToArray())
+				e.Destroyed();
+			Host.Wait(2f);
+			Assert.Equal("gui", Host.CurrentScene);
+		}
+		Assert.Equal(1, CloudSavedGames.getInstance().GetInt("rank0Campaign", -1));   // a second win of the mission: no rise
 	}
 
 	[Fact]

@@ -4,13 +4,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Expedition battle perks, the enemy AI's ECM, the campaign rank a won mission raises.
+// Expedition battles: the speed and damage perks of a battle's set-up, and the enemy AI's ECM.
 [Collection("game")]
-public class GapTests
+public class ExpeditionBattleTests
 {
 	ExpeditionScreenManager esm;
 
-	public GapTests() { TestHost.Fresh(); }
+	public ExpeditionBattleTests() { TestHost.Fresh(); }
 
 	static T First<T>() where T : Component
 	{
@@ -99,29 +99,5 @@ public class GapTests
 			Host.Wait(3.1f);
 		}
 		Assert.True(ecm);
-	}
-
-	[Fact]
-	public void FirstWinOfAMissionRaisesTheCampaignRankOnTheFleetScreen()
-	{
-		CloudSavedGames.getInstance().SetInt("mission1Stars", 3);
-		TestHost.Load("gui");
-		for (int win = 0; win < 2; win++)
-		{
-			TestHost.Find<MainMenuController>().GoToCampaignsFromMain();
-			Host.Wait(1f);
-			MainMenuStarter.getInstance().selectLevel(1);
-			TestHost.Find<HelpMenuController>().loadLevel();
-			Host.Frame();
-			Assert.Equal(win == 0 ? "Cadet" : "Ensign", FleetManager.Instance.RankText.text);   // campaign 0 starts at rank 0
-			FleetManager.Instance.AddShip(1);
-			FleetManager.Instance.StartButClick();
-			Host.Wait(4f);
-			foreach (EnemySpaceship e in GameStorage.getInstance().enemyShips.ToArray())
-				e.Destroyed();
-			Host.Wait(2f);
-			Assert.Equal("gui", Host.CurrentScene);
-		}
-		Assert.Equal(1, CloudSavedGames.getInstance().GetInt("rank0Campaign", -1));   // a second win of the mission: no rise
 	}
 }
