@@ -28,11 +28,11 @@ public static class TutorialScene
 
         // the fleets: ships head along local -y; the ally heads right, the enemies face it
         Quaternion rot = Quaternion.Euler(0f, 180f, 270f);
-        FriendlySpaceship ally = Object.Instantiate(Templates.getInstance().GetShipPrefab(0), new Vector3(-12f, 0f, 0f), rot).GetComponent<FriendlySpaceship>();
+        FriendlySpaceship ally = Object.Instantiate(Templates.getInstance().GetShipPrefab((int)Templates.PlaneTemplates.AllyCorvette), new Vector3(-12f, 0f, 0f), rot).GetComponent<FriendlySpaceship>();
         EnemySpaceship[] enemies = new EnemySpaceship[3];
         for (int i = 0; i < 3; i++)
         {
-            enemies[i] = Object.Instantiate(Templates.getInstance().GetShipPrefab(15), new Vector3(12f, 5f * (i - 1), 0f), rot * Quaternion.Euler(0f, 0f, 180f)).GetComponent<EnemySpaceship>();
+            enemies[i] = Object.Instantiate(Templates.getInstance().GetShipPrefab((int)Templates.PlaneTemplates.EnemyHeavyFighter), new Vector3(12f, 5f * (i - 1), 0f), rot * Quaternion.Euler(0f, 0f, 180f)).GetComponent<EnemySpaceship>();
             enemies[i].TUTORIAL_FIGHTER_HP = true;
         }
         EnemySpaceship enemy = enemies[0];   // getEnemy(0): the first to start

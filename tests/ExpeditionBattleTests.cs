@@ -62,7 +62,7 @@ public class ExpeditionBattleTests
 	[Fact]
 	public void SpeedAndDamagePerksBoostEveryShipOnce()
 	{
-		Expedition(5, ExpeditionStorage.PerksIDs.SHIP_SPEED_BOOST, ExpeditionStorage.PerksIDs.SHIP_DAMAGE_BOOST);
+		Expedition((int)Templates.PlaneTemplates.EnemyCorvette, ExpeditionStorage.PerksIDs.SHIP_SPEED_BOOST, ExpeditionStorage.PerksIDs.SHIP_DAMAGE_BOOST);
 		int[] dmg = Enumerable.Range(0, 9).Select(i => Templates.getInstance().getGunTemplate(i).damageMin).ToArray();
 		Battle();
 		GameStorage gs = GameStorage.getInstance();
@@ -83,7 +83,7 @@ public class ExpeditionBattleTests
 	[Fact]
 	public void ExpeditionEnemyCruiserUsesItsEcm()
 	{
-		Expedition(8, ExpeditionStorage.PerksIDs.NONE, ExpeditionStorage.PerksIDs.NONE);
+		Expedition((int)Templates.PlaneTemplates.EnemyCruiser, ExpeditionStorage.PerksIDs.NONE, ExpeditionStorage.PerksIDs.NONE);
 		Battle();
 		GameStorage gs = GameStorage.getInstance();
 		EnemySpaceship cruiser = gs.getEnemy(0);
