@@ -19,12 +19,11 @@ namespace UnityEngine
             if (original is GameObject go) return CloneRoot(go, parent, worldStays, position, rotation, out _);
             if (original is Component comp)
             {
-                var cloneGo = CloneRoot(comp.gameObject, parent, worldStays, position, rotation, out var map);
+                CloneRoot(comp.gameObject, parent, worldStays, position, rotation, out var map);
                 return (Object)map[comp];
             }
             // assets (materials, sprites, textures ...): a member-wise copy
-            var copy = CloneAsset(original);
-            return copy;
+            return CloneAsset(original);
         }
 
         static Object CloneAsset(Object original)

@@ -95,9 +95,8 @@ namespace UnityEngine
         }
         public static void Save()
         {
-            var d = Data;
             var sb = new StringBuilder();
-            foreach (var p in d)
+            foreach (var p in Data)
             {
                 string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
                 string val = p.Value is float fl ? fl.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);

@@ -245,8 +245,7 @@ namespace UnityEngine
         {
             if (Object.IsNull(target) || !target.activeInHierarchy || Object.IsNull(other)) return false;
             if (!target.GetComponentsInChildren<Collider2D>().Any(c => c.enabled) || !other.GetComponentsInChildren<Collider2D>().Any(c => c.enabled)) return false;
-            var col = new Collision2D(other);
-            SendMessageTo(target, "OnCollisionEnter2D", new object[] { col }, false);
+            SendMessageTo(target, "OnCollisionEnter2D", new object[] { new Collision2D(other) }, false);
             return true;
         }
 
