@@ -106,7 +106,7 @@ public class InfoPopupController : MonoBehaviour {
             }
         }
         foreach (List<GunOnShuttle> lgos in gunList) {
-            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
+            gunInfoTmp = GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
             gunInfoTmp.transform.SetParent(gunsContainer.transform);
             gunInfoTmp.GetComponent<GunInfoController>().AttachedGuns = lgos;
         }
@@ -172,7 +172,7 @@ public class InfoPopupController : MonoBehaviour {
             }
         }
         foreach (List<GunOnShuttle> lgos in gunList) {
-            gunInfoTmp = (GameObject) GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
+            gunInfoTmp = GameObject.Instantiate(Templates.getInstance().GunInfoPrefab);
             gunInfoTmp.transform.SetParent(gunsContainer.transform);
             gunInfoTmp.GetComponent<GunInfoController>().AttachedGuns = lgos;
             gunInfoTmp.transform.localScale = new Vector3(1, 1, 1);

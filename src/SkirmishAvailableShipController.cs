@@ -20,7 +20,7 @@ public class SkirmishAvailableShipController : MonoBehaviour
 	{
 		bool locked = AvailableStatus == ShipAvailableStatus.Locked;
 		content_img.overrideSprite = Resources.Load<Sprite>("ships_icons/" + (int)ShipTemp.prefab.GetComponent<FriendlySpaceship>().planeTemplateId);
-		content_img.color = locked ? locked_content_color : (Color)Color.white;
+		content_img.color = locked ? locked_content_color : Color.white;
 		back_img.color = locked ? locked_color : usual_color;
 		label.text = SkirmishStorage.ShipName(ShipTemp.prefab) + (locked ? "\n<color=\"red\">Needs rank: " + Templates.getInstance().getRank(SkirmishStorage.StaticData.ranks[ShipTemp.NeededRankID].rankId).name + "</color>" : "");
 	}

@@ -77,7 +77,7 @@ public class SkirmishController : MonoBehaviour {
 
                 if (instance.rank_img != null)
                 {
-                    instance.rank_img.GetComponent<Image>().overrideSprite = (Sprite)Templates.getInstance().getRank(SkirmishStorage.StaticData.ranks[curRankId].rankId).img;
+                    instance.rank_img.GetComponent<Image>().overrideSprite = Templates.getInstance().getRank(SkirmishStorage.StaticData.ranks[curRankId].rankId).img;
                 }
 
                 if (instance.rankName != null) {
@@ -124,7 +124,7 @@ public class SkirmishController : MonoBehaviour {
 
                 if (instance.rank_img != null)
                 {
-                    instance.rank_img.GetComponent<Image>().overrideSprite = (Sprite)Templates.getInstance().getRank(SkirmishStorage.StaticData.ranks[12].rankId).img;
+                    instance.rank_img.GetComponent<Image>().overrideSprite = Templates.getInstance().getRank(SkirmishStorage.StaticData.ranks[12].rankId).img;
                 }
 
 
