@@ -54,9 +54,8 @@ public class AchievementsRewardSystem : MonoBehaviour {
     private void rewardThem(GoogleAchieves ach) {
         // The saved flag reads 0 until the achievement is rewarded, so the stars are granted at
         // most once per achievement.
-        int a = CloudSavedGames.getInstance().GetInt("achieve" + (int)ach, 0);
         
-        if (a == 0) {
+        if (CloudSavedGames.getInstance().GetInt("achieve" + (int)ach, 0) == 0) {
             States.processReward = true;
             States.inPauseMenu = true;
             States.gamePhaseGuiEnabled = false;
