@@ -38,7 +38,7 @@ public class GunInfoController : MonoBehaviour, IPointerClickHandler {
 			// Rate of fire is 3 divided by the gun's reuse value, so a reuse of 1.5 shows 2 shots
 			// per turn.
 			AbilPopupManager.Instance.Show (Templates.getInstance ().getGunTemplate (guns [0].gunId).gunName, "Damage: <color=lime>" + Templates.getInstance ().getGunTemplate (guns [0].gunId).damageMin + "-" + Templates.getInstance ().getGunTemplate (guns [0].gunId).damageMax + "</color>" + "\nDispersion: <color=lime>" + 
-				Templates.getInstance ().getGunTemplate (guns [0].gunId).bulletDispersion + "</color>" + "\nRate of fire: <color=lime>" + (3f / Templates.getInstance ().getGunTemplate (guns [0].gunId).reuse) + 
+				Templates.getInstance ().getGunTemplate (guns [0].gunId).bulletDispersion + "</color>" + "\nRate of fire: <color=lime>" + (GameStorage.STEP_TIME / Templates.getInstance ().getGunTemplate (guns [0].gunId).reuse) + 
 				"</color> shots per turn" + "\nDistance: <color=lime>" + 
 				Templates.getInstance ().getGunTemplate (guns [0].gunId).attackRange + "</color>", 0, 0);
 			showed = true;

@@ -138,7 +138,7 @@ public class MirageBeh : MonoBehaviour {
 
     public void STEP()
     {
-        t += Time.fixedDeltaTime / 3f;
+        t += Time.fixedDeltaTime / GameStorage.STEP_TIME;
         if(t<0.25f)
         {
             _mesh_mat.SetColor("_Color", Color.Lerp(mesh_color_opacity, mesh_color, Mathf.InverseLerp(0.1f, 0.25f, Mathf.Clamp(t, 0.1f, 0.25f))));
