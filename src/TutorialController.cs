@@ -190,29 +190,29 @@ public class TutorialController : MonoBehaviour
     /// <summary>
     /// Arrow toggles: passing true shows the pointer, false hides it.
     /// </summary>
-    public void activateAllyAttackIconArrow(bool we)
+    public void activateAllyAttackIconArrow(bool show)
     {
-        allyAttackIconArrow.SetActive(we);
+        allyAttackIconArrow.SetActive(show);
     }
 
-    public void activateEnemyMeshIconArrow(bool we)
+    public void activateEnemyMeshIconArrow(bool show)
     {
-        enemyMeshArrow.SetActive(we);
+        enemyMeshArrow.SetActive(show);
     }
 
-    public void activateSwitchButArrow(bool we)
+    public void activateSwitchButArrow(bool show)
     {
-        switchButArrow.SetActive(we);
+        switchButArrow.SetActive(show);
     }
 
-    public void activateAllyMeshIconArrow(bool we)
+    public void activateAllyMeshIconArrow(bool show)
     {
-        allyMeshArrow.SetActive(we);
+        allyMeshArrow.SetActive(show);
     }
 
-    public void activateAllyAbilIconArrow(bool we)
+    public void activateAllyAbilIconArrow(bool show)
     {
-        allyAbilIconArrow.SetActive(we);
+        allyAbilIconArrow.SetActive(show);
     }
 
     public void activateNextButtonStep2()
