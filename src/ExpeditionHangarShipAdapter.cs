@@ -10,7 +10,7 @@ public class ExpeditionHangarShipAdapter : MonoBehaviour
     private static readonly Color32 highlighted_color = new Color32(0, 202, 255, 70);
     private static readonly Color32 usual_color = new Color32(0, 0, 0, 96);
     private static readonly Color32 selected_color = new Color32(0, 202, 255, 145);
-    private static readonly Color32 full_shite_color = new Color32(255, 255, 255, 255);
+    private static readonly Color32 full_white_color = new Color32(255, 255, 255, 255);
 
     public Image back_img, content_img;
     private Scrollbar bar;
@@ -164,7 +164,7 @@ public class ExpeditionHangarShipAdapter : MonoBehaviour
         else
         {
             back_img.color = usual_color;
-            content_img.color = full_shite_color;
+            content_img.color = full_white_color;
             content_img.overrideSprite = ship.Icon;
         }
     }
@@ -179,7 +179,7 @@ public class ExpeditionHangarShipAdapter : MonoBehaviour
         else
         {
             back_img.color = usual_color;
-            content_img.color = full_shite_color;
+            content_img.color = full_white_color;
             content_img.overrideSprite = ship.Icon;
         }
     }

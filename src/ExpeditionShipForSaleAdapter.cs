@@ -18,7 +18,7 @@ public class ExpeditionShipForSaleAdapter : MonoBehaviour, IBeginDragHandler, ID
 
      static Color32 unavailable_highlight_color = new Color32(255, 0, 0, 163);
 
-     static Color32 full_opacity = new Color32(255, 255, 255, 0);
+     static Color32 full_transparency = new Color32(255, 255, 255, 0);
 
      Scrollbar bar;
 
@@ -210,7 +210,7 @@ public class ExpeditionShipForSaleAdapter : MonoBehaviour, IBeginDragHandler, ID
                BG.color = usual_color;
                Content.color = usual_content_color;
 
-               NeededRankImage.color = full_opacity;
+               NeededRankImage.color = full_transparency;
           }
           else
           {
@@ -227,7 +227,7 @@ public class ExpeditionShipForSaleAdapter : MonoBehaviour, IBeginDragHandler, ID
                }
                else 
                {
-                    NeededRankImage.color = full_opacity;
+                    NeededRankImage.color = full_transparency;
                }
           }
      }

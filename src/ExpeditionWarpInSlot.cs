@@ -8,7 +8,7 @@ public class ExpeditionWarpInSlot : MonoBehaviour
     private static Color32 highlighted_color = new Color32(0, 202, 255, 70);
     private static Color32 usual_color = new Color32(0, 0, 0, 96);
     private static Color32 selected_color = new Color32(0, 202, 255, 145);
-    private static Color32 full_shite_color = new Color32(255, 255, 255, 255);
+    private static Color32 full_white_color = new Color32(255, 255, 255, 255);
     private static Color32 unavailable_color = new Color32(255, 0, 0, 130);
 
     public Image back_img;
@@ -241,7 +241,7 @@ public class ExpeditionWarpInSlot : MonoBehaviour
             else
             {
                 back_img.color = usual_color;
-                content_img.color = full_shite_color;
+                content_img.color = full_white_color;
                 content_img.overrideSprite = shipTemp.Icon;
             }
         }
@@ -265,7 +265,7 @@ public class ExpeditionWarpInSlot : MonoBehaviour
             else
             {
                 back_img.color = usual_color;
-                content_img.color = full_shite_color;
+                content_img.color = full_white_color;
                 content_img.overrideSprite = shipTemp.Icon;
             }
         }

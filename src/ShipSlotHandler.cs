@@ -17,7 +17,7 @@ public class ShipSlotHandler : MonoBehaviour
     private static Color32 highlighted_color = new Color32(0, 202, 255, 70);
     private static Color32 usual_color = new Color32(0, 0, 0, 96);
     private static Color32 selected_color = new Color32(0, 202, 255, 145);
-    private static Color32 full_shite_color = new Color32(255, 255, 255, 255);
+    private static Color32 full_white_color = new Color32(255, 255, 255, 255);
     #endregion
 
     // Use this for initialization
@@ -199,7 +199,7 @@ public class ShipSlotHandler : MonoBehaviour
         else
         {
             back_img.color = usual_color;
-            content_img.color = full_shite_color;
+            content_img.color = full_white_color;
             content_img.overrideSprite = Resources.Load<Sprite>("ships_icons/" + shipID);
         }
 
@@ -216,7 +216,7 @@ public class ShipSlotHandler : MonoBehaviour
         else
         {
             back_img.color = usual_color;
-            content_img.color = full_shite_color;
+            content_img.color = full_white_color;
             content_img.overrideSprite = Resources.Load<Sprite>("ships_icons/" + shipID);
         }
     }
