@@ -3,9 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-
-using static Templates;
-
 using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
 

@@ -421,8 +421,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Invoke ----
-
         // ---- input ----
         /// <summary>Holds key k during the next frame (GetKeyDown true in that frame).</summary>
         public static void PressKey(KeyCode k) => Input.s_pendingKeys.Add(k);
