@@ -2496,9 +2496,9 @@ public class EnemySpaceship : MonoBehaviour
         StartCoroutine(WaitForSec(secs, func));
     }
 
-    private void FAW(int ga)
+    private void ActivateExplosion(int index)
     {
-        explosionParticles[ga].SetActive(true);
+        explosionParticles[index].SetActive(true);
     }
 
     public void Destroyed()
@@ -2541,7 +2541,7 @@ public class EnemySpaceship : MonoBehaviour
         // 1. Запустить взрыв
         for (i = 0; i < explosionParticles.Length; i++)
         {
-            doLater(explosionDelays[i], i, FAW);
+            doLater(explosionDelays[i], i, ActivateExplosion);
         }
 
         // 2. Убрать тело
