@@ -27,11 +27,6 @@ public static class GoogleServicesHelper
 		}
 	}
 	static int missionNum = -1;
-	/// <summary>
-	/// Holds the star gain computed by the most recent UpdateConstellation call; the callback is
-	/// handed its own copy when the request is sent.
-	/// </summary>
-	static int constUp = 0;
 	#region Callbacks
 
 	/// <summary>
@@ -126,10 +121,9 @@ public static class GoogleServicesHelper
 	public static void UpdateConstellation(int mission, int a){
 		missionNum = mission;
 		int star = CloudSavedGames.getInstance ().GetInt ("mission" + mission + "Stars", 0);
-		constUp = a - star;
+		int constUp = a - star;
 		if (constUp > 0) {
-			int up = constUp;
-			PlayGamesPlatform.Instance.IncrementAchievement(GoogleServicesHelper.getAchieveCode(GoogleAchieves.CONSTELLATION), constUp, f => UpdateConstellationCallback(f, up));
+			PlayGamesPlatform.Instance.IncrementAchievement(GoogleServicesHelper.getAchieveCode(GoogleAchieves.CONSTELLATION), constUp, f => UpdateConstellationCallback(f, constUp));
 		}
 	}
 
