@@ -35,7 +35,7 @@ public class GunInfoController : MonoBehaviour, IPointerClickHandler {
 	bool showed = false;
 	public void OnPointerClick(PointerEventData eventData){
 		if (!showed) {
-			// Rate of fire is 3 divided by the gun's reuse value, so a reuse of 1.5 shows 2 shots
+			// Rate of fire is the turn length (STEP_TIME, 3) divided by the gun's reuse value, so a reuse of 1.5 shows 2 shots
 			// per turn.
 			AbilPopupManager.Instance.Show (Templates.getInstance ().getGunTemplate (guns [0].gunId).gunName, "Damage: <color=lime>" + Templates.getInstance ().getGunTemplate (guns [0].gunId).damageMin + "-" + Templates.getInstance ().getGunTemplate (guns [0].gunId).damageMax + "</color>" + "\nDispersion: <color=lime>" + 
 				Templates.getInstance ().getGunTemplate (guns [0].gunId).bulletDispersion + "</color>" + "\nRate of fire: <color=lime>" + (GameStorage.STEP_TIME / Templates.getInstance ().getGunTemplate (guns [0].gunId).reuse) + 
